@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds an end-of-game text string.
+/// </summary>
+public class GameEndString : MonoBehaviour {
+
+    public string gameEndString;
+}

@@ -1,0 +1,9 @@
+using Beebyte.Obfuscator;
+
+namespace PELTARO
+{
+    [PELTAROObfuscationSkip]
+    public class PELTAROObfuscationSkip : SkipAttribute
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace PELTARO 
+{
+    [PELTAROObfuscationSkip]
+    public class PELTAROObfuscationSkipRename : Beebyte.Obfuscator.SkipRenameAttribute
+    {
+
+    }
+}

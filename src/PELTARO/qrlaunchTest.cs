@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace PELTARO
+{
+    public class qrlaunchTest : MonoBehaviour
+    {
+        string info = "null";
+
+        // Use this for initialization
+        void Start()
+        {
+            // Subscribes before Init so no callback arriving after initialisation is missed.
+            CISQRcodeHandler.instance.onReceiveQRcodeString += Instance_onReceiveQRcodeString;
+            CISQRcodeHandler.instance.Init();
+        }
+
+        private void Instance_onReceiveQRcodeString(string obj)
+        {
+            this.info = obj;
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+        }
+
+        void OnGUI()
+        {
+            GUILayout.Label(info);
+        }
+    }
+}
