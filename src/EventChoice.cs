@@ -11,6 +11,12 @@ public class EventChoice{
 	public int effectRate;
 	public string choiceDescribe;
 	public int baseChance;
+	/// <summary>
+	/// Name of the GameController method that a click on this choice sends.
+	/// </summary>
+	public string callSpeFuc;
+	public AudioClip soundClip;
+	public bool hide;
 
 	public string successFuc;
 	public string successPlayerSpeak;
@@ -25,6 +31,10 @@ public class EventChoice{
 	/// Remaining uses; the sprite changer sets it randomly.
 	/// </summary>
 	public int leftTimes;
+	/// <summary>
+	/// Uses left at run time, counted down on each click; 0 or below means no limit is shown.
+	/// </summary>
+	public int nowLeftTimes;
 
 	//parameter pannel
 	public int consumeExploreParameter;

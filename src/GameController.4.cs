@@ -1,8 +1,6 @@
 using System;
 
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 using EventType = UnityEngine.EventType;
 
@@ -401,7 +399,7 @@ public partial class GameController : MonoBehaviour {
 					speButton [i].transform.FindChild ("Time").gameObject.SetActive (false);
 				}
 				speButton [i].transform.FindChild ("Describe").GetComponent<UILabel> ().text = eventChoices [i].choiceDescribe;
-				switch (eventChoices [i].effectAttri) {
+				switch ((int)eventChoices [i].effectAttri) {
 				case 0:
 					speButton [i].transform.FindChild ("AttriEff").GetComponent<UILabel> ().color = simpleColor;
 					break;

@@ -267,7 +267,7 @@ public partial class GameController : MonoBehaviour
             // The rate is (baseChance + stat * effectRate) scaled by workSuccessAddRate, then
             // clamped to 0..100. For example, base 30, stat 5, rate 4 and an add rate of 0.1 give
             // (30 + 20) * 1.1 = 55.
-            return Mathf.Clamp((newChoices[countEventNum].baseChance + GetEffectAttriNum(newChoices[countEventNum].effectAttri) * newChoices[countEventNum].effectRate) * (1 + player.GetComponent<Player>().workSuccessAddRate), 0, 100);
+            return Mathf.Clamp((newChoices[countEventNum].baseChance + GetEffectAttriNum((int)newChoices[countEventNum].effectAttri) * newChoices[countEventNum].effectRate) * (1 + player.GetComponent<Player>().workSuccessAddRate), 0, 100);
         }
         else
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 public partial class GameController : MonoBehaviour
 {
 	private void FinishHitVending()

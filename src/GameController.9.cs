@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Spine.Unity;
 using System;
 using Spine;
 

@@ -26,7 +26,7 @@ public class StartAnimController : MonoBehaviour {
 		} else{
 			PlayerPrefs.SetInt("isiPhoneX", 0);
 		}
-        PELTARO.ServiceHelper.Init(DeviceID.GetDeviceID());
+        PELTARO.ServiceHelper.Init(DeviceID.GetDeviceID(), string.Empty);
 
         SingletonMonoBehaviourClass<AnalyticsManager>.instance.Init();
         SingletonMonoBehaviourClass<AnalyticsManager>.instance.StartSession();

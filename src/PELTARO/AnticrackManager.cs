@@ -23,7 +23,7 @@ namespace PELTARO
 		public void Init(Action<AnticrackSDKInfo, AnticrackState, string> del, Action<AnticrackSDKInfo, ResultEnum, Hashtable> callback)
 		{
 			crackHandler = del;
-            this.Init(null, callback);
+            base.Init(null, callback);
 		}
 
 		public void StartCheck()

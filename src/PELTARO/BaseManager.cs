@@ -1,7 +1,10 @@
 using PELTARO;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using ProgressName = System.String;
 
 namespace PELTARO
@@ -197,6 +200,228 @@ namespace PELTARO
         static void LogImpl(string content)
         {
             UnityEngine.Debug.Log(content);
+        }
+    }
+
+    /// <summary>
+    /// Base of the SDK managers. It holds one info object per value of TSDKEnum, made from the
+    /// info class named like the value (a value without such a class has no info), and calls the
+    /// manager's handlers by name: prefix plus info name, e.g. Init_DummyGASDKInfo, for each
+    /// active info.
+    /// Which infos are active, and the [BaseManagerGlobalConfig] values, come from the common
+    /// config on first use: the category named after the manager holds info name to bool, and
+    /// property name to value, e.g. "IAPManager": { "DummyIAPSDKInfo": true }. SetActive in code
+    /// may change the activity later.
+    /// </summary>
+    public class BaseManager<TManager, TSDKInfo, TSDKEnum> : SingletonMonoBehaviourClass<TManager>
+        where TManager : UnityEngine.MonoBehaviour
+        where TSDKInfo : BaseSDKInfo<TSDKEnum>
+        where TSDKEnum : struct, Enum
+    {
+        private List<TSDKInfo> m_infoList;
+        private Dictionary<TSDKEnum, TSDKInfo> m_infos;
+        private ConfigDic m_config;
+
+        /// <summary>
+        /// Values behind the [BaseManagerGlobalConfig] properties, keyed by property name; a key
+        /// missing from the common config reads as null.
+        /// </summary>
+        protected ConfigDic config
+        {
+            get
+            {
+                Setup();
+                return m_config;
+            }
+        }
+
+        public void Init()
+        {
+            Init(null, null);
+        }
+
+        /// <summary>
+        /// Calls Init_&lt;info name&gt;(args, callback) for each active info. The handlers report
+        /// through the callback themselves, and some never do.
+        /// </summary>
+        public void Init(Hashtable args, Action<TSDKInfo, ResultEnum, Hashtable> callback)
+        {
+            Dispatch("Init_", null, new object[] { args, callback });
+        }
+
+        /// <summary>
+        /// The info for that value, or null when the value has no info class.
+        /// </summary>
+        public TSDKInfo GetSDKInfo(TSDKEnum sdkEnum)
+        {
+            Setup();
+            TSDKInfo info;
+            m_infos.TryGetValue(sdkEnum, out info);
+            return info;
+        }
+
+        /// <summary>
+        /// Every info, active or not, in enum order.
+        /// </summary>
+        public List<TSDKInfo> GetCurrentSDKInfos()
+        {
+            Setup();
+            return new List<TSDKInfo>(m_infoList);
+        }
+
+        protected void DispatchCall(string prefix)
+        {
+            Dispatch(prefix, null, new object[0]);
+        }
+
+        /// <summary>
+        /// Calls prefix + info name with args on each active info; a null target set means every
+        /// active info, otherwise only those whose value is in the set.
+        /// </summary>
+        protected void DispatchCall(string prefix, HashSet<TSDKEnum> targets, params object[] args)
+        {
+            Dispatch(prefix, targets, args ?? new object[0]);
+        }
+
+        /// <summary>
+        /// Calls prefix + info name with (arg0, rest...) on every active info.
+        /// </summary>
+        protected void DispatchCall(string prefix, object arg0, params object[] rest)
+        {
+            int restCount = rest == null ? 0 : rest.Length;
+            object[] args = new object[1 + restCount];
+            args[0] = arg0;
+            if (restCount > 0)
+            {
+                rest.CopyTo(args, 1);
+            }
+            Dispatch(prefix, null, args);
+        }
+
+        /// <summary>
+        /// A handler that is missing, or whose parameters don't take these arguments, is skipped
+        /// (trailing optional parameters get their defaults). An exception thrown by a handler
+        /// reaches the caller as it would from a direct call.
+        /// </summary>
+        private void Dispatch(string prefix, HashSet<TSDKEnum> targets, object[] args)
+        {
+            Setup();
+            foreach (TSDKInfo info in m_infoList)
+            {
+                if (!info.IsActive)
+                    continue;
+                if (targets != null && !targets.Contains(info.SdkEnum))
+                    continue;
+
+                string name = prefix + info.Name;
+                object[] callArgs;
+                MethodInfo handler = FindHandler(name, args, out callArgs);
+                if (handler == null)
+                {
+                    BaseManagerLogger<TManager>.Log("no handler " + name + " for " + args.Length + " argument(s)");
+                    continue;
+                }
+                try
+                {
+                    handler.Invoke(this, callArgs);
+                }
+                catch (TargetInvocationException e)
+                {
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+            }
+        }
+
+        private MethodInfo FindHandler(string name, object[] args, out object[] callArgs)
+        {
+            foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (method.Name != name || method.ContainsGenericParameters)
+                    continue;
+                callArgs = FitArguments(method.GetParameters(), args);
+                if (callArgs != null)
+                    return method;
+            }
+            callArgs = null;
+            return null;
+        }
+
+        private static object[] FitArguments(ParameterInfo[] parameters, object[] args)
+        {
+            if (args.Length > parameters.Length)
+                return null;
+            object[] callArgs = new object[parameters.Length];
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                Type type = parameters[i].ParameterType;
+                if (i < args.Length)
+                {
+                    object arg = args[i];
+                    bool fits = arg == null
+                        ? !type.IsValueType || Nullable.GetUnderlyingType(type) != null
+                        : type.IsInstanceOfType(arg);
+                    if (!fits)
+                        return null;
+                    callArgs[i] = arg;
+                }
+                else if (parameters[i].HasDefaultValue)
+                {
+                    callArgs[i] = parameters[i].DefaultValue;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            return callArgs;
+        }
+
+        /// <summary>
+        /// Runs once, on first use: makes the infos, then reads the manager's category of the
+        /// common config.
+        /// </summary>
+        private void Setup()
+        {
+            if (m_infos != null)
+                return;
+
+            List<TSDKInfo> infoList = new List<TSDKInfo>();
+            Dictionary<TSDKEnum, TSDKInfo> infos = new Dictionary<TSDKEnum, TSDKInfo>();
+            Type baseInfoType = typeof(TSDKInfo);
+            foreach (TSDKEnum sdkEnum in Enum.GetValues(typeof(TSDKEnum)))
+            {
+                if (infos.ContainsKey(sdkEnum))
+                    continue;
+                Type infoType = baseInfoType.Assembly.GetType(baseInfoType.Namespace + "." + sdkEnum.ToString());
+                if (infoType == null || infoType.IsAbstract || !baseInfoType.IsAssignableFrom(infoType)
+                    || infoType.GetConstructor(Type.EmptyTypes) == null)
+                    continue;
+                TSDKInfo info = (TSDKInfo)Activator.CreateInstance(infoType);
+                infoList.Add(info);
+                infos.Add(sdkEnum, info);
+            }
+
+            string category = typeof(TManager).Name;
+            foreach (TSDKInfo info in infoList)
+            {
+                info.IsActive = PELTAROCommonConfigDatabaseRuntime.GetBoolean(category, info.Name, info.IsActive);
+            }
+
+            // The config values are read as strings: the one such property, IAPVerify_URL, is a
+            // string, and a value of another type is left out.
+            ConfigDic configDic = new ConfigDic(typeof(TManager));
+            foreach (PropertyInfo property in typeof(TManager).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!property.IsDefined(typeof(BaseManagerGlobalConfig), false))
+                    continue;
+                string value = PELTAROCommonConfigDatabaseRuntime.GetString(category, property.Name, null);
+                if (value != null)
+                    configDic[property.Name] = value;
+            }
+
+            m_infoList = infoList;
+            m_config = configDic;
+            m_infos = infos;
         }
     }
 }

@@ -8,7 +8,6 @@ using System.Collections;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using System.Linq;
-using UnityEngine.Networking;
 
 namespace PELTARO
 {

@@ -5,7 +5,6 @@ using System.Text;
 using Newtonsoft.Json;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using UnityEngine.Networking;
 
 namespace PELTARO
 {

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of advertisement being shown; only its name is sent with the analytics events.
+/// </summary>
+public enum ADType
+{
+	None,
+	MoreChance,
+	MoreFood
+}

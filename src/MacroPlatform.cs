@@ -1,0 +1,9 @@
+/// <summary>
+/// Platform a MacroDefineAttribute applies to.
+/// </summary>
+public enum MacroPlatform
+{
+	All,
+	Android,
+	iOS
+}

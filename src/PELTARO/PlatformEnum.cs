@@ -1,0 +1,7 @@
+namespace PELTARO
+{
+	public enum PlatformEnum
+	{
+		Android,
+	}
+}
