@@ -220,7 +220,7 @@ namespace Host
 			UIPopupList oldPopup = UIPopupList.current;
 			if (toggle != null)
 			{
-				toggle.value = true;
+				toggle.Set(true, false);
 				UIToggle.current = toggle;
 			}
 			if (popup != null)
@@ -266,7 +266,7 @@ namespace Host
 			UIPopupList popup = go.GetComponent<UIPopupList>();
 			UIProgressBar bar = go.GetComponent<UIProgressBar>();
 			if (popup != null)
-				Current(go, () => popup.value = value);
+				popup.value = value;
 			else if (bar != null)
 				bar.value = float.Parse(value, CultureInfo.InvariantCulture);
 			else

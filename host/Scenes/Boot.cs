@@ -19,7 +19,12 @@ namespace Host
 
 			QuitManager quit = Obj<QuitManager>("QuitManager");
 			quit.clearTime = 2f;
-			quit.quitMessagePrefab = Prefab(() => Label("QuitMessage", null, "再按一次退出游戏").gameObject);
+			quit.quitMessagePrefab = Prefab(() =>
+			{
+				GameObject message = Label("QuitMessage", null, "再按一次退出游戏").gameObject;
+				message.AddComponent<TranslateLabel>().keepUpdate = true;
+				return message;
+			});
 
 			Obj<TaptapCheck>("TaptapCheck");
 		}

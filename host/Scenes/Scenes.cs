@@ -11,6 +11,9 @@ namespace Host
 		{
 			Engine.sceneBuilders.Clear();
 			Engine.sceneBuilders[Boot] = BuildBoot;
+			Engine.sceneBuilders[Menu] = BuildMenu;
+			Engine.sceneBuilders[Load] = BuildLoad;
+			Engine.sceneBuilders[StoryBoard] = BuildStoryBoard;
 		}
 	}
 }

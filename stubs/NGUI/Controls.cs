@@ -83,6 +83,8 @@ public class UIButtonColor : UIWidgetContainer
 public class UIButton : UIButtonColor
 {
 	internal string disabledSprite = "";
+	// The handlers wired to the button in the scene, called on a click while it is enabled.
+	internal readonly List<Action> onClick = new List<Action>();
 
 	string mNormalSprite = "";
 	UISprite mSprite;
@@ -146,6 +148,13 @@ public class UIButton : UIButtonColor
 		if (mSprite != null && !string.IsNullOrEmpty(sprite) && mSprite.spriteName != sprite)
 			mSprite.spriteName = sprite;
 	}
+
+	void OnClick()
+	{
+		if (isEnabled)
+			foreach (Action a in onClick.ToArray())
+				a();
+	}
 }
 
 // Stand-in for NGUI's UIToggle: on or off; toggles of the same non-zero group are exclusive.
@@ -157,6 +166,8 @@ public class UIToggle : UIWidgetContainer
 	internal static readonly List<UIToggle> list = new List<UIToggle>();
 	internal int group;
 	bool mIsActive;
+	// The handlers wired to the toggle in the scene, called with `current` set at each change, on or off.
+	internal readonly List<Action> onChange = new List<Action>();
 
 	public bool value
 	{
@@ -164,7 +175,7 @@ public class UIToggle : UIWidgetContainer
 		set { Set(value); }
 	}
 
-	void Set(bool state)
+	internal void Set(bool state, bool notify = true)
 	{
 		if (mIsActive == state)
 			return;
@@ -172,9 +183,29 @@ public class UIToggle : UIWidgetContainer
 		{
 			foreach (UIToggle other in list.ToArray())
 				if (other != this && other.group == group)
-					other.Set(false);
+					other.Set(false, notify);
 		}
 		mIsActive = state;
+		if (!notify)
+			return;
+		UIToggle old = current;
+		current = this;
+		try
+		{
+			foreach (Action a in onChange.ToArray())
+				a();
+		}
+		finally
+		{
+			current = old;
+		}
+	}
+
+	// A click turns a toggle of a group on, any other one over.
+	void OnClick()
+	{
+		if (enabled)
+			value = group != 0 || !value;
 	}
 
 	void OnEnable()

@@ -18,6 +18,8 @@ public abstract class UITweener : MonoBehaviour
 	internal bool ignoreTimeScale = true;
 	internal int tweenGroup;
 	public float duration = 1f;
+	// The handlers wired to the tween in the scene, called when a one-shot tween finishes.
+	internal readonly System.Collections.Generic.List<Action> onFinished = new System.Collections.Generic.List<Action>();
 
 	bool mStarted;
 	float mDelayLeft;
@@ -93,6 +95,8 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = mFactor < 0f ? 0f : (mFactor > 1f ? 1f : mFactor);
 			Sample(mFactor);
 			enabled = false;
+			foreach (Action a in onFinished.ToArray())
+				a();
 		}
 		else
 		{

@@ -99,11 +99,3 @@ public static class SkeletonExtensions
 		skeleton.a = color.a;
 	}
 }
-
-namespace Spine.Unity
-{
-	// spine-unity's namespace; the scripts import it (using Spine.Unity) while the components above stay global.
-	internal static class Namespace
-	{
-	}
-}

@@ -48,7 +48,14 @@ namespace UnityEngine
 		// Back to a fresh engine (the start and the tests use one per run).
 		internal static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
 			objects.Clear();
+			UIToggle.list.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();

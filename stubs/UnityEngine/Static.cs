@@ -334,6 +334,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			loaded.Clear();
+			registered.Clear();
 		}
 
 		internal static void Register(string path, Func<Object> make)

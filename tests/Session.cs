@@ -1,0 +1,58 @@
+// Runs the start as a player does, on a fresh data folder: the tests' one helper.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	internal sealed class Session
+	{
+		internal readonly string data;
+		internal readonly StringWriter output = new StringWriter();
+		internal readonly Runner runner;
+
+		// A fresh engine on the data folder (a new one unless given); PlayerPrefs may be set before Boot.
+		internal Session(string data = null)
+		{
+			this.data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			runner = new Runner(this.data, output);
+		}
+
+		internal Session Boot(string scene = Scenes.Boot)
+		{
+			runner.Boot(scene);
+			Run("wait 0.2");
+			return this;
+		}
+
+		internal static Session Started(string data = null)
+		{
+			return new Session(data).Boot();
+		}
+
+		// Runs the commands, one a line, and gives what they printed.
+		internal string Run(params string[] lines)
+		{
+			int from = output.GetStringBuilder().Length;
+			foreach (string line in lines)
+				runner.Execute(line);
+			return output.ToString().Substring(from);
+		}
+
+		internal static GameObject Find(string path)
+		{
+			return GameObject.Find(path);
+		}
+
+		internal static T Get<T>(string path) where T : Component
+		{
+			GameObject go = GameObject.Find(path);
+			Assert.True(go != null, "no active object at " + path);
+			return go.GetComponent<T>();
+		}
+	}
+}
