@@ -34,9 +34,9 @@ namespace Tests
 			s.Run("wait 1.5");
 			Assert.Equal(Scenes.StoryBoard, Engine.loadedScene);
 			Assert.Null(Session.Find("NewStartAnim"));
-			string end = s.Run("wait 14");
-			Assert.Equal(Scenes.Load, Engine.loadedScene);
-			Assert.Contains("Scene 'Game' couldn't be loaded", end);
+			Assert.True(s.WaitFor(() => Engine.loadedScene == Scenes.Load, 14f));
+			Assert.Equal(LTLocalization.GetText("把犯人和战俘扔进沙漠是当地的风俗"), Session.Get<UILabel>("UI Root/Tip").text);
+			Assert.True(s.WaitFor(() => Engine.loadedScene == Scenes.Game, 3f));
 		}
 
 		[Fact]
@@ -77,9 +77,10 @@ namespace Tests
 			File.WriteAllText(GameDataManager.GetDataPath() + "/" + GameDataManager.dataFileName, "<GameData />");
 			s = Session.Started(s.data);
 			Assert.NotNull(Session.Find("Continue/Light"));
-			string log = s.Run("click StartMenu/Continue", "wait 2");
-			Assert.Contains("Scene 'Game' couldn't be loaded", log);
+			s.Run("click StartMenu/Continue", "wait 1");
 			Assert.Equal(Scenes.Load, Engine.loadedScene);
+			s.Run("wait 1.5");
+			Assert.Equal(Scenes.Game, Engine.loadedScene);
 		}
 
 		[Fact]

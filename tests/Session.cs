@@ -43,6 +43,18 @@ namespace Tests
 			return output.ToString().Substring(from);
 		}
 
+		// Lets frames run until the condition holds, at most the given seconds; tells whether it came.
+		internal bool WaitFor(Func<bool> condition, float seconds)
+		{
+			for (float t = 0f; t < seconds; t += Runner.FrameTime)
+			{
+				if (condition())
+					return true;
+				runner.Frames(1);
+			}
+			return condition();
+		}
+
 		internal static GameObject Find(string path)
 		{
 			return GameObject.Find(path);

@@ -55,6 +55,7 @@ namespace UnityEngine
 					c.destroyed = true;
 			}
 			objects.Clear();
+			touching.Clear();
 			UIToggle.list.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
@@ -591,6 +592,7 @@ namespace UnityEngine
 			}
 			foreach (Action<float> hook in frameHooks.ToArray())
 				hook(dt);
+			Triggers();
 			MonoBehaviour[] list = behaviours.ToArray();
 			foreach (MonoBehaviour mb in list)
 			{
@@ -612,6 +614,62 @@ namespace UnityEngine
 					Call(mb, "LateUpdate");
 			EndFrame();
 			frameCount++;
+		}
+
+		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		// An active trigger that overlaps another active collider (boxes from position, scale and size, in x and y)
+		// sends OnTriggerEnter once, then OnTriggerStay each frame, and OnTriggerExit when they part, to both objects.
+		static void Triggers()
+		{
+			List<Collider> colliders = new List<Collider>();
+			foreach (GameObject go in objects)
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+						if (c is Collider && ((Collider)c).enabled && !c.destroyed)
+							colliders.Add((Collider)c);
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			foreach (Collider trigger in colliders)
+			{
+				if (!trigger.isTrigger)
+					continue;
+				foreach (Collider other in colliders)
+					if (other != trigger && other.gameObject != trigger.gameObject && Overlap(trigger, other))
+						now.Add((trigger, other));
+			}
+			foreach ((Collider, Collider) pair in now)
+			{
+				string message = touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
+				Touch(pair.Item1, pair.Item2, message);
+			}
+			foreach ((Collider, Collider) pair in touching)
+				if (!now.Contains(pair) && pair.Item1 && pair.Item2)
+					Touch(pair.Item1, pair.Item2, "OnTriggerExit");
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+
+		static void Touch(Collider trigger, Collider other, string message)
+		{
+			if (trigger.gameObject.activeInHierarchy)
+				SendMessage(trigger.gameObject, message, other, true, SendMessageOptions.DontRequireReceiver);
+			if (other.gameObject.activeInHierarchy && trigger)
+				SendMessage(other.gameObject, message, trigger, true, SendMessageOptions.DontRequireReceiver);
+		}
+
+		static bool Overlap(Collider a, Collider b)
+		{
+			Vector3 pa = a.transform.position, pb = b.transform.position;
+			Vector3 ea = Extents(a), eb = Extents(b);
+			return Math.Abs(pa.x - pb.x) <= ea.x + eb.x && Math.Abs(pa.y - pb.y) <= ea.y + eb.y;
+		}
+
+		static Vector3 Extents(Collider c)
+		{
+			BoxCollider box = c as BoxCollider;
+			Vector3 size = box != null ? box.size : Vector3.one;
+			Vector3 s = Vector3.Scale(c.transform.lossyScale, size) * 0.5f;
+			return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
 		}
 
 		static bool Live(MonoBehaviour mb)

@@ -1,0 +1,193 @@
+// What the road places in the "Game" scene: event points, NPCs and enemies, pick-ups, big and story events, the
+// road sign of a world change, registered for the Resources paths the code loads them from.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	internal static partial class Scenes
+	{
+		static bool[] AllWorlds()
+		{
+			return new[] { true, true, true, true };
+		}
+
+		static EventPrefabData Placed(string name, int yPos, bool isEnemy = false)
+		{
+			EventPrefabData d = new EventPrefabData();
+			d.eventName = name;
+			d.yPos = yPos;
+			d.isEnemy = isEnemy;
+			d.worldLimit = AllWorlds();
+			return d;
+		}
+
+		// An event point on the road: its name, description and choices.
+		static GameObject EventPoint(string name, string describe, params EventChoice[] choices)
+		{
+			GameObject go = Sprite(name, null, name, true, 200, 200).gameObject;
+			go.tag = "EventPoint";
+			go.AddComponent<BoxCollider>().size = new Vector3(200f, 200f, 1f);
+			EventPointData point = go.AddComponent<EventPointData>();
+			point.eventName = name;
+			point.baseDescribe = new[] { describe };
+			point.eventChoices = choices;
+			point.meetFuc = string.Empty;
+			point.meetPlayerSpeak = string.Empty;
+			point.firstRandomLittleEventID = new List<int>();
+			point.middleRandomLittleEventID = new List<int>();
+			point.lastRandomLittleEventID = new List<int>();
+			point.littleEventList = new int[0];
+			point.forceStop = true;
+			return go;
+		}
+
+		static void RoadEvent(string name, Func<GameObject> build)
+		{
+			Resource("WorldEventPrefab/" + name, () => { GameObject go = build(); BlankArt(go); return go; });
+		}
+
+		// A person on the road: a Spine figure with the animations the scripts play, its stats and lines.
+		static GameObject Person(string name, bool enemy, params EventChoice[] choices)
+		{
+			GameObject go = EventPoint(name, enemy ? "一个不怀好意的人" : "一个路人", choices);
+			go.GetComponent<EventPointData>().forceStop = enemy;
+			NPC npc = go.AddComponent<NPC>();
+			npc.NPCName = name;
+			npc.isEnemy = enemy;
+			npc.keepAnimName = string.Empty;
+			npc.strRange = new[] { 2, 4 };
+			npc.aglRange = new[] { 2, 4 };
+			npc.inteRange = new[] { 2, 4 };
+			npc.conRange = new[] { 2, 4 };
+			npc.maxHpRange = new[] { 40, 60 };
+			npc.damageRange = new[] { 3, 6 };
+			npc.weaponIdRandomRange = new int[0];
+			npc.inventoryItemID = new int[0];
+			npc.weaponEquipID = -1;
+			npc.headEquipID = npc.bodyEquipID = npc.sideEquipID = -1;
+			npc.attackSpeed = 1f;
+			npc.attackAcc = 70;
+			npc.NPCSpeed = 50f;
+			npc.moveRange = 100;
+			npc.NPCExp = 10;
+			npc.attackEventName = "Attack";
+			npc.NPCTalkText = new[] { enemy ? "把东西交出来！" : "你好，旅行者" };
+			npc.NPCSelfSpeak = new[] { "..." };
+			npc.NPCSelfSpeakTime = 10f;
+			npc.NPCWinTalk = "哈哈";
+			npc.NPCLoseTalk = "饶命";
+			npc.NPCSpeTalks = new List<SpeTalkData>();
+			SkeletonAnimation skeleton = Obj<SkeletonAnimation>("Skeleton", go);
+			foreach (string anim in new[] { "Idle", "Walk", "Happy", "Stop" })
+				skeleton.AddAnimation(anim, 1f);
+			skeleton.AddAnimation("Attack", 0.8f, ("Attack", 0.4f));
+			skeleton.AddAnimation("Hit", 0.4f);
+			skeleton.AddAnimation("Die", 1f);
+			skeleton.AddSlot("left hand item");
+			for (int i = 0; i < 30; i++)
+				skeleton.AddAttachment("left hand item", i.ToString());
+			skeleton.loop = true;
+			skeleton.AnimationName = "Idle";
+			npc.skeletonAnimation = skeleton;
+			return go;
+		}
+
+		static PickupPrefabData Pickup(GameObject prefab)
+		{
+			PickupPrefabData p = new PickupPrefabData();
+			p.pickupPrefab = prefab;
+			p.rateValue = 1;
+			p.worldLimit = AllWorlds();
+			return p;
+		}
+
+		static GameObject PickupPrefab(string name, int itemID, string text = null)
+		{
+			return Prefab(() =>
+			{
+				GameObject go = Sprite(name, null, name, true, 60, 60).gameObject;
+				go.tag = "PickUp";
+				go.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 1f);
+				PickUp pick = go.AddComponent<PickUp>();
+				pick.itemID = itemID;
+				pick.textInfo = text;
+				pick.randomItemIDList = new int[0];
+				pick.endSpriteName = string.Empty;
+				pick.pickUpSpeak = new string[0];
+				return go;
+			});
+		}
+
+		static void RoadContent(GameController gc)
+		{
+			Resource("EventIcon", () =>
+			{
+				GameObject icon = Sprite("EventIcon", null, "放大镜").gameObject;
+				icon.tag = "EventIcon";
+				Tweens(icon, typeof(TweenPosition));
+				icon.AddComponent<UIPlayTween>();
+				DotAnim dots = icon.AddComponent<DotAnim>();
+				dots.enabled = false;
+				dots.dots = new GameObject[3];
+				for (int i = 0; i < 3; i++)
+					dots.dots[i] = Sprite("Dot" + i, icon, "Dot", false).gameObject;
+				return icon;
+			});
+			Resource("EnemyExclam", () => Sprite("EnemyExclam", null, "!").gameObject);
+			Resource("StepSand", () => Sprite("StepSand", null, "StepSand").gameObject);
+
+			RoadEvent("垃圾堆", () => EventPoint("垃圾堆", "一堆被人丢弃的垃圾", Choice("翻找", "SearchGarbage", Attributes.inte, 50, 1)));
+			RoadEvent("水井", () => EventPoint("水井", "一口还能用的水井", Choice("痛饮", "DrinkWell", Attributes.str, 60, 2), Choice("灌水", "LoadWaterWell", Attributes.None, 100, 1)));
+			RoadEvent("废弃的出租车", () => EventPoint("废弃的出租车", "一辆被遗弃的出租车", Choice("搜索", "SearchTaxi", Attributes.inte, 50, 1)));
+			RoadEvent("尸体", () => EventPoint("尸体", "路边倒着一具尸体", Choice("搜索", "SearchDeadBody", Attributes.inte, 60, 1)));
+			RoadEvent("路人", () => Person("路人", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
+			RoadEvent("难民", () => Person("难民", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
+			RoadEvent("强盗", () => Person("强盗", true, Choice("战斗", "StartFightButtonClicked", Attributes.None, 100, 0)));
+			gc.eventPrefabData = new List<EventPrefabData>
+			{
+				Placed("垃圾堆", -150), Placed("水井", -120), Placed("废弃的出租车", -150), Placed("尸体", -170),
+				Placed("垃圾堆", -150), Placed("废弃的出租车", -150), Placed("垃圾堆", -150)
+			};
+			gc.NPCPrefabData = new List<EventPrefabData>();
+			for (int i = 0; i < 7; i++)
+				gc.NPCPrefabData.Add(Placed(i % 2 == 0 ? "路人" : "难民", -160));
+			gc.enemyPrefabData = new List<EventPrefabData> { Placed("强盗", -160, true), Placed("强盗", -160, true), Placed("强盗", -160, true) };
+
+			gc.bigEventPrefabs = new List<BigEventPrefabData>();
+			for (int i = 0; i < 16; i++)
+			{
+				BigEventPrefabData big = new BigEventPrefabData();
+				big.bigEventName = "大事件" + i;
+				big.yPos = -150;
+				gc.bigEventPrefabs.Add(big);
+				string name = big.bigEventName;
+				Resource("BigEventPrefabs/" + name, () =>
+				{
+					GameObject go = EventPoint(name, "前方发生了大事", Choice("离开", "BigEventFinished", Attributes.None, 100, 1));
+					BlankArt(go);
+					return go;
+				});
+			}
+			gc.storyEventPrefabs = new List<GameObject>();
+			gc.storyEventPrefabData = new List<StoryEventPrefabData>();
+
+			gc.paperPrefab = PickupPrefab("Paper", -1, "纸条");
+			gc.mooncakePrefab = PickupPrefab("Mooncake", -41);
+			gc.pickupPrefabs = new List<PickupPrefabData> { Pickup(PickupPrefab("Bottle", 201)), Pickup(PickupPrefab("Bread", 200)) };
+			gc.randomPaperRate = 0.05f;
+			gc.randomCakeBookRate = 0f;
+			gc.spePolicePrefab = Prefab(() => Person("警察", true));
+			gc.speISPrefab = Prefab(() => Person("武装分子", true));
+			gc.worldChangePrefab = Prefab(() =>
+			{
+				GameObject sign = EventPoint("路标", "通往下一个地区的路标");
+				SkeletonAnimation roadSign = Obj<SkeletonAnimation>("RoadSign", sign);
+				roadSign.AddAnimation("animation", 1f);
+				return sign;
+			});
+		}
+	}
+}
