@@ -110,6 +110,7 @@ namespace Host
 			gc.weaponDate = Weapons();
 			gc.foodDate = Foods();
 			gc.partDate = Parts();
+			gc.canSave = true;
 			gc.timeScale = 1;
 			gc.scrollSpeed = 100f;
 			gc.speedPerMin = 1f;

@@ -143,13 +143,30 @@ namespace Host
 			RoadEvent("水井", () => EventPoint("水井", "一口还能用的水井", Choice("痛饮", "DrinkWell", Attributes.str, 60, 2), Choice("灌水", "LoadWaterWell", Attributes.None, 100, 1)));
 			RoadEvent("废弃的出租车", () => EventPoint("废弃的出租车", "一辆被遗弃的出租车", Choice("搜索", "SearchTaxi", Attributes.inte, 50, 1)));
 			RoadEvent("尸体", () => EventPoint("尸体", "路边倒着一具尸体", Choice("搜索", "SearchDeadBody", Attributes.inte, 60, 1)));
+			RoadEvent("沙漠村庄", () =>
+			{
+				GameObject village = EventPoint("沙漠村庄", "几间土房子围成的村庄", Choice("搜索", "SearchGarbage", Attributes.inte, 50, 1));
+				VillageBuilder builder = village.AddComponent<VillageBuilder>();
+				builder.houseMaxNum = 5;
+				builder.houseObjects = new List<GameObject>();
+				for (int i = 0; i < 5; i++)
+					builder.houseObjects.Add(Sprite("House" + i, village, "house0", false, 150, 120).gameObject);
+				return village;
+			});
+			RoadEvent("收音机", () =>
+			{
+				GameObject radio = EventPoint("收音机", "一台还在响的收音机", Choice("离开", "ShowLeaveButton", Attributes.None, 100, 1));
+				radio.AddComponent<AudioSource>();
+				radio.AddComponent<RadioController>();
+				return radio;
+			});
 			RoadEvent("路人", () => Person("路人", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
 			RoadEvent("难民", () => Person("难民", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
 			RoadEvent("强盗", () => Person("强盗", true, Choice("战斗", "StartFightButtonClicked", Attributes.None, 100, 0)));
 			gc.eventPrefabData = new List<EventPrefabData>
 			{
 				Placed("垃圾堆", -150), Placed("水井", -120), Placed("废弃的出租车", -150), Placed("尸体", -170),
-				Placed("垃圾堆", -150), Placed("废弃的出租车", -150), Placed("垃圾堆", -150)
+				Placed("沙漠村庄", -120), Placed("收音机", -160), Placed("垃圾堆", -150)
 			};
 			gc.NPCPrefabData = new List<EventPrefabData>();
 			for (int i = 0; i < 7; i++)
@@ -171,8 +188,20 @@ namespace Host
 					return go;
 				});
 			}
-			gc.storyEventPrefabs = new List<GameObject>();
-			gc.storyEventPrefabData = new List<StoryEventPrefabData>();
+			// The first green land ends the opening: meeting it allows saving.
+			gc.storyEventPrefabs = new List<GameObject> { Prefab(() =>
+			{
+				GameObject green = EventPoint("绿洲", "一片难得的绿洲", Choice("痛饮", "DrinkGreenLand", Attributes.None, 100, 2));
+				green.GetComponent<EventPointData>().meetFuc = "FirstGreenLandFinished";
+				BlankArt(green);
+				return green;
+			}) };
+			StoryEventPrefabData greenLand = new StoryEventPrefabData();
+			greenLand.storyEventPrefabID = 0;
+			greenLand.yPos = -150;
+			greenLand.worldLimit = 0;
+			greenLand.startDistance = greenLand.endDistance = 30f;
+			gc.storyEventPrefabData = new List<StoryEventPrefabData> { greenLand };
 
 			gc.paperPrefab = PickupPrefab("Paper", -1, "纸条");
 			gc.mooncakePrefab = PickupPrefab("Mooncake", -41);

@@ -162,6 +162,7 @@ namespace Host
 			gc.gameOverUI = gameOver;
 			gc.endGameUI = Panel("EndGameUI", root, false);
 			GameObject sureLeave = Panel("SureLeaveMenu", root, false);
+			Label("Text", sureLeave).gameObject.AddComponent<ChangeTextByGreenLand>().gameController = gc;
 			GameButton("Sure", sureLeave, gc.SureLeaveButtonClicked);
 			GameButton("NotSure", sureLeave, gc.NotSureLeaveButtonClicked);
 			gc.sureLeaveMenu = sureLeave;
