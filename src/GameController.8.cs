@@ -683,7 +683,8 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[3];
 		for (int i = 0; i < 3; i++)
 		{
-			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = default(EventChoice);
+			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
+			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("交谈");
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].callSpeFuc = "TalkNPC";
@@ -713,7 +714,8 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[4];
 		for (int i = 0; i < 4; i++)
 		{
-			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = default(EventChoice);
+			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
+			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("问题");
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].callSpeFuc = "TalkNPC";
@@ -738,7 +740,8 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[4];
 		for (int i = 0; i < 4; i++)
 		{
-			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = default(EventChoice);
+			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
+			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("问题");
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].callSpeFuc = "TalkNPC";
@@ -759,7 +762,8 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[4];
 		for (int i = 0; i < 4; i++)
 		{
-			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = default(EventChoice);
+			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
+			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("问题");
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].callSpeFuc = "TalkNPC";

@@ -88,6 +88,8 @@ namespace Host
 			player.playerBuffs = new List<Buff>();
 			player.buffInfos = BuffInfos();
 			player.attackSpeed = 1f;
+			player.minAttack = 3f;
+			player.maxAttack = 6f;
 			player.baseAcc = 80f;
 
 			GameController gc = Obj<GameController>("GameController", null, true, "GameController");
@@ -154,6 +156,7 @@ namespace Host
 
 			EventData eventData = control.AddComponent<EventData>();
 			eventData.littleEventData = LittleEvents();
+			HouseEvents(gc, world, eventData);
 			EnvironmentController environment = control.AddComponent<EnvironmentController>();
 			environment.weathers = Weathers(world);
 			environment.nowWeather = environment.weathers[0];
@@ -244,9 +247,11 @@ namespace Host
 			hero.AddAnimation("Crit", 0.8f, ("Attack", 0.4f));
 			hero.AddAnimation("Miss", 0.6f, ("Miss", 0.3f));
 			hero.AddAnimation("Hit", 0.4f);
-			hero.AddAnimation("Defence", 0.8f, ("Defencestat", 0.1f), ("Defenceend", 0.7f));
+			hero.AddAnimation("Defence1", 0.8f, ("Defencestat", 0.1f), ("Defenceend", 0.7f));
+			hero.AddAnimation("Defence2", 0.8f, ("Defencestat", 0.1f), ("Defenceend", 0.7f));
 			hero.AddAnimation("Die", 1.5f);
 			hero.AddBone("bone15");
+			BoneRoot(hero);
 			hero.AddSlot("left hand item");
 			for (int i = 0; i < 30; i++)
 				hero.AddAttachment("left hand item", i.ToString());

@@ -23,8 +23,8 @@ namespace Host
 				w.eventRate = 0.6f;
 				w.NPCRate = 0.3f;
 				w.enemyRate = 0.2f;
-				w.worldHouseID = new[] { 0 };
-				w.worldHouseRate = 0f;
+				w.worldHouseID = new[] { 7 };
+				w.worldHouseRate = 0.15f;
 				w.worldNearDecorationNum = 1;
 				w.worldNearDecorationYPos = -200;
 				w.worldMiddleDecorationYPosMin = 0;
@@ -57,7 +57,7 @@ namespace Host
 				w.equipType = i < 20 ? 0 : 1 + i % 3;
 				w.mainMinNum = 1 + i / 4;
 				w.mainMaxNum = 3 + i / 3;
-				w.sideNum = 0;
+				w.sideNum = w.equipType == 0 ? 70 : 0;
 				w.weaponSpeed = 1f;
 				w.mainAttriEff = 1;
 				w.attackSound = Sounds("Sound/Attack");
@@ -119,6 +119,8 @@ namespace Host
 			table[3].name = "硬币";
 			table[4].name = "草";
 			table[26].name = "撬锁器";
+			table[5].name = "玩具车";
+			table[5].isToy = true;
 			table[27].name = "路障";
 			return table;
 		}

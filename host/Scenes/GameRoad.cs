@@ -63,6 +63,7 @@ namespace Host
 			npc.inteRange = new[] { 2, 4 };
 			npc.conRange = new[] { 2, 4 };
 			npc.maxHpRange = new[] { 40, 60 };
+			npc.useDamageRange = true;
 			npc.damageRange = new[] { 3, 6 };
 			npc.weaponIdRandomRange = new int[0];
 			npc.inventoryItemID = new int[0];
@@ -80,18 +81,7 @@ namespace Host
 			npc.NPCWinTalk = "哈哈";
 			npc.NPCLoseTalk = "饶命";
 			npc.NPCSpeTalks = new List<SpeTalkData>();
-			SkeletonAnimation skeleton = Obj<SkeletonAnimation>("Skeleton", go);
-			foreach (string anim in new[] { "Idle", "Walk", "Happy", "Stop" })
-				skeleton.AddAnimation(anim, 1f);
-			skeleton.AddAnimation("Attack", 0.8f, ("Attack", 0.4f));
-			skeleton.AddAnimation("Hit", 0.4f);
-			skeleton.AddAnimation("Die", 1f);
-			skeleton.AddSlot("left hand item");
-			for (int i = 0; i < 30; i++)
-				skeleton.AddAttachment("left hand item", i.ToString());
-			skeleton.loop = true;
-			skeleton.AnimationName = "Idle";
-			npc.skeletonAnimation = skeleton;
+			npc.skeletonAnimation = PersonSkeleton(go);
 			return go;
 		}
 
@@ -163,14 +153,19 @@ namespace Host
 			RoadEvent("路人", () => Person("路人", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
 			RoadEvent("难民", () => Person("难民", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
 			RoadEvent("强盗", () => Person("强盗", true, Choice("战斗", "StartFightButtonClicked", Attributes.None, 100, 0)));
+			TalkEvents();
+			AirRaidEvent();
+			// Index 6 is the dead refugee a house room may hold; 7 the house, placed only as a world's house.
 			gc.eventPrefabData = new List<EventPrefabData>
 			{
 				Placed("垃圾堆", -150), Placed("水井", -120), Placed("废弃的出租车", -150), Placed("尸体", -170),
-				Placed("沙漠村庄", -120), Placed("收音机", -160), Placed("垃圾堆", -150)
+				Placed("沙漠村庄", -120), Placed("收音机", -160), Placed("尸体", -170), Placed("民房", -100),
+				Placed("木箱", -170), Placed("大木箱", -170), Placed("空袭", -150)
 			};
+			gc.eventPrefabData[7].worldLimit = new bool[4];
 			gc.NPCPrefabData = new List<EventPrefabData>();
-			for (int i = 0; i < 7; i++)
-				gc.NPCPrefabData.Add(Placed(i % 2 == 0 ? "路人" : "难民", -160));
+			foreach (string name in new[] { "难民", "路人", "路人", "难民儿童", "乞丐", "壮壮", "路人", "老师", "KING", "陌生人" })
+				gc.NPCPrefabData.Add(Placed(name, -160));
 			gc.enemyPrefabData = new List<EventPrefabData> { Placed("强盗", -160, true), Placed("强盗", -160, true), Placed("强盗", -160, true) };
 
 			gc.bigEventPrefabs = new List<BigEventPrefabData>();

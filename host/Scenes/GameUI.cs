@@ -32,7 +32,7 @@ namespace Host
 		{
 			GameObject gameUI = Obj("GameUI", root);
 			gc.GameUI = gameUI;
-			Panel("WrestUI", gameUI, false);
+			MiniGameUI(gameUI, gc);
 			GameObject describe = Obj("DescribePanel", gameUI);
 			Label("Name", Obj("SimpleDescribe", describe));
 			start.forGroundPanel = gc.forGroundPanel = Obj("ForGroundPanel", gameUI);
@@ -75,6 +75,8 @@ namespace Host
 			gc.restButton = GameButton("RestButton", hud, gc.StartRest).gameObject;
 			UIButton item = GameButton("ItemButton", hud, null);
 			Sprite("NoItem", item.gameObject, "NoItem", false);
+			Tweens(item.gameObject, typeof(TweenScale));
+			item.gameObject.AddComponent<UIPlayTween>();
 			gc.itemButton = item.gameObject;
 			gc.hudButton = GameButton("HudButton", hud, null).gameObject;
 			gc.upgradeButton = GameButton("UpgradeButton", hud, null).gameObject;
@@ -118,7 +120,8 @@ namespace Host
 			// The same button enters a house or, at a point with little events, goes on to the next one.
 			indoor.onClick.Add(() =>
 			{
-				if (gc.nowEventObject != null && gc.nowEventObject.GetComponent<EventPointData>().maxRandomLittleEventNum > 0)
+				EventPointData point = gc.nowEventObject == null ? null : gc.nowEventObject.GetComponent<EventPointData>();
+				if (point != null && point.maxRandomLittleEventNum > 0 && !point.haveIndoorScene)
 					gc.NextLittleEvent();
 				else
 					gc.GoIndoorScene();
@@ -127,7 +130,8 @@ namespace Host
 			Label("Label", indoor.gameObject);
 			Sprite("Angel", indoor.gameObject, "Angel", false);
 			gc.indoorButton = indoor.gameObject;
-			gc.leaveButton = GameButton("IndoorLeaveButton", speMenu, null, false).gameObject;
+			gc.leaveButton = GameButton("IndoorLeaveButton", speMenu, gc.LeaveIndoorScene, false).gameObject;
+			Tweens(gc.leaveButton, typeof(TweenScale));
 			gc.roomTopPanel = Obj("RoomTopPanel", gameUI, false);
 			gc.indoorLabel = Label("IndoorLabel", gc.roomTopPanel);
 
@@ -173,11 +177,7 @@ namespace Host
 			gc.jobunlockUI = unlock;
 
 			// Talk, trade and other panels the road's events open.
-			GameObject npcUI = Obj("NPCUI", gameUI);
-			GameObject npcUIObject = Obj("NPCUIObject", npcUI, false);
-			foreach (string label in new[] { "hpPer", "enemyInfo", "enemyDetail", "NPCname", "DangerText" })
-				Label(label, npcUIObject);
-			gc.NPCUI = npcUI;
+			gc.NPCUI = NPCInfoPanel(gameUI);
 			gc.NPCTalkUI = Prefab(() =>
 			{
 				GameObject bubble = Sprite("NPCTalkUI", null, "TalkBubble").gameObject;
@@ -197,7 +197,10 @@ namespace Host
 			gc.NPCGambleItem = Panel("NPCGambleItem", gc.NPCGambleUI);
 			gc.paperUI = Panel("PaperUI", gameUI, false);
 			gc.postCardUI = Panel("PostCardUI", gameUI, false);
-			gc.verySpeTalkUI = Panel("VerySpeTalkUI", root, false);
+			Label("CardText", gc.postCardUI);
+			Label("CardContent", gc.postCardUI);
+			Obj<BoxCollider>("Close", gc.postCardUI).gameObject.AddComponent<ClosePostCard>();
+			gc.verySpeTalkUI = VerySpeTalkPanel(root);
 			gc.fullVersionMenu = Panel("FullVersionMenu", root, false);
 			gc.adMenu = Panel("ADMenu", root, false);
 			gc.adText = Label("ADText", gc.adMenu);
@@ -206,13 +209,8 @@ namespace Host
 			gc.ADTVPrefab = Prefab(() => Sprite("ADTV", null, "TV").gameObject);
 			player.playerTalkUI = TalkBubble("PlayerTalkUI", gameUI, player.gameObject);
 			player.levelUpUI = Panel("LevelUpUI", gameUI, false);
-			player.damageTextPrefab = gc.damageTextPrefab = Prefab(() =>
-			{
-				GameObject text = Label("DamageText", null).gameObject;
-				text.AddComponent<DestroyAfterTime>().lifeTime = 1f;
-				return text;
-			});
-			player.getitemUIPrefab = Prefab(() => Sprite("GetItemUI", null).gameObject);
+			player.damageTextPrefab = gc.damageTextPrefab = DamageText();
+			player.getitemUIPrefab = Prefab(() => Obj<GetItemUI>("GetItemUI").gameObject.AddComponent<UISprite>().gameObject);
 			player.roadBlockPrefab = Prefab(() => Sprite("RoadBlock", null, "RoadBlock").gameObject);
 
 			// The bag, status and fight menus (their contents come with their own jobs).
@@ -231,17 +229,7 @@ namespace Host
 				return buff;
 			});
 			buffGrid.buffScale = Vector3.one;
-			gc.atkMenu = Panel("AtkMenu", gameUI, false);
-			gc.startFightButton = GameButton("StartFightButton", gameUI, null, false).gameObject;
-			gc.startFightAnim = Obj<SkeletonAnimation>("StartFightAnim", gc.startFightButton);
-			gc.startFightAnim.AddAnimation("animation", 1f);
-			gc.sureStartFightMenu = Panel("SureStartFightMenu", gameUI, false);
-			gc.fightChoice = Panel("FightChoice", gameUI, false);
-			gc.fightButton = new GameObject[0];
-			gc.atkInfoText = new UILabel[4];
-			for (int i = 0; i < 4; i++)
-				gc.atkInfoText[i] = Label("AtkInfo" + i, gc.fightChoice);
-			gc.critIcon = Panel("CritIcon", gameUI, false);
+			FightUI(gameUI, gc, player);
 			gc.medBar = Obj<MedBar>("MedBar", gameUI);
 
 			// Settings in a run.

@@ -277,10 +277,16 @@ public class UIDrawCall : MonoBehaviour
 	}
 }
 
-// Stand-in for NGUI's UIRoot: the height of the virtual screen in UI units.
+// Stand-in for NGUI's UIRoot: the height of the virtual screen in UI units; as NGUI does, it scales its object so
+// that this height spans 2 world units.
 public class UIRoot : MonoBehaviour
 {
 	internal int manualHeight = 720;
+
+	void Awake()
+	{
+		transform.localScale = Vector3.one * (2f / manualHeight);
+	}
 
 	public int activeHeight
 	{
