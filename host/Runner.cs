@@ -55,7 +55,10 @@ namespace Host
 		internal void Frames(int count)
 		{
 			for (int i = 0; i < count && !Quit; i++)
+			{
+				HTTP.UniWeb.Settle();
 				Engine.Step(FrameTime);
+			}
 		}
 
 		internal void Wait(float seconds)
@@ -123,6 +126,9 @@ namespace Host
 						break;
 					case "show":
 						Show(w.Count > 1 ? Find(w[1]) : null);
+						break;
+					case "press":
+						Press(w[1]);
 						break;
 					default:
 						output.WriteLine("unknown command: " + w[0]);
@@ -281,6 +287,19 @@ namespace Host
 				foreach (GameObject go in Engine.ActiveObjects())
 					if (go.transform.parent == null)
 						ShowTree(go, 0);
+			if (root == null)
+				foreach (string item in GUILayout.shown)
+					output.WriteLine("OnGUI " + (item.StartsWith("[") ? item : "\"" + item + "\""));
+		}
+
+		// A tap on a button that a script draws in OnGUI (GUILayout.Button with that text).
+		internal void Press(string text)
+		{
+			if (!GUILayout.shown.Contains("[" + text + "]"))
+				throw new HostException("no OnGUI button " + text);
+			GUILayout.pressed = text;
+			Frames(1);
+			GUILayout.pressed = null;
 		}
 
 		void ShowTree(GameObject go, int depth)

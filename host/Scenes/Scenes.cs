@@ -14,6 +14,7 @@ namespace Host
 			Engine.sceneBuilders[Menu] = BuildMenu;
 			Engine.sceneBuilders[Load] = BuildLoad;
 			Engine.sceneBuilders[StoryBoard] = BuildStoryBoard;
+			RegisterSdkTests();
 		}
 	}
 }

@@ -239,17 +239,16 @@ namespace PELTARO
         }
 
         /// <summary>
-        /// Runs after every empty or failed query answer. A budget that is still 0 or more buys
-        /// another query. Once the count drops below zero, the caller gets a final "OK" with an
-        /// empty list, and no new query is made.
+        /// Runs after every empty or failed query answer inside a retry loop. A budget that is
+        /// still 0 or more buys another query. Once the count drops below zero, the caller gets a
+        /// final "OK" with an empty list, and no new query is made.
         /// </summary>
         private IEnumerator NeedNextAutoQuery(System.Action<string, string, List<IAPDeal>> resultcallback)
         {
             _autoQueryTimes--;
             if (_autoQueryTimes < 0)
             {
-                // Puts the counter back to the idle value -1. A direct public query starts at -1
-                // and would otherwise drift lower with each empty answer.
+                // Puts the counter back to the idle value -1.
                 _autoQueryTimes = -1;
                 //callback
                 if (resultcallback != null)
@@ -277,10 +276,10 @@ namespace PELTARO
                     else if (list != null && resultcallback != null)
                         resultcallback.Invoke("OK", _userid, list);
 
-                    // The caller has already been told about this answer. An empty or null list
-                    // also starts a retry step. Outside an armed retry loop, that step sends one
-                    // more "OK" with an empty list. A non-empty list ends any retry loop.
-                    if (list == null || list.Count <= 0)
+                    // The caller has already been told about this answer. Inside an armed retry
+                    // loop an empty or null list starts a retry step; a direct query is answered
+                    // once. A non-empty list ends any retry loop.
+                    if ((list == null || list.Count <= 0) && _autoQueryTimes >= 0)
                         StartCoroutine(NeedNextAutoQuery(resultcallback));
                     else
                         _autoQueryTimes = -1;

@@ -46,21 +46,19 @@ namespace PELTARO
             s_data = data;
             DoParse(cmd);
             s_data = null;
-            // Resetting s_outputs makes the next Parse build a fresh list when its table has no
-            // "log" key.
+            // The list stays in the caller's table; the next Parse takes it from there.
             s_outputs = null;
         }
 
         private static void AddLog(string s)
         {
-            // The list is stored in the table under "log" on first use; later lines go to
-            // s_outputs, so a "log" key already present in the caller's table is never appended
-            // to.
+            // The list is stored in the table under "log" on first use; a table that already
+            // holds one, from an earlier Parse, gets the new lines appended.
             if (!s_data.ContainsKey("log"))
             {
-                s_outputs = new List<string>();
-                s_data.Add("log", s_outputs);
+                s_data.Add("log", new List<string>());
             }
+            s_outputs = (List<string>)s_data["log"];
             s_outputs.Add(s);
         }
 

@@ -18,6 +18,7 @@ namespace HTTP
 
 		static readonly UniWeb instance = new UniWeb();
 		static readonly HttpClient client = new HttpClient();
+		static readonly List<Task> inFlight = new List<Task>();
 
 		public static UniWeb Instance
 		{
@@ -35,7 +36,7 @@ namespace HTTP
 		public void Send(Request request, Action<Response> callback)
 		{
 			HttpRequestMessage message = BuildMessage(request);
-			Task.Run(async () =>
+			Task task = Task.Run(async () =>
 			{
 				Response response = await Exchange(message);
 				if (callback != null)
@@ -43,6 +44,29 @@ namespace HTTP
 					UnityEngine.Engine.Post(() => callback(response));
 				}
 			});
+			lock (inFlight)
+			{
+				inFlight.Add(task);
+			}
+		}
+
+		/// <summary>
+		/// The start runs frames faster than real time: before a frame it gives the requests in
+		/// flight up to this much real time, so that an answer comes on the next frame, as it
+		/// would from a near server.
+		/// </summary>
+		internal static void Settle(int milliseconds = 5000)
+		{
+			Task[] tasks;
+			lock (inFlight)
+			{
+				inFlight.RemoveAll(t => t.IsCompleted);
+				tasks = inFlight.ToArray();
+			}
+			if (tasks.Length > 0)
+			{
+				Task.WaitAll(tasks, milliseconds);
+			}
 		}
 
 		static async Task<Response> Exchange(HttpRequestMessage message)

@@ -75,6 +75,9 @@ namespace UnityEngine
 			Resources.Reset();
 			PlayerPrefs.Reset();
 			LTLocalization.Reset();
+			GUILayout.shown.Clear();
+			GUILayout.pressed = null;
+			Android.JavaClasses.Reset();
 		}
 
 		internal static void Post(Action action)
@@ -566,7 +569,7 @@ namespace UnityEngine
 			return value;
 		}
 
-		// One frame: posted work, triggers, Start, Update, coroutines, LateUpdate, then destruction and scene loads.
+		// One frame: posted work, triggers, Start, Update, coroutines, LateUpdate, OnGUI, then destruction and scene loads.
 		internal static void Step(float dt)
 		{
 			Time.Advance(dt);
@@ -610,6 +613,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in list)
 				if (mb.started && Live(mb))
 					Call(mb, "LateUpdate");
+			GUILayout.shown.Clear();
+			foreach (MonoBehaviour mb in list)
+				if (mb.started && Live(mb))
+					Call(mb, "OnGUI");
 			EndFrame();
 			frameCount++;
 		}
