@@ -43,13 +43,12 @@ namespace Tests
 			internal List<JsonObject> Logs(string sku)
 			{
 				List<JsonObject> found = new List<JsonObject>();
-				lock (server.logs)
-					foreach (JsonObject log in server.logs.ToArray())
-					{
-						JsonObject data = JsonNode.Parse((string)log["purchasedata"]).AsObject();
-						if ((string)data["sku"] == sku && (string)log["clientid"] == TestUser)
-							found.Add(data);
-					}
+				foreach (JsonObject log in server.Logs())
+				{
+					JsonObject data = JsonNode.Parse((string)log["purchasedata"]).AsObject();
+					if ((string)data["sku"] == sku && (string)log["clientid"] == TestUser)
+						found.Add(data);
+				}
 				return found;
 			}
 
@@ -68,7 +67,9 @@ namespace Tests
 		[Fact]
 		public void AnalyticsReachTheActiveDummyProvider()
 		{
-			Assert.Contains("GA: place holder sdk start a session.", Session.Started().output.ToString());
+			Session menu = Session.Started();
+			Assert.Contains("GA: place holder sdk start a session.", menu.output.ToString());
+			Assert.Contains("GA: place holder sdk log event, name = iapJob", menu.Run("send \"UI Root\" GALog8 5"));
 			Session s = new Session().Boot("GATest");
 			string log = s.Run("send GATest GALog", "send GATest GATransactionLog", "send GATest GAExceptionLog", "send GATest EndSession", "send GATest StartSession");
 			Assert.Contains("GA: place holder sdk log event, name = TestEvent", log);

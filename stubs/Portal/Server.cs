@@ -22,7 +22,7 @@ namespace Portal
 		readonly object gate = new object();
 
 		// Every IAPLogRequest body, in the order they came.
-		internal readonly List<JsonObject> logs = new List<JsonObject>();
+		readonly List<JsonObject> logs = new List<JsonObject>();
 		// Per client id: deals paid and not yet processed, and deals processed (TransactionID, PayItem).
 		readonly Dictionary<string, List<JsonObject>> unprocessed = new Dictionary<string, List<JsonObject>>();
 		readonly Dictionary<string, List<JsonObject>> processed = new Dictionary<string, List<JsonObject>>();
@@ -62,10 +62,10 @@ namespace Portal
 				Deals(unprocessed, clientid).Add(Deal(transactionId, payItem));
 		}
 
-		internal List<JsonObject> Logs(string orderid)
+		internal List<JsonObject> Logs()
 		{
 			lock (gate)
-				return logs.FindAll(l => (string)l["orderid"] == orderid);
+				return new List<JsonObject>(logs);
 		}
 
 		static JsonObject Deal(string transactionId, string payItem)
