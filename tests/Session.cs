@@ -18,6 +18,9 @@ namespace Tests
 		// A fresh engine on the data folder (a new one unless given); PlayerPrefs may be set before Boot.
 		internal Session(string data = null)
 		{
+			// The host names the code calls point at a closed port here, so no test looks beyond this machine.
+			if (Environment.GetEnvironmentVariable("UNIWEB_HOSTS") == null)
+				Environment.SetEnvironmentVariable("UNIWEB_HOSTS", "portal.example=127.0.0.1:9,verify.example=127.0.0.1:9");
 			this.data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			runner = new Runner(this.data, output);
 		}
