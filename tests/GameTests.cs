@@ -69,5 +69,135 @@ namespace Tests
 			Assert.True(Gc.going);
 			Assert.Null(Session.Find("NewStart"));
 		}
+
+		[Fact]
+		public void GoWalksRunRunsGoAgainStopsAndTheRoadComesOnThroughTheTriggers()
+		{
+			Session s = NewRun();
+			float start = Gc.coveredDistance;
+			GameObject firstNear = Gc.backGroundNow[0];
+			s.Run("click HUD/RunButton", "wait 1");
+			Assert.True(Gc.running);
+			Assert.Equal("run", Session.Get<UISprite>("HUD/RunButton").spriteName);
+			Assert.True(s.WaitFor(() => Gc.backGroundNow[0] != firstNear, 30f));
+			Assert.True(Gc.coveredDistance > start);
+			Assert.True(Gc.pickUps.transform.childCount > 0 || Gc.backGroundNext[0].transform.childCount > 0);
+			s.Run("click HUD/RunButton", "click HUD/GoButton", "wait 0.5");
+			Assert.False(Gc.going);
+			float stopped = Gc.coveredDistance;
+			s.Run("wait 1");
+			Assert.Equal(stopped, Gc.coveredDistance);
+			s.Run("click HUD/GoButton");
+			Assert.True(Gc.going);
+		}
+
+		[Fact]
+		public void AnEventHoldsThePlayerAndItsTimedChoiceCountsDown()
+		{
+			Session s = NewRun();
+			GameObject well = Meet("水井");
+			s.Run("wait 0.2");
+			Assert.Equal(well, Gc.nowEventObject);
+			Assert.False(Gc.going);
+			s.Run("click HUD/GoButton");
+			Assert.False(Gc.going);
+			Assert.Equal("2", Session.Get<UILabel>("Button0/Time").text);
+			float water = Hero.water;
+			s.Run("click SpeMenu/Button0");
+			Assert.True(Session.Get<DoingStuff>("StuffUI").totalTime > 0f);
+			s.Run("wait 2");
+			Assert.Equal(0f, Session.Get<DoingStuff>("StuffUI").totalTime);
+			Assert.True(Hero.water > water || Hero.mood < 100f);
+			s.Run("click SpeMenu/Button0", "wait 2");
+			Assert.Contains("can't be clicked", s.Run("click SpeMenu/Button0"));
+			Assert.Equal(0, well.GetComponent<EventPointData>().eventChoices[0].nowLeftTimes);
+		}
+
+		[Fact]
+		public void TheClockRunsStatsDriftPursuersCloseInAndOldFoodRotsAtTheDaysTurn()
+		{
+			Session s = NewRun();
+			GameController gc = Gc;
+			gc.hour = 18;
+			gc.minute = 59f;
+			s.Run("wait 2");
+			Assert.Equal(gc.nightColor, gc.backGroundNow[0].GetComponent<UISprite>().color);
+			gc.day = gc.enemyStartChaseDay;
+			gc.hour = 23;
+			gc.minute = 58f;
+			float pursuit = gc.enemyDistance, food = Hero.food;
+			Hero.GetItem(200, false);
+			Hero.inventoryItem.Find(item => item.itemID == 200).getDayTime[0] = gc.day - 6;
+			s.Run("wait 4");
+			Assert.Equal(0, gc.hour);
+			Assert.Equal(gc.enemyStartChaseDay + 1, gc.day);
+			Assert.True(gc.enemyDistance > pursuit);
+			Assert.True(Hero.haveItem(263));
+			Assert.False(Hero.haveItem(200));
+			Assert.Equal(1, PlayerPrefs.GetInt("ach_TotalGameDay"));
+			s.Run("wait 20");
+			Assert.True(Hero.food < food);
+		}
+
+		[Fact]
+		public void RestingRunsTheClockTenTimesFasterThenHealsByDifficulty()
+		{
+			Session s = NewRun(difficulty: 1);
+			s.Run("click HUD/GoButton");
+			Hero.hp = 50f;
+			float hour = Gc.hour * 60 + Gc.minute;
+			s.Run("click HUD/RestButton", "wait 0.1");
+			Assert.Equal(10f, Time.timeScale);
+			Assert.True(s.WaitFor(() => Time.timeScale == 1f, 5f));
+			Assert.True(Hero.hp > 52f);
+			Assert.True(Gc.hour * 60 + Gc.minute - hour > 30f);
+		}
+
+		[Fact]
+		public void TheRestsGainShrinksWithTheDifficulty()
+		{
+			NewRun(difficulty: 2);
+			Hero.hp = 50f;
+			Gc.SendMessage("RestFinished");
+			Assert.Equal(52f, Hero.hp);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void SavingWaitsForTheFirstGreenLandThenLeavingSavesAndContinueRestores()
+		{
+			Session s = NewRun();
+			Gc.SendMessage("CreateNextBackground", "BackGroundNear");
+			Assert.False(File.Exists(SavePath));
+			s.Run("send GameController FirstGreenLandFinished");
+			Gc.day = 3;
+			Gc.coveredDistance = 120f;
+			s.Run("click HUD/LeaveButton", "click SureLeaveMenu/Sure", "wait 0.5");
+			Assert.True(File.Exists(SavePath));
+			Assert.Equal(Scenes.Menu, Engine.loadedScene);
+			s.Run("click StartMenu/Continue");
+			Assert.True(s.WaitFor(() => Engine.loadedScene == Scenes.Game, 5f));
+			s.Run("wait 0.1");
+			Assert.Equal(3, Gc.day);
+			Assert.Equal(120f, Gc.coveredDistance, 1f);
+			Assert.True(Gc.firstGreenLandFinished);
+		}
+
+		[Fact]
+		public void DeathShowsGameOverDeletesTheSaveAndGoesBackToTheMenu()
+		{
+			Session s = NewRun();
+			Gc.FirstGreenLandFinished();
+			Gc.gameDataManager.Save();
+			Assert.True(File.Exists(SavePath));
+			Hero.hp = 0f;
+			s.Run("wait 0.5");
+			Assert.True(Gc.playerDead);
+			Assert.NotNull(Session.Find("GameOverUI"));
+			Assert.False(File.Exists(SavePath));
+			Assert.Equal(1, PlayerPrefs.GetInt("ach_DeathTime"));
+			s.Run("click GameOverUI/BackToMenu", "wait 0.5");
+			Assert.Equal(Scenes.Menu, Engine.loadedScene);
+		}
 	}
 }

@@ -111,6 +111,8 @@ namespace Host
 			gc.foodDate = Foods();
 			gc.partDate = Parts();
 			gc.canSave = true;
+			// A new run clears it until the first green land; a run loaded from its save has passed it.
+			gc.firstGreenLandFinished = true;
 			gc.timeScale = 1;
 			gc.scrollSpeed = 100f;
 			gc.speedPerMin = 1f;
