@@ -199,5 +199,91 @@ namespace Tests
 			s.Run("click GameOverUI/BackToMenu", "wait 0.5");
 			Assert.Equal(Scenes.Menu, Engine.loadedScene);
 		}
+
+		[Fact]
+		public void WeatherSkyVillageAndRadioFollowTheWorldAndTheHour()
+		{
+			Session s = NewRun();
+			EnvironmentController environment = Gc.GetComponent<EnvironmentController>();
+			environment.nowWeather = environment.weathers[1];
+			s.Run("wait 0.1");
+			Assert.Contains(Hero.playerBuffs, buff => buff.buffID == environment.weathers[1].addBuffID);
+			environment.lastWeatherChangeTime = environment.weatherChangeTime;
+			s.Run("wait 0.1");
+			Assert.Same(environment.weathers[0], environment.nowWeather);
+			Assert.DoesNotContain(Hero.playerBuffs, buff => buff.buffID == environment.weathers[1].addBuffID);
+			Assert.Equal("sun", Session.Get<UISprite>("Sky/Sun").spriteName);
+			Gc.hour = 21;
+			s.Run("wait 0.1");
+			Assert.StartsWith("moon", Session.Get<UISprite>("Sky/Sun").spriteName);
+
+			GameObject village = Meet("沙漠村庄");
+			s.Run("wait 0.1");
+			int houses = village.GetComponentsInChildren<VillageBuilder>()[0].houseObjects.Count(h => h.activeSelf);
+			Assert.InRange(houses, 3, 5);
+			s.Run("click HUD/GoButton", "wait 0.6", "click HUD/GoButton");
+			Meet("收音机");
+			s.Run("wait 0.1");
+			Assert.True(Gc.GetComponent<BGMController>().noBgm);
+			Assert.Equal(0f, Gc.GetComponent<BGMController>().gameBGM.volume);
+		}
+
+		[Fact]
+		public void TheBigMapShowsEachWorldsProgressAndPausesTheClock()
+		{
+			Session s = NewRun();
+			Gc.coveredDistance = Gc.totalDistance * 0.25f * 0.4f;
+			s.Run("click HUD/DistanceUI");
+			Assert.NotNull(Session.Find("BigMap"));
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal("40%", Session.Get<UILabel>("BigMap/World0/Num").text);
+			Assert.Equal("???", Session.Get<UILabel>("BigMap/World1/Label").text);
+			s.Run("click BigMap");
+			Assert.Null(Session.Find("BigMap"));
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void SettingsInARunPauseAndFlipTheirKeys()
+		{
+			Session s = NewRun();
+			Vector3 right = Gc.goButton.transform.localPosition;
+			s.Run("click HUD/SettingButton");
+			Assert.Equal(0f, Time.timeScale);
+			s.Run("click SettingMenu/Sound", "click SettingMenu/EventMark", "click SettingMenu/NoiseEffect", "click SettingMenu/NoColor", "click SettingMenu/LeftRight");
+			foreach (string key in new[] { "soundSetting", "eventMarkSetting", "noiseEffectSetting", "NoColorMode", "leftRightSetting" })
+				Assert.True(PlayerPrefs.GetInt(key) == 1, key);
+			Assert.Equal("开", Session.Get<UISprite>("SettingMenu/NoiseEffect").spriteName);
+			Assert.True(Gc.gameCamera.GetComponent<NoiseEffect>().enabled);
+			Assert.NotEqual(right, Gc.goButton.transform.localPosition);
+			s.Run("click SettingMenu/Close");
+			Assert.Null(Session.Find("SettingMenu"));
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void ATutorialPausesUntilAdvancedAndShowsOnlyOnce()
+		{
+			Session s = NewRun(tutorials: true, intro: false);
+			Assert.True(s.WaitFor(() => Session.Find("TutorialUI") != null, 20f));
+			Assert.Equal(0f, Time.timeScale);
+			s.Run("wait 1", "click TutorialUI");
+			Assert.Null(Session.Find("TutorialUI"));
+			Assert.Equal(1, PlayerPrefs.GetInt("Tutorial10Finished"));
+			Assert.Equal(1f, Time.timeScale);
+			Gc.gameTutorial.MainTutorialStart(10);
+			Assert.Null(Session.Find("TutorialUI"));
+		}
+
+		[Fact]
+		public void WalkingFarEnoughUnlocksAJobAndCountsTheDistance()
+		{
+			Session s = NewRun();
+			PlayerPrefs.SetFloat("Distance", 649.9f);
+			Assert.True(s.WaitFor(() => Session.Find("JobunlockUI") != null, 10f));
+			Assert.Contains(Enumerable.Range(3, 7), job => PlayerPrefs.GetInt(job.ToString()) == 1);
+			Assert.True(PlayerPrefs.GetFloat("ach_TotalDistance") > 0f);
+			Assert.Contains(LTLocalization.GetText("解锁了新职业"), Session.Get<UILabel>("JobunlockUI/JobunlockText").text);
+		}
 	}
 }

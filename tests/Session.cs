@@ -23,6 +23,7 @@ namespace Tests
 				Environment.SetEnvironmentVariable("UNIWEB_HOSTS", "portal.example=127.0.0.1:9,verify.example=127.0.0.1:9");
 			this.data = data ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			runner = new Runner(this.data, output);
+			UnityEngine.Random.generator = new System.Random(1);
 		}
 
 		internal Session Boot(string scene = Scenes.Boot)

@@ -73,10 +73,10 @@ namespace Host
 			run.GetComponent<UISprite>().spriteName = "walk";
 			run.onClick.Add(() => gc.RunButtonClicked(run.GetComponent<UISprite>()));
 			gc.restButton = GameButton("RestButton", hud, gc.StartRest).gameObject;
-			UIButton item = GameButton("ItemButton", hud, null);
+			UIButton item = GameButton("ItemButton", hud, gc.ItemButtonClicked);
 			Sprite("NoItem", item.gameObject, "NoItem", false);
 			gc.itemButton = item.gameObject;
-			gc.hudButton = GameButton("HudButton", hud, null).gameObject;
+			gc.hudButton = GameButton("HudButton", hud, gc.HudButtonClicked).gameObject;
 			gc.upgradeButton = GameButton("UpgradeButton", hud, null).gameObject;
 			gc.mapButton = GameButton("MapButton", hud, null).gameObject;
 			gc.timeScaleButton = GameButton("TimeScaleButton", hud, null).gameObject;
@@ -247,6 +247,7 @@ namespace Host
 			// Settings in a run.
 			GameObject settings = Panel("SettingMenu", root, false);
 			SettingMenu setting = settings.AddComponent<SettingMenu>();
+			settings.AddComponent<SelectOnActive>();
 			setting.soundSlider = Obj<UISlider>("SoundSlider", settings);
 			GameObject thumb = Sprite("Thumb", setting.soundSlider.gameObject, "Thumb").gameObject;
 			thumb.AddComponent<BoxCollider>();
