@@ -40,7 +40,7 @@ namespace Host
 			point.middleRandomLittleEventID = new List<int>();
 			point.lastRandomLittleEventID = new List<int>();
 			point.littleEventList = new int[0];
-			point.forceStop = true;
+			point.forceStop = false;
 			return go;
 		}
 

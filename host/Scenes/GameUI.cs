@@ -74,6 +74,8 @@ namespace Host
 			run.onClick.Add(() => gc.RunButtonClicked(run.GetComponent<UISprite>()));
 			gc.restButton = GameButton("RestButton", hud, gc.StartRest).gameObject;
 			UIButton item = GameButton("ItemButton", hud, gc.ItemButtonClicked);
+			Tweens(item.gameObject, typeof(TweenScale));
+			item.gameObject.AddComponent<UIPlayTween>();
 			Sprite("NoItem", item.gameObject, "NoItem", false);
 			gc.itemButton = item.gameObject;
 			gc.hudButton = GameButton("HudButton", hud, gc.HudButtonClicked).gameObject;
@@ -212,7 +214,12 @@ namespace Host
 				text.AddComponent<DestroyAfterTime>().lifeTime = 1f;
 				return text;
 			});
-			player.getitemUIPrefab = Prefab(() => Sprite("GetItemUI", null).gameObject);
+			player.getitemUIPrefab = Prefab(() =>
+			{
+				GameObject got = Sprite("GetItemUI", null).gameObject;
+				got.AddComponent<GetItemUI>();
+				return got;
+			});
 			player.roadBlockPrefab = Prefab(() => Sprite("RoadBlock", null, "RoadBlock").gameObject);
 
 			// The bag, status and fight menus (their contents come with their own jobs).
