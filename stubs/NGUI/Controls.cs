@@ -3,6 +3,16 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+// NGUI's EventDelegate.Execute: runs, in order, the handlers the scene wired to a control.
+internal static class EventDelegate
+{
+	internal static void Execute(List<Action> handlers)
+	{
+		foreach (Action a in handlers.ToArray())
+			a();
+	}
+}
+
 // Base of NGUI's controls that hold widgets.
 public abstract class UIWidgetContainer : MonoBehaviour
 {
@@ -152,8 +162,7 @@ public class UIButton : UIButtonColor
 	void OnClick()
 	{
 		if (isEnabled)
-			foreach (Action a in onClick.ToArray())
-				a();
+			EventDelegate.Execute(onClick);
 	}
 }
 
@@ -192,8 +201,7 @@ public class UIToggle : UIWidgetContainer
 		current = this;
 		try
 		{
-			foreach (Action a in onChange.ToArray())
-				a();
+			EventDelegate.Execute(onChange);
 		}
 		finally
 		{
@@ -242,8 +250,7 @@ public class UIPopupList : UIWidgetContainer
 			current = this;
 			try
 			{
-				foreach (Action a in onChange.ToArray())
-					a();
+				EventDelegate.Execute(onChange);
 			}
 			finally
 			{

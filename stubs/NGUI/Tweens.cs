@@ -95,8 +95,7 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = mFactor < 0f ? 0f : (mFactor > 1f ? 1f : mFactor);
 			Sample(mFactor);
 			enabled = false;
-			foreach (Action a in onFinished.ToArray())
-				a();
+			EventDelegate.Execute(onFinished);
 		}
 		else
 		{
