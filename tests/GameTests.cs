@@ -68,6 +68,7 @@ namespace Tests
 			Assert.Contains(Hero.inventoryItem, item => item.itemID == 402);
 			Assert.True(Gc.going);
 			Assert.Null(Session.Find("NewStart"));
+			Assert.Contains("name = newGame", s.output.ToString());
 		}
 
 		[Fact]
@@ -190,9 +191,10 @@ namespace Tests
 			Gc.FirstGreenLandFinished();
 			Gc.gameDataManager.Save();
 			Assert.True(File.Exists(SavePath));
-			Hero.hp = 0f;
-			s.Run("wait 0.5");
-			Assert.True(Gc.playerDead);
+			Hero.hp = 1f;
+			Hero.food = -50f;
+			Assert.True(s.WaitFor(() => Gc.playerDead, 15f));
+			Assert.Contains("name = death", s.output.ToString());
 			Assert.NotNull(Session.Find("GameOverUI"));
 			Assert.False(File.Exists(SavePath));
 			Assert.Equal(1, PlayerPrefs.GetInt("ach_DeathTime"));
