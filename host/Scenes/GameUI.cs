@@ -73,12 +73,12 @@ namespace Host
 			run.GetComponent<UISprite>().spriteName = "walk";
 			run.onClick.Add(() => gc.RunButtonClicked(run.GetComponent<UISprite>()));
 			gc.restButton = GameButton("RestButton", hud, gc.StartRest).gameObject;
-			UIButton item = GameButton("ItemButton", hud, null);
-			Sprite("NoItem", item.gameObject, "NoItem", false);
+			UIButton item = GameButton("ItemButton", hud, gc.ItemButtonClicked);
 			Tweens(item.gameObject, typeof(TweenScale));
 			item.gameObject.AddComponent<UIPlayTween>();
+			Sprite("NoItem", item.gameObject, "NoItem", false);
 			gc.itemButton = item.gameObject;
-			gc.hudButton = GameButton("HudButton", hud, null).gameObject;
+			gc.hudButton = GameButton("HudButton", hud, gc.HudButtonClicked).gameObject;
 			gc.upgradeButton = GameButton("UpgradeButton", hud, null).gameObject;
 			gc.mapButton = GameButton("MapButton", hud, null).gameObject;
 			gc.timeScaleButton = GameButton("TimeScaleButton", hud, null).gameObject;
@@ -210,7 +210,12 @@ namespace Host
 			player.playerTalkUI = TalkBubble("PlayerTalkUI", gameUI, player.gameObject);
 			player.levelUpUI = Panel("LevelUpUI", gameUI, false);
 			player.damageTextPrefab = gc.damageTextPrefab = DamageText();
-			player.getitemUIPrefab = Prefab(() => Obj<GetItemUI>("GetItemUI").gameObject.AddComponent<UISprite>().gameObject);
+			player.getitemUIPrefab = Prefab(() =>
+			{
+				GameObject got = Sprite("GetItemUI", null).gameObject;
+				got.AddComponent<GetItemUI>();
+				return got;
+			});
 			player.roadBlockPrefab = Prefab(() => Sprite("RoadBlock", null, "RoadBlock").gameObject);
 
 			// The bag, status and fight menus (their contents come with their own jobs).
@@ -235,6 +240,7 @@ namespace Host
 			// Settings in a run.
 			GameObject settings = Panel("SettingMenu", root, false);
 			SettingMenu setting = settings.AddComponent<SettingMenu>();
+			settings.AddComponent<SelectOnActive>();
 			setting.soundSlider = Obj<UISlider>("SoundSlider", settings);
 			GameObject thumb = Sprite("Thumb", setting.soundSlider.gameObject, "Thumb").gameObject;
 			thumb.AddComponent<BoxCollider>();
