@@ -127,6 +127,10 @@ namespace Host
 					case "show":
 						Show(w.Count > 1 ? Find(w[1]) : null);
 						break;
+					case "where":
+						Vector3 at = Find(w[1]).transform.position;
+						output.WriteLine(w[1] + " at " + at.x.ToString("f3", CultureInfo.InvariantCulture) + " " + at.y.ToString("f3", CultureInfo.InvariantCulture));
+						break;
 					case "press":
 						Press(w[1]);
 						break;

@@ -132,7 +132,7 @@ namespace Tests
 			int items = Items;
 			s.Run("click GoButton");
 			Assert.True(s.WaitFor(() => Mathf.Abs(cabinet.transform.position.x - Hero.transform.position.x) < 1f, 10f));
-			s.runner.Click(cabinet);
+			s.Run("click RoomController/Furniture(Clone)");
 			Assert.InRange(Items - items, 2, 4);
 			Assert.False(cabinet.GetComponent<Collider>().enabled);
 
@@ -152,7 +152,7 @@ namespace Tests
 					s.Run("click MathGameUI/Sure");
 					Assert.Equal(1, now.GetComponent<EventPointData>().eventChoices[0].nowLeftTimes);
 					s.Run("click SpeMenu/Button0");
-					int[] answer = SafeAnswer();
+					int[] answer = SafeAnswer() ?? Gc.findMathUI.nums;
 					for (int n = 0; n < 3; n++)
 						for (int k = (answer[n] - Gc.findMathUI.nums[n] + 9) % 9; k > 0; k--)
 							s.Run("click MathGameUI/" + n);

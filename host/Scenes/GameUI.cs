@@ -160,9 +160,9 @@ namespace Host
 			black.alpha = 0f;
 			gc.blackUI = black.gameObject;
 			GameObject gameOver = Panel("GameOverUI", root, false);
-			Label("Label", gameOver, "你死了");
+			UILabel overText = Label("Label", gameOver, "你死了");
 			GameObject back = Button("BackToMenu", gameOver).gameObject;
-			back.AddComponent<BackToMainMenu>();
+			back.AddComponent<BackToMainMenu>().gameOverText = overText;
 			gc.gameOverUI = gameOver;
 			gc.endGameUI = Panel("EndGameUI", root, false);
 			GameObject sureLeave = Panel("SureLeaveMenu", root, false);
@@ -209,6 +209,7 @@ namespace Host
 			gc.ADTVPrefab = Prefab(() => Sprite("ADTV", null, "TV").gameObject);
 			player.playerTalkUI = TalkBubble("PlayerTalkUI", gameUI, player.gameObject);
 			player.levelUpUI = Panel("LevelUpUI", gameUI, false);
+			player.levelUpUI.AddComponent<SkeletonAnimation>().AddAnimation("animation", 1f);
 			player.damageTextPrefab = gc.damageTextPrefab = DamageText();
 			player.getitemUIPrefab = Prefab(() =>
 			{
