@@ -195,6 +195,7 @@ namespace Tests
 			s.Run("click SureStartFightMenu/Sure", "click \"FightChoice/Tab 2\"");
 			Assert.True(Gc.fightingStarted);
 			Assert.Equal(2, Field("attackStyle"));
+			Assert.Equal("强盗", Session.Get<UILabel>("NPCUIObject/NPCname").text);
 			float hp = npc.hp;
 			Assert.True(s.WaitFor(() => npc.hp < hp, 5f));
 			Assert.Contains(Session.Find("ForGroundPanel").GetComponentsInChildren<UILabel>(), l => l.text == "-" + (hp - npc.hp).ToString("f1"));
