@@ -111,6 +111,8 @@ namespace Host
 			gc.foodDate = Foods();
 			gc.partDate = Parts();
 			gc.canSave = true;
+			// As the scene holds it: a run loaded from its save may save again (a new run clears it until the first green land).
+			gc.firstGreenLandFinished = true;
 			gc.timeScale = 1;
 			gc.scrollSpeed = 100f;
 			gc.speedPerMin = 1f;
@@ -189,13 +191,14 @@ namespace Host
 			start.startTimer = 15f;
 			start.gameTitle = Label("GameTitle", root, "回家", false).gameObject;
 			start.firstSkull = new[] { Sprite("FirstSkull", world, "Skull", false).gameObject };
-			start.gameEndObjects = Obj("GameEndObjects", world, false);
+			start.gameEndObjects = GameEndObjects(now[0]);
 			start.playerStartTalk = new string[20];
 			for (int i = 0; i < start.playerStartTalk.Length; i++)
 				start.playerStartTalk[i] = "继续上路吧";
 			start.jobNameList = new List<string>(jobNames);
 
 			BuildGameUI(root, gc, player, start, rate, ground, tutorial);
+			BossFightNeeds(gc);
 			BlankArt(root, control, playerObject, data.gameObject);
 		}
 

@@ -40,7 +40,8 @@ namespace Host
 			point.middleRandomLittleEventID = new List<int>();
 			point.lastRandomLittleEventID = new List<int>();
 			point.littleEventList = new int[0];
-			point.forceStop = true;
+			// Meeting it stops the hero, who may go on after a moment (a forced stop would bar the go button for good).
+			point.forceStop = false;
 			return go;
 		}
 
@@ -173,21 +174,7 @@ namespace Host
 				gc.NPCPrefabData.Add(Placed(i % 2 == 0 ? "路人" : "难民", -160));
 			gc.enemyPrefabData = new List<EventPrefabData> { Placed("强盗", -160, true), Placed("强盗", -160, true), Placed("强盗", -160, true) };
 
-			gc.bigEventPrefabs = new List<BigEventPrefabData>();
-			for (int i = 0; i < 16; i++)
-			{
-				BigEventPrefabData big = new BigEventPrefabData();
-				big.bigEventName = "大事件" + i;
-				big.yPos = -150;
-				gc.bigEventPrefabs.Add(big);
-				string name = big.bigEventName;
-				Resource("BigEventPrefabs/" + name, () =>
-				{
-					GameObject go = EventPoint(name, "前方发生了大事", Choice("离开", "BigEventFinished", Attributes.None, 100, 1));
-					BlankArt(go);
-					return go;
-				});
-			}
+			BigEvents(gc);
 			// The first green land ends the opening: meeting it allows saving.
 			gc.storyEventPrefabs = new List<GameObject> { Prefab(() =>
 			{
@@ -210,13 +197,6 @@ namespace Host
 			gc.randomCakeBookRate = 0f;
 			gc.spePolicePrefab = Prefab(() => Person("警察", true));
 			gc.speISPrefab = Prefab(() => Person("武装分子", true));
-			gc.worldChangePrefab = Prefab(() =>
-			{
-				GameObject sign = EventPoint("路标", "通往下一个地区的路标");
-				SkeletonAnimation roadSign = Obj<SkeletonAnimation>("RoadSign", sign);
-				roadSign.AddAnimation("animation", 1f);
-				return sign;
-			});
 		}
 	}
 }

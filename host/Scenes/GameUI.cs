@@ -160,7 +160,7 @@ namespace Host
 			GameObject back = Button("BackToMenu", gameOver).gameObject;
 			back.AddComponent<BackToMainMenu>();
 			gc.gameOverUI = gameOver;
-			gc.endGameUI = Panel("EndGameUI", root, false);
+			gc.endGameUI = EndGamePanel(root, gc);
 			GameObject sureLeave = Panel("SureLeaveMenu", root, false);
 			Label("Text", sureLeave).gameObject.AddComponent<ChangeTextByGreenLand>().gameController = gc;
 			GameButton("Sure", sureLeave, gc.SureLeaveButtonClicked);
@@ -302,7 +302,7 @@ namespace Host
 			distanceUI.bigMap = bigMap;
 
 			// The rate prompt.
-			rate.rateMenu = Panel("RateMenu", root, false);
+			rate.rateMenu = RateMenu(root, rate);
 
 			// Tutorials: each highlights one element of the HUD until it is advanced or skipped.
 			GameObject tutorialUI = Panel("TutorialUI", root, false);

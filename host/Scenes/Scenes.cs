@@ -15,6 +15,7 @@ namespace Host
 			Engine.sceneBuilders[Load] = BuildLoad;
 			Engine.sceneBuilders[StoryBoard] = BuildStoryBoard;
 			Engine.sceneBuilders[Game] = BuildGame;
+			Engine.sceneBuilders[EndAnim] = BuildEndAnim;
 			RegisterSdkTests();
 		}
 	}
