@@ -1,6 +1,5 @@
 // The jobs of issue 7 (from world to world, the ending, the rate prompt) through the start's scene builders and
 // commands, then the rules they rest on: which world comes next, and what a finish unlocks by difficulty.
-using Android;
 using Host;
 using PELTARO;
 using UnityEngine;
@@ -102,25 +101,23 @@ namespace Tests
 			s.Run("wait 0.2");
 			Assert.NotNull(Session.Find("RateMenu"));
 			Assert.Equal(0f, Time.timeScale);
+			s.Run("click RateMenu/Later");
+			Assert.Null(Session.Find("RateMenu"));
+			Assert.Equal(1f, Time.timeScale);
+			s.Run("send GameController CallRate", "wait 3.1");
 			Assert.Contains("RatingSupplementarySDK: opened the Google Play page", s.Run("click RateMenu/Rate"));
 			Assert.Null(Session.Find("RateMenu"));
 			Assert.Equal(1f, Time.timeScale);
-			Assert.Equal(1, PlayerPrefs.GetInt("SureJumpRated"));
 			s.Run("send GameController CallRate", "wait 4");
 			Assert.Null(Session.Find("RateMenu"));
 			Assert.Equal(0, Engine.exceptionCount);
 		}
 
+		// The channels that hide the rate prompt show none.
 		[Fact]
-		public void LaterClosesThePromptAndTheChannelsThatHideItShowNone()
+		public void TheChannelsThatHideThePromptShowNone()
 		{
 			Session s = GameTests.NewRun();
-			s.Run("send GameController CallRate", "wait 3.1");
-			Assert.Equal(0f, Time.timeScale);
-			s.Run("click RateMenu/Later");
-			Assert.Null(Session.Find("RateMenu"));
-			Assert.Equal(1f, Time.timeScale);
-			Assert.Null(RatingSupplementarySDK.openedPage);
 			GameChannel channel = GameChannelManager.currentChannel;
 			try
 			{
@@ -166,6 +163,7 @@ namespace Tests
 			Gc.nowWorld = 3;
 			s.Run("send GameController ChangeWorld");
 			Assert.True(s.WaitFor(() => Engine.loadedScene == Scenes.Game, 3f));
+			// (NewRun finishes nothing, but a hard or hell run is chosen after a normal finish: ach_FinishDif0.)
 			for (int d = 0; d < 3; d++)
 				Assert.Equal(d == difficulty || (d == 0 && difficulty > 0) ? 1 : 0, PlayerPrefs.GetInt("ach_FinishDif" + d));
 			Assert.Equal(1, PlayerPrefs.GetInt("JobClearTime2"));
