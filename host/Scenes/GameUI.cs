@@ -66,7 +66,7 @@ namespace Host
 			player.sun = skySun(gc);
 
 			UIButton go = GameButton("GoButton", hud, gc.GoButtonClicked);
-			go.GetComponent<UISprite>().spriteName = "go";
+			go.GetComponent<UISprite>().spriteName = "rest";
 			Sprite("NoGo", go.gameObject, "NoGo", false);
 			gc.goButton = go.gameObject;
 			UIButton run = GameButton("RunButton", hud, null);
