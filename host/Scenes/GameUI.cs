@@ -66,7 +66,7 @@ namespace Host
 			player.sun = skySun(gc);
 
 			UIButton go = GameButton("GoButton", hud, gc.GoButtonClicked);
-			go.GetComponent<UISprite>().spriteName = "go";
+			go.GetComponent<UISprite>().spriteName = "rest";
 			Sprite("NoGo", go.gameObject, "NoGo", false);
 			gc.goButton = go.gameObject;
 			UIButton run = GameButton("RunButton", hud, null);
@@ -164,7 +164,7 @@ namespace Host
 			GameObject back = Button("BackToMenu", gameOver).gameObject;
 			back.AddComponent<BackToMainMenu>().gameOverText = overText;
 			gc.gameOverUI = gameOver;
-			gc.endGameUI = Panel("EndGameUI", root, false);
+			gc.endGameUI = EndGamePanel(root, gc);
 			GameObject sureLeave = Panel("SureLeaveMenu", root, false);
 			Label("Text", sureLeave).gameObject.AddComponent<ChangeTextByGreenLand>().gameController = gc;
 			GameButton("Sure", sureLeave, gc.SureLeaveButtonClicked);
@@ -297,7 +297,7 @@ namespace Host
 			distanceUI.bigMap = bigMap;
 
 			// The rate prompt.
-			rate.rateMenu = Panel("RateMenu", root, false);
+			rate.rateMenu = RateMenu(root, rate);
 
 			// Tutorials: each highlights one element of the HUD until it is advanced or skipped.
 			GameObject tutorialUI = Panel("TutorialUI", root, false);
