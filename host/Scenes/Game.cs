@@ -201,7 +201,6 @@ namespace Host
 			start.jobNameList = new List<string>(jobNames);
 
 			BuildGameUI(root, gc, player, start, rate, ground, tutorial);
-			BossFightNeeds(gc);
 			BlankArt(root, control, playerObject, data.gameObject);
 		}
 

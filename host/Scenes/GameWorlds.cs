@@ -64,9 +64,6 @@ namespace Host
 			npc.damageRange = new[] { 6, 10 };
 			npc.NPCExp = 100;
 			npc.NPCTalkText = new[] { "想从这里过去？先过我这关" };
-			// The fight bleeds it at its bone root.
-			if (npc.skeletonAnimation.GetComponent<SkeletonUtility>() == null)
-				npc.skeletonAnimation.gameObject.AddComponent<SkeletonUtility>().boneRoot = Obj("BoneRoot", npc.skeletonAnimation.gameObject).transform;
 			return boss;
 		}
 
@@ -112,34 +109,6 @@ namespace Host
 			Label("Label", GameButton("Rate", menu, rate.SureJumpRate).gameObject, "去评分");
 			Label("Label", GameButton("Later", menu, rate.ShowRateMenu).gameObject, "以后再说");
 			return menu;
-		}
-
-		// What a boss needs for its fight to start and end while the scene has no fight UI of its own (the fights come
-		// with their own jobs): only what is still missing is added.
-		static void BossFightNeeds(GameController gc)
-		{
-			foreach (GameObject go in new[] { gc.fightChoice, gc.startFightButton, gc.itemButton })
-				if (go.GetComponent<UIPlayTween>() == null)
-					go.AddComponent<UIPlayTween>();
-			foreach (string anim in new[] { "start", "end" })
-				if (gc.startFightAnim.skeleton.data.FindAnimation(anim) == null)
-					gc.startFightAnim.AddAnimation(anim, 0.5f);
-			foreach (UILabel text in gc.atkInfoText)
-				if (text.transform.parent.FindChild("HitRate") == null)
-					Label("HitRate", text.transform.parent.gameObject);
-			GameObject info = gc.NPCUI.transform.FindChild("NPCUIObject").gameObject;
-			if (info.GetComponent<NPCInfoUI>() == null)
-			{
-				NPCInfoUI bars = info.AddComponent<NPCInfoUI>();
-				bars.hpBar = Sprite("HpBar", info, "Bar", true, 200, 20);
-				bars.hpDownBar = Sprite("HpDownBar", info, "Bar", true, 200, 20);
-			}
-			// Its loot flies to the bag; its experience may raise the hero's level.
-			Player hero = gc.player.GetComponent<Player>();
-			if (hero.getitemUIPrefab.GetComponent<GetItemUI>() == null)
-				hero.getitemUIPrefab.AddComponent<GetItemUI>();
-			if (hero.levelUpUI.GetComponent<SkeletonAnimation>() == null)
-				hero.levelUpUI.AddComponent<SkeletonAnimation>().AddAnimation("animation", 1f);
 		}
 	}
 }
