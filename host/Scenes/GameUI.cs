@@ -219,7 +219,7 @@ namespace Host
 			});
 			player.roadBlockPrefab = Prefab(() => Sprite("RoadBlock", null, "RoadBlock").gameObject);
 
-			// The bag, status and fight menus (their contents come with their own jobs).
+			// The bag and status menus (their contents come with their own jobs) and the fight menus.
 			gc.itemMenu = Panel("ItemMenu", gameUI, false);
 			player.itemList = Obj("ItemList", gc.itemMenu);
 			player.itemList.AddComponent<UIGrid>();
