@@ -287,5 +287,27 @@ namespace Tests
 			Assert.True(PlayerPrefs.GetFloat("ach_TotalDistance") > 0f);
 			Assert.Contains(LTLocalization.GetText("解锁了新职业"), Session.Get<UILabel>("JobunlockUI/JobunlockText").text);
 		}
+
+		[Fact]
+		public void AChoicesOddsGrowWithItsAttributeAndAreClampedAndAChoiceWithoutOneAlwaysSucceeds()
+		{
+			Session s = NewRun();
+			EventChoice[] choices = Meet("水井").GetComponent<EventPointData>().eventChoices;
+			s.Run("wait 0.1");
+			choices[0].baseChance = 30;
+			choices[0].effectRate = 4;
+			Hero.str = 5;
+			Hero.workSuccessAddRate = 0.1f;
+			s.Run("wait 0.1");
+			Assert.Equal("55%", Session.Get<UILabel>("Button0/AttriEff").text);
+			choices[0].baseChance = 200;
+			s.Run("wait 0.1");
+			Assert.Equal("100%", Session.Get<UILabel>("Button0/AttriEff").text);
+			Assert.Null(Session.Find("Button1/AttriEff"));
+			Hero.inventoryItem.Clear();
+			Hero.GetItem(400, false);
+			s.Run("click SpeMenu/Button1", "wait 3");
+			Assert.Contains(LTLocalization.GetText("成功"), Session.Get<UILabel>("GameUI/SuccessText").text);
+		}
 	}
 }
