@@ -255,9 +255,12 @@ namespace Host
 		{
 			if (!Clickable(go))
 				throw new HostException(go.name + " can't be clicked");
+			// The finger stays on the object: NGUI's camera keeps it as the hovered object until the release.
+			UICamera.hoveredObject = go;
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			Wait(seconds);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			UICamera.hoveredObject = null;
 			Frames(1);
 		}
 

@@ -203,11 +203,7 @@ namespace Host
 			greenLand.startDistance = greenLand.endDistance = 30f;
 			gc.storyEventPrefabData = new List<StoryEventPrefabData> { greenLand };
 
-			gc.paperPrefab = PickupPrefab("Paper", -1, "纸条");
-			gc.mooncakePrefab = PickupPrefab("Mooncake", -41);
-			gc.pickupPrefabs = new List<PickupPrefabData> { Pickup(PickupPrefab("Bottle", 201)), Pickup(PickupPrefab("Bread", 200)) };
-			gc.randomPaperRate = 0.05f;
-			gc.randomCakeBookRate = 0f;
+			PickupContent(gc);
 			gc.spePolicePrefab = Prefab(() => Person("警察", true));
 			gc.speISPrefab = Prefab(() => Person("武装分子", true));
 			gc.worldChangePrefab = Prefab(() =>

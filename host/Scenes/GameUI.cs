@@ -73,11 +73,11 @@ namespace Host
 			run.GetComponent<UISprite>().spriteName = "walk";
 			run.onClick.Add(() => gc.RunButtonClicked(run.GetComponent<UISprite>()));
 			gc.restButton = GameButton("RestButton", hud, gc.StartRest).gameObject;
-			UIButton item = GameButton("ItemButton", hud, null);
+			UIButton item = GameButton("ItemButton", hud, gc.ItemButtonClicked);
 			Sprite("NoItem", item.gameObject, "NoItem", false);
 			gc.itemButton = item.gameObject;
-			gc.hudButton = GameButton("HudButton", hud, null).gameObject;
-			gc.upgradeButton = GameButton("UpgradeButton", hud, null).gameObject;
+			gc.hudButton = GameButton("HudButton", hud, gc.HudButtonClicked).gameObject;
+			gc.upgradeButton = GameButton("UpgradeButton", hud, gc.HudButtonClicked).gameObject;
 			gc.mapButton = GameButton("MapButton", hud, null).gameObject;
 			gc.timeScaleButton = GameButton("TimeScaleButton", hud, null).gameObject;
 			gc.settingButton = GameButton("SettingButton", hud, gc.SettingButtonClicked).gameObject;
@@ -168,7 +168,7 @@ namespace Host
 			gc.sureLeaveMenu = sureLeave;
 			GameObject unlock = Panel("JobunlockUI", gameUI, false);
 			Tweens(unlock, typeof(TweenScale), typeof(TweenAlpha));
-			unlock.AddComponent<DisableAfterTime>();
+			unlock.AddComponent<DisableAfterTime>().lifeTime = 3f;
 			Label("JobunlockText", unlock);
 			gc.jobunlockUI = unlock;
 
@@ -187,16 +187,7 @@ namespace Host
 				Label("NPCTalkText", bubble);
 				return bubble;
 			});
-			GameObject trade = Panel("NPCTradeUI", gameUI, false);
-			Panel("playerTradeItem", trade);
-			Panel("npcTradeItem", trade);
-			Panel("NotEnoughItem", trade, false);
-			gc.NPCTradeUI = trade;
-			gc.tradeButton = GameButton("TradeButton", trade, null);
-			gc.NPCGambleUI = Panel("NPCGambleUI", gameUI, false);
-			gc.NPCGambleItem = Panel("NPCGambleItem", gc.NPCGambleUI);
-			gc.paperUI = Panel("PaperUI", gameUI, false);
-			gc.postCardUI = Panel("PostCardUI", gameUI, false);
+			BuildItemPanels(gameUI, gc);
 			gc.verySpeTalkUI = Panel("VerySpeTalkUI", root, false);
 			gc.fullVersionMenu = Panel("FullVersionMenu", root, false);
 			gc.adMenu = Panel("ADMenu", root, false);
@@ -212,25 +203,10 @@ namespace Host
 				text.AddComponent<DestroyAfterTime>().lifeTime = 1f;
 				return text;
 			});
-			player.getitemUIPrefab = Prefab(() => Sprite("GetItemUI", null).gameObject);
 			player.roadBlockPrefab = Prefab(() => Sprite("RoadBlock", null, "RoadBlock").gameObject);
 
 			// The bag, status and fight menus (their contents come with their own jobs).
-			gc.itemMenu = Panel("ItemMenu", gameUI, false);
-			player.itemList = Obj("ItemList", gc.itemMenu);
-			player.itemList.AddComponent<UIGrid>();
-			gc.hudMenu = player.hudMenu = Panel("HudMenu", gameUI, false);
-			gc.buffSheet = Panel("BuffSheet", gameUI, false);
-			gc.buffGrid = Obj("BuffGrid", hud);
-			gc.buffGrid.AddComponent<UIGrid>();
-			BuffGrid buffGrid = gc.buffGrid.AddComponent<BuffGrid>();
-			buffGrid.BuffUIPrefab = Prefab(() =>
-			{
-				GameObject buff = Sprite("Buff", null, "Buff").gameObject;
-				Label("time", buff);
-				return buff;
-			});
-			buffGrid.buffScale = Vector3.one;
+			BuildItemMenus(gameUI, hud, gc, player);
 			gc.atkMenu = Panel("AtkMenu", gameUI, false);
 			gc.startFightButton = GameButton("StartFightButton", gameUI, null, false).gameObject;
 			gc.startFightAnim = Obj<SkeletonAnimation>("StartFightAnim", gc.startFightButton);
