@@ -91,10 +91,10 @@ namespace Host
 				table[i] = Food("食物" + i, 10, 0, 0, 0, 3 + i % 15);
 			table[0] = Food("瓶装水", 0, 40, 0, 0, 5, 400);
 			table[1] = Food("面包", 30, 0, 0, 2, 5);
+			table[3] = Food("罐头", 35, 5, 0, 5, 8);
 			table[5] = Food("咖啡", 0, 10, 0, 5, 6);
 			table[5].addBuffID = 36;
 			table[5].buffTime = 60;
-			table[3] = Food("罐头", 35, 5, 0, 5, 8);
 			table[14] = Food("绷带", 0, 0, 20, 0, 6);
 			table[63] = Food("腐烂的食物", 5, 0, -5, -10, 1);
 			table[63].unRotten = true;
