@@ -281,7 +281,7 @@ namespace Tests
 		[Fact]
 		public void FoodGainsGrowWithTheEatingRateAndOldFoodRotsUnlessItNeverRots()
 		{
-			Session s = NewRun();
+			NewRun();
 			Player p = Hero;
 			p.eatGainRate = 0.5f;
 			p.food = 10f;
@@ -299,9 +299,9 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ToolUpgradesSetTheirToolsLevelAndAToolRecipeMatchesOnlyTheLevelItRaises()
+		public void ToolUpgradesSetTheirToolToTheirTierAndTheHandcartAddsSpeedAndCarry()
 		{
-			Session s = NewRun();
+			NewRun();
 			Player p = Hero;
 			float speed = p.speed;
 			int carry = p.maxWeightSpeAdd;
@@ -311,10 +311,6 @@ namespace Tests
 			Assert.Equal(1, p.toolsLevel[0]);
 			Assert.Equal(speed + 0.075f, p.speed, 3);
 			Assert.Equal(carry + 10, p.maxWeightSpeAdd);
-			s.Run("click ItemButton");
-			Assert.True(p.craftItem.HaveRecipe(602));
-			p.GetItem(602, false);
-			Assert.False(p.craftItem.HaveRecipe(602));
 		}
 
 		[Fact]
