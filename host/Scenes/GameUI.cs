@@ -79,7 +79,7 @@ namespace Host
 			Sprite("NoItem", item.gameObject, "NoItem", false);
 			gc.itemButton = item.gameObject;
 			gc.hudButton = GameButton("HudButton", hud, gc.HudButtonClicked).gameObject;
-			gc.upgradeButton = GameButton("UpgradeButton", hud, null).gameObject;
+			gc.upgradeButton = GameButton("UpgradeButton", hud, gc.HudButtonClicked).gameObject;
 			gc.mapButton = GameButton("MapButton", hud, null).gameObject;
 			gc.timeScaleButton = GameButton("TimeScaleButton", hud, null).gameObject;
 			gc.settingButton = GameButton("SettingButton", hud, gc.SettingButtonClicked).gameObject;
@@ -172,7 +172,7 @@ namespace Host
 			gc.sureLeaveMenu = sureLeave;
 			GameObject unlock = Panel("JobunlockUI", gameUI, false);
 			Tweens(unlock, typeof(TweenScale), typeof(TweenAlpha));
-			unlock.AddComponent<DisableAfterTime>();
+			unlock.AddComponent<DisableAfterTime>().lifeTime = 3f;
 			Label("JobunlockText", unlock);
 			gc.jobunlockUI = unlock;
 
@@ -187,19 +187,7 @@ namespace Host
 				Label("NPCTalkText", bubble);
 				return bubble;
 			});
-			GameObject trade = Panel("NPCTradeUI", gameUI, false);
-			Panel("playerTradeItem", trade);
-			Panel("npcTradeItem", trade);
-			Panel("NotEnoughItem", trade, false);
-			gc.NPCTradeUI = trade;
-			gc.tradeButton = GameButton("TradeButton", trade, null);
-			gc.NPCGambleUI = Panel("NPCGambleUI", gameUI, false);
-			gc.NPCGambleItem = Panel("NPCGambleItem", gc.NPCGambleUI);
-			gc.paperUI = Panel("PaperUI", gameUI, false);
-			gc.postCardUI = Panel("PostCardUI", gameUI, false);
-			Label("CardText", gc.postCardUI);
-			Label("CardContent", gc.postCardUI);
-			Obj<BoxCollider>("Close", gc.postCardUI).gameObject.AddComponent<ClosePostCard>();
+			BuildItemPanels(gameUI, gc);
 			gc.verySpeTalkUI = VerySpeTalkPanel(root);
 			gc.fullVersionMenu = Panel("FullVersionMenu", root, false);
 			gc.adMenu = Panel("ADMenu", root, false);
@@ -219,22 +207,8 @@ namespace Host
 			});
 			player.roadBlockPrefab = Prefab(() => Sprite("RoadBlock", null, "RoadBlock").gameObject);
 
-			// The bag and status menus (their contents come with their own jobs) and the fight menus.
-			gc.itemMenu = Panel("ItemMenu", gameUI, false);
-			player.itemList = Obj("ItemList", gc.itemMenu);
-			player.itemList.AddComponent<UIGrid>();
-			gc.hudMenu = player.hudMenu = Panel("HudMenu", gameUI, false);
-			gc.buffSheet = Panel("BuffSheet", gameUI, false);
-			gc.buffGrid = Obj("BuffGrid", hud);
-			gc.buffGrid.AddComponent<UIGrid>();
-			BuffGrid buffGrid = gc.buffGrid.AddComponent<BuffGrid>();
-			buffGrid.BuffUIPrefab = Prefab(() =>
-			{
-				GameObject buff = Sprite("Buff", null, "Buff").gameObject;
-				Label("time", buff);
-				return buff;
-			});
-			buffGrid.buffScale = Vector3.one;
+			// The bag, status and fight menus.
+			BuildItemMenus(gameUI, hud, gc, player);
 			FightUI(gameUI, gc, player);
 			gc.medBar = Obj<MedBar>("MedBar", gameUI);
 
