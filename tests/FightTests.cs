@@ -6,29 +6,12 @@ using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Tests.Session;
 
 namespace Tests
 {
 	public class FightTests
 	{
-		static GameController Gc
-		{
-			get { return GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>(); }
-		}
-
-		static Player Hero
-		{
-			get { return GameObject.FindGameObjectWithTag("Player").GetComponent<Player>(); }
-		}
-
-		// A road event placed where the hero stands; the hero meets it on the next frame.
-		static GameObject Meet(string eventName)
-		{
-			GameObject point = NGUITools.AddChild(Gc.backGroundNow[0], Resources.Load("WorldEventPrefab/" + eventName) as GameObject);
-			point.transform.position = Hero.transform.position;
-			return point;
-		}
-
 		static int Count(int itemID)
 		{
 			return Hero.inventoryItem.Where(i => i.itemID == itemID).Sum(i => i.getDayTime.Count);
@@ -112,7 +95,7 @@ namespace Tests
 		[Fact]
 		public void AHouseIsPickedOpenSearchedRoomByRoomAndLeft()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Hero.GetItem(426);
 			Hero.inte = 20;
 			Meet("民房");
@@ -181,7 +164,7 @@ namespace Tests
 		[Fact]
 		public void AnEnemyIsFoughtUnarmedAndItsLootAndExpAreWon()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			UnityEngine.Random.generator = new System.Random(1);
 			GameObject robber = Meet("强盗");
 			NPC npc = robber.GetComponent<NPC>();
@@ -225,7 +208,7 @@ namespace Tests
 		[Fact]
 		public void ACrateOpensWhenEveryBoardIsPriedAndStaysShutOnAMiss()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Meet("木箱");
 			s.Run("wait 0.2", "click SpeMenu/Button0");
 			OpenBigBoxUI crate = Gc.findBoxUI;
@@ -254,7 +237,7 @@ namespace Tests
 		[Fact]
 		public void TheKingTalksThenArmWrestlesLosingToSlackAndGivingAPostcardToMashing()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Meet("KING");
 			s.Run("wait 0.2", "click SpeMenu/Button0", "click SpeMenu/Button0");
 			Assert.Equal("扳手腕", Session.Get<UILabel>("SpeMenu/Button1/Label").text);
@@ -285,7 +268,7 @@ namespace Tests
 		[Fact]
 		public void ScriptedTalksAdvanceAndTheChefAndTheTeacherRebuildTheirChoices()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			GameObject chef = Meet("壮壮");
 			s.Run("wait 0.2");
 			Assert.Equal("叔叔，你饿不饿？", Bubble(chef));
@@ -314,7 +297,7 @@ namespace Tests
 		[Fact]
 		public void TheFullScreenDialogueWalksThroughItsLinesAndCanBeSkipped()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Meet("陌生人");
 			s.Run("wait 0.2", "click SpeMenu/Button0", "wait 1");
 			Assert.Equal(0.01f, Time.timeScale);
@@ -333,7 +316,7 @@ namespace Tests
 		[Fact]
 		public void GiftsToAChildOrABeggarLowerInfamy()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Hero.GetItem(201);
 			Hero.GetItem(205);
 			Hero.GetItem(405);
@@ -355,7 +338,7 @@ namespace Tests
 		[Fact]
 		public void AnAirRaidBombsItsPointsInTurnAndHurtsWhoeverIsNear()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			GameObject raid = Meet("空袭");
 			s.Run("wait 0.1");
 			Hero.hp = 50f;
@@ -381,7 +364,7 @@ namespace Tests
 		[Fact]
 		public void LosingAFightIsDeath()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Hero.GetItem(0);
 			Hero.UseItem(0);
 			Hero.hp = 1f;
@@ -401,7 +384,7 @@ namespace Tests
 		[Fact]
 		public void AttackStylesTradeHitChanceForDamageAndCritsCannotBeDodged()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			NPC npc = Meet("强盗").GetComponent<NPC>();
 			s.Run("wait 0.2");
 			Gc.fightingStarted = true;
@@ -438,7 +421,7 @@ namespace Tests
 		[Fact]
 		public void DefendingHalvesABlowAndTheGuardedStyleTakesLess()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Meet("强盗");
 			s.Run("wait 0.2", "click DefenceButton", "wait 0.2");
 			Assert.True(Gc.playerDefencing);
@@ -466,7 +449,7 @@ namespace Tests
 		[Fact]
 		public void ALockpickIsUsedUpAndRaisesTheOddsByHalf()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Meet("民房");
 			s.Run("wait 0.2");
 			EventChoice pick = Gc.GetComponent<EventData>().littleEventData[3].eventChoices[2];
@@ -489,7 +472,7 @@ namespace Tests
 		[Fact]
 		public void TheSafesSumTakesTheProductFirst()
 		{
-			GameTests.NewRun();
+			NewRun();
 			MathGameUI safe = Gc.findMathUI;
 			MethodInfo sum = typeof(MathGameUI).GetMethod("CountNowFinalNum", BindingFlags.Instance | BindingFlags.NonPublic);
 			safe.nums = new[] { 2, 3, 4 };

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Tests.Session;
 
 namespace Tests
 {
@@ -22,16 +23,6 @@ namespace Tests
 			return s;
 		}
 
-		static Player Hero
-		{
-			get { return Session.Get<Player>("Player"); }
-		}
-
-		static GameController Control
-		{
-			get { return GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>(); }
-		}
-
 		static string Text(string path)
 		{
 			return Session.Get<UILabel>(path).text;
@@ -40,7 +31,7 @@ namespace Tests
 		// A pick-up the road places, dropped beside the player (dx UI units to the right), a frame before it is tapped.
 		static PickUp Drop(Session s, string name, float dx = 0f)
 		{
-			GameController gc = Control;
+			GameController gc = Gc;
 			GameObject prefab = name == "Paper" ? gc.paperPrefab : name == "CookBook" ? gc.mooncakePrefab : gc.pickupPrefabs.Find(p => p.pickupPrefab.name == name).pickupPrefab;
 			GameObject go = NGUITools.AddChild(gc.pickUps, prefab);
 			go.transform.localPosition = Hero.transform.localPosition + new Vector3(dx, 0f, 0f);
@@ -51,7 +42,7 @@ namespace Tests
 		// A road event placed where the player stands, met as on the road.
 		static GameObject Meet(Session s, string name)
 		{
-			GameController gc = Control;
+			GameController gc = Gc;
 			GameObject go = NGUITools.AddChild(gc.backGroundNow[0], Resources.Load("WorldEventPrefab/" + name) as GameObject);
 			go.transform.position = Hero.transform.position;
 			Assert.True(s.WaitFor(() => gc.nowEventObject == go, 2f));
@@ -102,7 +93,7 @@ namespace Tests
 			Assert.NotNull(Session.Find("Recipes1/278"));
 			s.Run("click ItemButton");
 
-			GameObject grass = NGUITools.AddChild(Control.pickUps, Control.pickupPrefabs.Find(d => d.pickupPrefab.name == "RollGrass").pickupPrefab);
+			GameObject grass = NGUITools.AddChild(Gc.pickUps, Gc.pickupPrefabs.Find(d => d.pickupPrefab.name == "RollGrass").pickupPrefab);
 			grass.transform.position = p.transform.position;
 			for (int i = 0; i < 100 && p.getItemNum(404) == 0; i++)
 				s.Run("click PickUps/RollGrass(Clone)");
@@ -129,7 +120,7 @@ namespace Tests
 			float bare = p.minAttack;
 			s.Run("hold LButton 0.6");
 			Assert.Equal(1, p.weaponEquipID);
-			Assert.Equal(bare + Control.weaponDate[1].mainMinNum, p.minAttack);
+			Assert.Equal(bare + Gc.weaponDate[1].mainMinNum, p.minAttack);
 			s.Run("click Equip/1");
 			Assert.Equal(LTLocalization.GetText("卸下"), Text("RButton/Label"));
 			s.Run("hold RButton 0.6");
@@ -147,8 +138,8 @@ namespace Tests
 			Assert.Equal(0, p.getItemNum(1));
 
 			s.Run("click Items/427", "hold LButton 0.6");
-			Assert.Equal(3, Control.rebelSlowTime);
-			Assert.NotNull(Control.backGroundNext[0].transform.FindChild("RoadBlock(Clone)"));
+			Assert.Equal(3, Gc.rebelSlowTime);
+			Assert.NotNull(Gc.backGroundNext[0].transform.FindChild("RoadBlock(Clone)"));
 			s.Run("click SortButton");
 			Assert.Equal(UIGrid.Sorting.Alphabetic, Session.Get<UIGrid>("ItemList/Items").sorting);
 			s.Run("click ItemButton");
@@ -263,7 +254,7 @@ namespace Tests
 		{
 			Session s = NewRun();
 			Player p = Hero;
-			GameController gc = Control;
+			GameController gc = Gc;
 			gc.PlayerStop();
 			s.Run("wait 0.1");
 			float free = gc.finalScrollSpeed;
@@ -291,7 +282,7 @@ namespace Tests
 			Assert.Equal(55f, p.food, 3);
 			p.GetItem(201, 2, false);
 			p.GetItem(278, false);
-			Control.day += 6;
+			Gc.day += 6;
 			// The two breads and the three bandages the job starts with.
 			Assert.Equal(5, p.ManageFoodRot());
 			Assert.Equal(5, p.getItemNum(263));
@@ -318,7 +309,7 @@ namespace Tests
 		public void TradeOffersAreWorthTheirItemsAndNeverSwapAnItemForItself()
 		{
 			Session s = NewRun();
-			GameController gc = Control;
+			GameController gc = Gc;
 			Func<int, float> value = id => id < 200 ? gc.weaponDate[id].value : id < 400 ? gc.foodDate[id - 200].value : gc.partDate[id - 400].value;
 			List<TradeRandom> traders = new List<TradeRandom>();
 			for (int i = 0; i < 20; i++)

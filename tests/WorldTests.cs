@@ -4,21 +4,17 @@ using Host;
 using PELTARO;
 using UnityEngine;
 using Xunit;
+using static Tests.Session;
 
 namespace Tests
 {
 	public class WorldTests
 	{
-		static GameController Gc
-		{
-			get { return GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>(); }
-		}
-
 		// A new run on a road without random events, past the first green land (so saves are written), then, as a
 		// save of a longer run would hold it, just before the big event of the given index.
 		static Session BeforeBigEvent(int index, int job = 0, int difficulty = 0)
 		{
-			Session s = GameTests.NewRun(job, difficulty, intro: false);
+			Session s = NewRun(job, difficulty, intro: false);
 			foreach (WorldInfo w in Gc.worldInfo)
 				w.eventRate = w.NPCRate = w.enemyRate = 0f;
 			Assert.True(s.WaitFor(() => Gc.firstGreenLandFinished, 120f));
@@ -117,7 +113,7 @@ namespace Tests
 		[Fact]
 		public void TheChannelsThatHideThePromptShowNone()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			GameChannel channel = GameChannelManager.currentChannel;
 			try
 			{
@@ -139,7 +135,7 @@ namespace Tests
 		[Fact]
 		public void EachWorldChangeSavesTheNextWorldAndTheLastOneTheEnd()
 		{
-			Session s = GameTests.NewRun();
+			Session s = NewRun();
 			Gc.firstGreenLandFinished = true;
 			for (int world = 1; world <= 4; world++)
 			{
@@ -158,7 +154,7 @@ namespace Tests
 		[InlineData(2, true)]
 		public void AFinishCountsItsDifficultyAndJobAndUnlocksTheHarderDifficulties(int difficulty, bool movie)
 		{
-			Session s = GameTests.NewRun(job: 2, difficulty: difficulty);
+			Session s = NewRun(job: 2, difficulty: difficulty);
 			Gc.firstGreenLandFinished = true;
 			Gc.nowWorld = 3;
 			s.Run("send GameController ChangeWorld");
