@@ -17,8 +17,6 @@ namespace Host
 		{
 			GameObject root = Obj("UI Root");
 			root.AddComponent<UIRoot>();
-			// NGUI's UIRoot scales the UI to 2 world units a screen height, the units of the scripts' reach checks.
-			root.transform.localScale = Vector3.one * (2f / 720f);
 			GameObject camera = Obj("Camera", root);
 			camera.AddComponent<Camera>().orthographicSize = 1f;
 			camera.AddComponent<NoiseEffect>().enabled = false;

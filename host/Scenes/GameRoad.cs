@@ -145,7 +145,7 @@ namespace Host
 			});
 			RoadEvent("收音机", () =>
 			{
-				GameObject radio = EventPoint("收音机", "一台还在响的收音机", Choice("离开", "ShowLeaveButton", Attributes.None, 100, 1));
+				GameObject radio = EventPoint("收音机", "一台还在响的收音机");
 				radio.AddComponent<AudioSource>();
 				radio.AddComponent<RadioController>();
 				return radio;
