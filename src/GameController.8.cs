@@ -683,7 +683,6 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[3];
 		for (int i = 0; i < 3; i++)
 		{
-			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
 			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("交谈");
@@ -714,7 +713,6 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[4];
 		for (int i = 0; i < 4; i++)
 		{
-			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
 			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("问题");
@@ -740,7 +738,6 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[4];
 		for (int i = 0; i < 4; i++)
 		{
-			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
 			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("问题");
@@ -762,7 +759,6 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<EventPointData>().eventChoices = new EventChoice[4];
 		for (int i = 0; i < 4; i++)
 		{
-			// Mended: was default(EventChoice), which is null for a class, so the next lines threw.
 			nowEventObject.GetComponent<EventPointData>().eventChoices[i] = new EventChoice();
 		}
 		nowEventObject.GetComponent<EventPointData>().eventChoices[0].choiceText = LTLocalization.GetText("问题");

@@ -1666,7 +1666,7 @@ public class Player : MonoBehaviour {
 					break;
 				}
 			}
-		}else if(itemID>=400 && itemID<=599){//part (mended: was <=500, so parts 501-599 were never taken out; the part band is 400-599 everywhere else)
+		}else if(itemID>=400 && itemID<=599){//part
 			nowWeight-=gameController.partDate[itemID-400].weight;
 			if(gameController.partDate[itemID-400].isToy){
 				maxMood--;
