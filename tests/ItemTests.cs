@@ -10,19 +10,6 @@ namespace Tests
 {
 	public class ItemTests
 	{
-		// A new run reached from the menu with every tutorial done and the road's chances seeded, past the intro walk.
-		static Session NewRun(int job = 0)
-		{
-			Session s = new Session();
-			for (int i = 0; i < 16; i++)
-				PlayerPrefs.SetInt("Tutorial" + i + "Finished", 1);
-			PlayerPrefs.SetInt("ISTutorialFinished", 1);
-			PlayerPrefs.SetInt("mapTutorialFinished", 1);
-			UnityEngine.Random.generator = new System.Random(7);
-			s.Boot().Run("click StartMenu/Start", "click ChooseJob/" + job, "click ChooseJob/Confirm", "wait 2.5", "click Skip", "wait 19");
-			return s;
-		}
-
 		static string Text(string path)
 		{
 			return Session.Get<UILabel>(path).text;
