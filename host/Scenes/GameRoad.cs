@@ -167,6 +167,11 @@ namespace Host
 			foreach (string name in new[] { "难民", "路人", "路人", "难民儿童", "乞丐", "壮壮", "路人", "老师", "KING", "陌生人" })
 				gc.NPCPrefabData.Add(Placed(name, -160));
 			gc.enemyPrefabData = new List<EventPrefabData> { Placed("强盗", -160, true), Placed("强盗", -160, true), Placed("强盗", -160, true) };
+			ShopEvents(gc);
+			ObstacleEvents(gc);
+			PeopleEvents(gc);
+			NatureEvents(gc);
+			RuinEvents(gc);
 
 			BigEvents(gc);
 			// The first green land ends the opening: meeting it allows saving.

@@ -1,0 +1,13 @@
+// (to be written)
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+	internal static partial class Scenes
+	{
+		static void ShopEvents(GameController gc)
+		{
+		}
+	}
+}
