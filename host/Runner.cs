@@ -107,11 +107,11 @@ namespace Host
 						Frames(1);
 						break;
 					case "click":
-						Click(Find(w[1]));
+						Click(FindTappable(w[1]));
 						Frames(1);
 						break;
 					case "hold":
-						Hold(Find(w[1]), float.Parse(w[2], CultureInfo.InvariantCulture));
+						Hold(FindTappable(w[1]), float.Parse(w[2], CultureInfo.InvariantCulture));
 						break;
 					case "set":
 						Set(Find(w[1]), w[2]);
@@ -166,6 +166,15 @@ namespace Host
 			if (go == null)
 				throw new HostException("no active object at " + path);
 			return go;
+		}
+
+		// What a tap at PATH reaches: the first object of that path that can be tapped, as several may share a name.
+		static GameObject FindTappable(string path)
+		{
+			foreach (GameObject go in GameObject.FindAll(path))
+				if (Clickable(go))
+					return go;
+			return Find(path);
 		}
 
 		// A click on a button wired to the handler: the argument is read as the handler's parameter asks.
@@ -278,6 +287,9 @@ namespace Host
 		{
 			UIPopupList popup = go.GetComponent<UIPopupList>();
 			UIProgressBar bar = go.GetComponent<UIProgressBar>();
+			// A tap can choose only an item the popup offers.
+			if (popup != null && !popup.items.Contains(value))
+				throw new HostException(go.name + " offers no " + value);
 			if (popup != null)
 				popup.value = value;
 			else if (bar != null)

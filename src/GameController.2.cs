@@ -334,6 +334,7 @@ public partial class GameController : MonoBehaviour {
 					float addDistance=Time.deltaTime*timeScale*speedPerMin*finalScrollSpeed/scrollSpeed;
 					// Clamped so the distance never passes totalDistance.
 					coveredDistance=Mathf.Min(totalDistance, coveredDistance+addDistance);
+					GetComponent<GroundController>().nextGroundDistance-=addDistance;
 				
 					
 					// A tomb spawns 7 units before its recorded position, 2048 to the right of the

@@ -440,10 +440,9 @@ public partial class GameController : MonoBehaviour {
 			PlayerPrefs.SetInt("noiseEffectSetting",0);
 			NoiseEffectButtonClicked();
 		}
-		// This flag is only cleared and no handler is called, so the left/right setting is not
-		// restored at scene start.
 		if(PlayerPrefs.GetInt("leftRightSetting") == 1){
 			PlayerPrefs.SetInt("leftRightSetting",0);
+			LeftRightButtonClicked();
 		}
 		if(PlayerPrefs.GetInt("NoColorMode") == 1){
 			PlayerPrefs.SetInt("NoColorMode",0);

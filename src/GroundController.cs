@@ -32,8 +32,8 @@ public class GroundController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Nothing in this class lowers nextGroundDistance below zero except Start, so something
-		// else must count it down to trigger a switch.
+		// The travel step in GameController counts nextGroundDistance down; below zero a new
+		// ground is picked.
 		if(nextGroundDistance < 0){
 			//生成新的地面
 			List<int>	canUseGround = new List<int>();

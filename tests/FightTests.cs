@@ -214,7 +214,8 @@ namespace Tests
 			OpenBigBoxUI crate = Gc.findBoxUI;
 			Assert.True(crate.gameObject.activeInHierarchy);
 			int items = Items;
-			for (int board = 0; board < 3; board++)
+			// One press pries every board under the marker.
+			while (crate.posUnlocked.Contains(false))
 			{
 				Assert.True(s.WaitFor(() => crate.pos.Where((p, i) => !crate.posUnlocked[i]).Any(p => Mathf.Abs(p.transform.localPosition.x - crate.mainPoint.transform.localPosition.x) < 8f), 10f));
 				s.Run("click FindBoxUI/PryButton");
@@ -349,14 +350,18 @@ namespace Tests
 			walker.GetComponent<NPC>().noMove = true;
 			float npcHp = walker.GetComponent<NPC>().hp;
 			var blasts = new System.Collections.Generic.List<float>();
+			// The hero's hp just before each blast, as resting heals meanwhile.
+			float before = 0f, hit = 0f;
 			for (int i = 0; i < 4; i++)
 			{
-				Assert.True(s.WaitFor(() => raid.transform.FindChild("Explosion(Clone)") != null, 2f));
+				Assert.True(s.WaitFor(() => raid.transform.FindChild("Explosion(Clone)") != null || (before = Hero.hp) < 0f, 2f));
 				blasts.Add(raid.transform.FindChild("Explosion(Clone)").localPosition.x);
+				if (Math.Round(blasts[i]) == -150)
+					hit = before - Hero.hp;
 				s.Run("wait 1.2");
 			}
 			Assert.Equal(new[] { -450f, -150f, 150f, 450f }, blasts.Select(x => (float)Math.Round(x)).OrderBy(x => x));
-			Assert.InRange(50f - Hero.hp, 8f, 15f);
+			Assert.InRange(hit, 8f, 15f);
 			Assert.Contains(Hero.playerBuffs, b => b.buffID >= 18 && b.buffID <= 20);
 			Assert.InRange(npcHp - walker.GetComponent<NPC>().hp, 8f, 15f);
 		}

@@ -13,7 +13,7 @@ namespace Tests
 		[Fact]
 		public void ANewRunAppliesTheJobAndDifficultyAndEndsTheIntro()
 		{
-			Session s = NewRun(job: 1, difficulty: 1);
+			Session s = NewRun(job: 1, difficulty: 1, skull: true);
 			Assert.Equal("肥宅", Gc.startJob);
 			Assert.Equal(1, Gc.gameDifficulty);
 			Assert.Equal(4, Hero.str);
@@ -22,6 +22,10 @@ namespace Tests
 			Assert.True(Gc.going);
 			Assert.Null(Session.Find("NewStart"));
 			Assert.Contains("name = newGame", s.output.ToString());
+			Assert.Equal("FirstSkull", Gc.nowEventObject.name);
+			s.Run("click SpeMenu/Button0", "wait 3");
+			Assert.Contains(Hero.inventoryItem, item => item.itemID == 0);
+			Assert.Contains(Hero.inventoryItem, item => item.itemID == 400);
 		}
 
 		[Fact]
@@ -29,6 +33,7 @@ namespace Tests
 		{
 			Session s = NewRun();
 			float start = Gc.coveredDistance;
+			float groundLeft = Gc.GetComponent<GroundController>().nextGroundDistance;
 			GameObject firstNear = Gc.backGroundNow[0];
 			s.Run("click HUD/RunButton", "wait 1");
 			Assert.True(Gc.running);
@@ -36,6 +41,9 @@ namespace Tests
 			Assert.True(s.WaitFor(() => Gc.backGroundNow[0] != firstNear, 30f));
 			Assert.True(Gc.coveredDistance > start);
 			Assert.True(Gc.pickUps.transform.childCount > 0 || Gc.backGroundNext[0].transform.childCount > 0);
+			Assert.True(Gc.mostNearDecoration.transform.childCount > 0);
+			// The ground underfoot lasts for its length of road.
+			Assert.Equal(groundLeft - (Gc.coveredDistance - start), Gc.GetComponent<GroundController>().nextGroundDistance, 1f);
 			s.Run("click HUD/RunButton", "click HUD/GoButton", "wait 0.5");
 			Assert.False(Gc.going);
 			float stopped = Gc.coveredDistance;
@@ -187,8 +195,14 @@ namespace Tests
 		public void TheBigMapShowsEachWorldsProgressAndPausesTheClock()
 		{
 			Session s = NewRun();
+			float mark = Session.Find("DistanceUI/PlayerMark").transform.localPosition.x;
+			s.Run("click HUD/GoButton");
 			Gc.coveredDistance = Gc.totalDistance * 0.25f * 0.4f;
-			s.Run("click HUD/DistanceUI");
+			// The distance bar grows from its base width to its full one as the world's road is walked.
+			s.Run("wait 5");
+			Assert.Equal(20 + (int)(380 * 0.4f), Session.Get<UISprite>("DistanceUI/DistanceBar").width);
+			Assert.True(Session.Find("DistanceUI/PlayerMark").transform.localPosition.x > mark + 140f);
+			s.Run("click HUD/MapButton");
 			Assert.NotNull(Session.Find("BigMap"));
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal("40%", Session.Get<UILabel>("BigMap/World0/Num").text);
@@ -208,12 +222,20 @@ namespace Tests
 			s.Run("click SettingMenu/Sound", "click SettingMenu/EventMark", "click SettingMenu/NoiseEffect", "click SettingMenu/NoColor", "click SettingMenu/LeftRight");
 			foreach (string key in new[] { "soundSetting", "eventMarkSetting", "noiseEffectSetting", "NoColorMode", "leftRightSetting" })
 				Assert.True(PlayerPrefs.GetInt(key) == 1, key);
-			Assert.Equal("开", Session.Get<UISprite>("SettingMenu/NoiseEffect").spriteName);
-			Assert.True(Gc.gameCamera.GetComponent<NoiseEffect>().enabled);
-			Assert.NotEqual(right, Gc.goButton.transform.localPosition);
+			Assert.Equal("关", Session.Get<UISprite>("SettingMenu/NoiseEffect").spriteName);
+			Assert.False(Gc.gameCamera.GetComponent<NoiseEffect>().enabled);
+			Vector3 left = Gc.goButton.transform.localPosition;
+			Assert.NotEqual(right, left);
 			s.Run("click SettingMenu/Close");
 			Assert.Null(Session.Find("SettingMenu"));
 			Assert.Equal(1f, Time.timeScale);
+
+			// The next run starts with the settings kept.
+			s.Run("click HUD/LeaveButton", "click SureLeaveMenu/Sure", "wait 0.5");
+			s.StartRun();
+			Assert.Equal(left, Gc.goButton.transform.localPosition);
+			Assert.False(Gc.gameCamera.GetComponent<NoiseEffect>().enabled);
+			Assert.Equal(1, PlayerPrefs.GetInt("leftRightSetting"));
 		}
 
 		[Fact]
@@ -228,6 +250,13 @@ namespace Tests
 			Assert.Equal(1f, Time.timeScale);
 			Gc.gameTutorial.MainTutorialStart(10);
 			Assert.Null(Session.Find("TutorialUI"));
+
+			// Eating from the bag under 50 hp: the hp tutorial lifts the stat bars out of the HUD that the bag holds.
+			Hero.hp = 40f;
+			Hero.GetItem(201, false);
+			s.Run("click ItemButton", "click Items/201", "hold LButton 0.6", "click ItemButton", "wait 1", "click TutorialUI");
+			Assert.Null(Session.Find("TutorialUI"));
+			Assert.NotNull(Session.Find("HUD/Bars/HpBar"));
 		}
 
 		[Fact]

@@ -104,10 +104,12 @@ namespace Tests
 		public void CollectionShowsFoundPapersAndPostcardsOnly()
 		{
 			Session s = new Session();
+			PlayerPrefs.SetString("Language", "EN");
 			PlayerPrefs.SetInt("Papertext1", 1);
 			PlayerPrefs.SetInt("Postcard3", 1);
 			s.Boot().Run("click StartMenu/CollectionButton", "wait 0.1");
 			Assert.Contains("can't be clicked", s.Run("click PaperList/0"));
+			Assert.Equal("Note No.", Session.Get<UILabel>("PaperList/1/Label").text);
 			Assert.Null(Session.Find("PaperTextInfo"));
 			s.Run("click PaperList/1");
 			Assert.Equal(LTLocalization.GetText("家人的信：我们往东走了，沿着公路找我们"), Session.Get<UILabel>("PaperTextInfo/Label").text);
@@ -151,6 +153,25 @@ namespace Tests
 			s.Run("set Setting/Language 简体中文", "wait 0.1");
 			Assert.Equal("CN", PlayerPrefs.GetString("Language"));
 			Assert.Equal("返回", Session.Get<UILabel>("Setting/Close/Label").text);
+			// The default channel offers no Japanese.
+			Assert.Contains("offers no", s.Run("set Setting/Language 日本语"));
+			Assert.Equal("CN", PlayerPrefs.GetString("Language"));
+		}
+
+		[Fact]
+		public void ATapReachesTheFirstObjectOfItsNameThatCanBeTapped()
+		{
+			Session s = Session.Started();
+			UIButton[] twins = { Build.Button("Twin", null), Build.Button("Twin", null) };
+			twins[0].GetComponent<Collider>().enabled = false;
+			int tapped = -1;
+			for (int i = 0; i < 2; i++)
+			{
+				int n = i;
+				twins[i].onClick.Add(() => tapped = n);
+			}
+			s.Run("click Twin");
+			Assert.Equal(1, tapped);
 		}
 
 		[Fact]

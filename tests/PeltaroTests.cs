@@ -213,9 +213,10 @@ namespace Tests
 		[Fact]
 		public void RatingSaysWhichStorePageItOpened()
 		{
-			Session.Started();
+			Session s = Session.Started();
+			Assert.DoesNotContain("Load AppId Error", s.output.ToString());
 			PELTARORatingInterface.LaunchRating();
-			Assert.Equal("Google Play: ", RatingSupplementarySDK.openedPage);
+			Assert.Equal("Google Play: com.example.game", RatingSupplementarySDK.openedPage);
 		}
 
 		[Fact]

@@ -87,8 +87,8 @@ namespace Tests
 		}
 
 		// A new run from the menu with the chosen job and difficulty, past the story board; tutorials already seen
-		// unless asked for.
-		internal static Session NewRun(int job = 0, int difficulty = 0, bool tutorials = false, bool intro = true)
+		// and the first skull taken off the road unless asked for.
+		internal static Session NewRun(int job = 0, int difficulty = 0, bool tutorials = false, bool intro = true, bool skull = false)
 		{
 			Session s = new Session();
 			if (!tutorials)
@@ -101,13 +101,21 @@ namespace Tests
 			if (difficulty > 0)
 				PlayerPrefs.SetInt("ach_FinishDif0", 1);
 			s.Boot();
-			s.Run("click StartMenu/Start", "click ChooseJob/" + job, "wait 0.1", "click Difficulty/" + difficulty, "click ChooseJob/Confirm");
-			Assert.True(s.WaitFor(() => Engine.loadedScene == Scenes.StoryBoard, 5f));
-			s.Run("click Skip");
-			Assert.True(s.WaitFor(() => Engine.loadedScene == Scenes.Game, 5f));
-			if (intro)
-				Assert.True(s.WaitFor(() => Gc.GetComponent<GameStartController>() == null, 20f));
+			s.StartRun(job, difficulty, intro, skull);
 			return s;
+		}
+
+		// From the menu: a new run with the chosen job and difficulty, past the story board.
+		internal void StartRun(int job = 0, int difficulty = 0, bool intro = true, bool skull = false)
+		{
+			Run("click StartMenu/Start", "click ChooseJob/" + job, "wait 0.1", "click Difficulty/" + difficulty, "click ChooseJob/Confirm");
+			Assert.True(WaitFor(() => Engine.loadedScene == Scenes.StoryBoard, 5f));
+			Run("click Skip");
+			Assert.True(WaitFor(() => Engine.loadedScene == Scenes.Game, 5f));
+			if (!skull)
+				UnityEngine.Object.Destroy(Gc.GetComponent<GameStartController>().firstSkull[0]);
+			if (intro)
+				Assert.True(WaitFor(() => Gc.GetComponent<GameStartController>() == null, 20f));
 		}
 
 		// Places a road event next to the hero, where the hero meets it on the next frame.

@@ -19,7 +19,7 @@ namespace Host
 			root.AddComponent<UIRoot>();
 			GameObject camera = Obj("Camera", root);
 			camera.AddComponent<Camera>().orthographicSize = 1f;
-			camera.AddComponent<NoiseEffect>().enabled = false;
+			camera.AddComponent<NoiseEffect>();
 
 			GameDataManager data = Obj<GameDataManager>("GameDataManager", null, true, "GameDataManager");
 			data.saveTime = 60f;
@@ -149,7 +149,7 @@ namespace Host
 			gc.smokePrefab = Prefab(() => Sprite("Smoke", null, "Smoke").gameObject);
 			gc.flagPrefab = Prefab(() => Sprite("Flag", null, "Flag").gameObject);
 			gc.rebelTrapPrefab = Prefab(() => Sprite("RebelTrap", null, "Trap").gameObject);
-			DecorationData[] decorations = { Decoration("仙人掌") };
+			DecorationData[] decorations = { Decoration("仙人掌", 0), Decoration("废墟", 1), Decoration("雪松", 2), Decoration("椰子树", 3) };
 			gc.mostNearDecorationData = decorations;
 			gc.nearDecorationData = decorations;
 			gc.middleDecorationData = decorations;
@@ -193,7 +193,7 @@ namespace Host
 			start.playerPoint.localPosition = new Vector3(-300f, -150f, 0f);
 			start.startTimer = 15f;
 			start.gameTitle = Label("GameTitle", root, "回家", false).gameObject;
-			start.firstSkull = new[] { Sprite("FirstSkull", world, "Skull", false).gameObject };
+			start.firstSkull = new[] { FirstSkull(now[0]) };
 			start.gameEndObjects = GameEndObjects(now[0]);
 			start.playerStartTalk = new string[20];
 			for (int i = 0; i < start.playerStartTalk.Length; i++)
@@ -227,12 +227,12 @@ namespace Host
 			return list;
 		}
 
-		static DecorationData Decoration(string name)
+		static DecorationData Decoration(string name, int world)
 		{
 			DecorationData d = new DecorationData();
 			d.decorationName = name;
 			d.rateValue = 1;
-			d.worldLimit = -1;
+			d.worldLimit = world;
 			d.randomNameNum = 1;
 			d.baseScale = 1f;
 			return d;

@@ -42,24 +42,26 @@ namespace Host
 			gc.hud = hud;
 			HudUI hudUI = hud.AddComponent<HudUI>();
 			hudUI.player = player;
-			hudUI.hpText = Label("HpText", hud);
-			hudUI.moodText = Label("MoodText", hud);
-			hudUI.foodText = Label("FoodText", hud);
-			hudUI.waterText = Label("WaterText", hud);
-			hudUI.moodSprite = Sprite("MoodSprite", hud, "Mood");
-			hudUI.hpBar = Sprite("HpBar", hud, "Bar", true, 200, 20);
-			hudUI.hpDownBar = Sprite("HpDownBar", hud, "Bar", true, 200, 20);
-			hudUI.moodBar = Sprite("MoodBar", hud, "Bar", true, 100, 20);
-			hudUI.foodBar = Sprite("FoodBar", hud, "Bar", true, 100, 20);
-			hudUI.waterBar = Sprite("WaterBar", hud, "Bar", true, 100, 20);
+			// The stat bars, the part of the HUD that the stat tutorials lift.
+			GameObject bars = Obj("Bars", hud);
+			hudUI.hpText = Label("HpText", bars);
+			hudUI.moodText = Label("MoodText", bars);
+			hudUI.foodText = Label("FoodText", bars);
+			hudUI.waterText = Label("WaterText", bars);
+			hudUI.moodSprite = Sprite("MoodSprite", bars, "Mood");
+			hudUI.hpBar = Sprite("HpBar", bars, "Bar", true, 200, 20);
+			hudUI.hpDownBar = Sprite("HpDownBar", bars, "Bar", true, 200, 20);
+			hudUI.moodBar = Sprite("MoodBar", bars, "Bar", true, 100, 20);
+			hudUI.foodBar = Sprite("FoodBar", bars, "Bar", true, 100, 20);
+			hudUI.waterBar = Sprite("WaterBar", bars, "Bar", true, 100, 20);
 			hudUI.upgradeArrow = Sprite("UpgradeArrow", hud, "Arrow", false).gameObject;
-			player.hudUI = hud;
+			player.hudUI = bars;
 			foreach (string icon in new[] { "head", "MoodIcon", "FoodIcon", "WaterIcon" })
-				Sprite(icon, hud, icon);
-			gc.hpArrow = Sprite("HpArrow", hud);
-			gc.moodArrow = Sprite("MoodArrow", hud);
-			gc.foodArrow = Sprite("FoodArrow", hud);
-			gc.waterArrow = Sprite("WaterArrow", hud);
+				Sprite(icon, bars, icon);
+			gc.hpArrow = Sprite("HpArrow", bars);
+			gc.moodArrow = Sprite("MoodArrow", bars);
+			gc.foodArrow = Sprite("FoodArrow", bars);
+			gc.waterArrow = Sprite("WaterArrow", bars);
 			UISprite danger = Sprite("DangerUI", root, "Danger");
 			danger.gameObject.AddComponent<AudioSource>().loop = true;
 			player.dangerUI = danger.gameObject;
@@ -81,7 +83,6 @@ namespace Host
 			gc.hudButton = GameButton("HudButton", hud, gc.HudButtonClicked).gameObject;
 			gc.upgradeButton = GameButton("UpgradeButton", hud, gc.HudButtonClicked).gameObject;
 			gc.mapButton = GameButton("MapButton", hud, null).gameObject;
-			gc.timeScaleButton = GameButton("TimeScaleButton", hud, null).gameObject;
 			gc.settingButton = GameButton("SettingButton", hud, gc.SettingButtonClicked).gameObject;
 			gc.chanceADButton = GameButton("ChanceADButton", hud, null, false).gameObject;
 			GameButton("LeaveButton", hud, gc.LeaveButtonClicked);
@@ -224,8 +225,8 @@ namespace Host
 			setting.soundButtonSprite = gc.soundButtonSprite = SettingSprite(sound);
 			gc.eventMarkButtonSprite = SettingSprite(GameButton("EventMark", settings, gc.EventMarkButtonClicked));
 			gc.noiseEffectButtonSprite = SettingSprite(GameButton("NoiseEffect", settings, gc.NoiseEffectButtonClicked));
-			gc.NoColorButtonSprite = SettingSprite(GameButton("NoColor", settings, gc.NoColorButtonClicked));
-			gc.leftRightButtonSprite = SettingSprite(GameButton("LeftRight", settings, gc.LeftRightButtonClicked));
+			gc.NoColorButtonSprite = SettingSprite(GameButton("NoColor", settings, gc.NoColorButtonClicked), "关");
+			gc.leftRightButtonSprite = SettingSprite(GameButton("LeftRight", settings, gc.LeftRightButtonClicked), "关");
 			gc.autoFightButtonSprite = SettingSprite(GameButton("AutoFight", settings, null));
 			GameObject close = Sprite("Close", settings, "Close").gameObject;
 			close.AddComponent<BoxCollider>();
@@ -252,9 +253,10 @@ namespace Host
 			distanceUI.enemyMark = Sprite("EnemyMark", distance, "Enemy").gameObject;
 			distanceUI.enemyBar = Sprite("EnemyBar", distance, "Bar", true, 400, 10).gameObject;
 			distanceUI.arrowMark = Sprite("ArrowMark", distance, "Arrow").gameObject;
-			distanceUI.barBaseWidth = 400;
+			distanceUI.barBaseWidth = 20;
 			distance.AddComponent<BoxCollider>();
 			distance.AddComponent<UIButton>().onClick.Add(distanceUI.BigMapClicked);
+			gc.mapButton.GetComponent<UIButton>().onClick.Add(distanceUI.BigMapClicked);
 			GameObject bigMap = Panel("BigMap", root, false);
 			Tweens(bigMap, typeof(TweenAlpha));
 			BigMapController map = bigMap.AddComponent<BigMapController>();
@@ -285,7 +287,7 @@ namespace Host
 			tutorial.tutorialUIText = tutorialText.gameObject;
 			tutorial.tutorialCover = Sprite("TutorialCover", tutorialUI, "Cover");
 			tutorial.mainTutorial = new List<MainTutorial>();
-			GameObject[] shown = { hud, gc.goButton, gc.restButton, gc.itemButton, gc.hudButton, gc.mapButton, hud, gc.settingButton, gc.settingButton, distance, gc.goButton, hud, hud, gc.goButton, hud, hud };
+			GameObject[] shown = { bars, gc.goButton, gc.restButton, gc.itemButton, gc.hudButton, gc.mapButton, bars, gc.settingButton, gc.settingButton, distance, gc.goButton, bars, bars, gc.goButton, bars, bars };
 			for (int i = 0; i < shown.Length; i++)
 			{
 				MainTutorial main = new MainTutorial();
@@ -315,10 +317,11 @@ namespace Host
 			return bubble;
 		}
 
-		static UISprite SettingSprite(UIButton button)
+		// A setting's button shows its state at the start: "开" for those on unless set, "关" for those off.
+		static UISprite SettingSprite(UIButton button, string shown = "开")
 		{
 			UISprite sprite = button.GetComponent<UISprite>();
-			sprite.spriteName = "开";
+			sprite.spriteName = shown;
 			return sprite;
 		}
 

@@ -236,7 +236,7 @@ namespace Host
 				cell.AddComponent<BoxCollider>();
 				cell.AddComponent<PaperCollection>();
 				Sprite("Sprite", cell, "问号1");
-				Label("Label", cell);
+				Label("Label", cell).gameObject.AddComponent<TranslateLabel>();
 				Label("Num", cell);
 				return cell;
 			});

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using ProgressName = System.String;
 
 namespace PELTARO
@@ -210,8 +212,8 @@ namespace PELTARO
     /// active info.
     /// Which infos are active, and the [BaseManagerGlobalConfig] values, come from the common
     /// config on first use: the category named after the manager holds info name to bool, and
-    /// property name to value, e.g. "IAPManager": { "DummyIAPSDKInfo": true }. SetActive in code
-    /// may change the activity later.
+    /// property name to value, e.g. "IAPManager": { "DummyIAPSDKInfo": true }; an object under an
+    /// info's name sets that info's fields. SetActive in code may change the activity later.
     /// </summary>
     public class BaseManager<TManager, TSDKInfo, TSDKEnum> : SingletonMonoBehaviourClass<TManager>
         where TManager : UnityEngine.MonoBehaviour
@@ -405,6 +407,10 @@ namespace PELTARO
             foreach (TSDKInfo info in infoList)
             {
                 info.IsActive = PELTAROCommonConfigDatabaseRuntime.GetBoolean(category, info.Name, info.IsActive);
+                // An object under the info's name instead sets the info's public fields.
+                if (PELTAROCommonConfigDatabaseRuntime.ContainKey(category, info.Name)
+                    && PELTAROCommonConfigDatabaseRuntime.GetDictionaryByCategory(category)[info.Name] is JObject fields)
+                    JsonConvert.PopulateObject(fields.ToString(), info);
             }
 
             // The config values are read as strings: the one such property, IAPVerify_URL, is a

@@ -242,6 +242,14 @@ namespace UnityEngine
 		// Finds an active object by name, or by a path "A/B" of names down the tree ("/A/B" starts at a root).
 		public static GameObject Find(string name)
 		{
+			foreach (GameObject go in FindAll(name))
+				return go;
+			return null;
+		}
+
+		// Every active object at that name or path, in creation order.
+		internal static IEnumerable<GameObject> FindAll(string name)
+		{
 			string[] parts = name.Trim('/').Split('/');
 			foreach (GameObject go in Engine.ActiveObjects())
 			{
@@ -256,9 +264,8 @@ namespace UnityEngine
 						break;
 				}
 				if (i < 0 && (!name.StartsWith("/") || t.parent == null))
-					return go;
+					yield return go;
 			}
-			return null;
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
