@@ -135,7 +135,8 @@ namespace Host
 			RoadEvent("尸体", () => EventPoint("尸体", "路边倒着一具尸体", Choice("搜索", "SearchDeadBody", Attributes.inte, 60, 1)));
 			RoadEvent("沙漠村庄", () =>
 			{
-				GameObject village = EventPoint("沙漠村庄", "几间土房子围成的村庄", Choice("搜索", "SearchGarbage", Attributes.inte, 50, 1));
+				GameObject village = EventPoint("沙漠村庄", "几间土房子围成的村庄", Choice("搜索", "SearchGarbage", Attributes.inte, 50, 1),
+					Choice("借宿", "VillageRest", Attributes.inte, 40, 1), Choice("盗窃", "VillageSteal", Attributes.agl, 40, 1));
 				VillageBuilder builder = village.AddComponent<VillageBuilder>();
 				builder.houseMaxNum = 5;
 				builder.houseObjects = new List<GameObject>();
