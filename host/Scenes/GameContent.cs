@@ -46,7 +46,7 @@ namespace Host
 
 		static WeaponData[] Weapons()
 		{
-			WeaponData[] table = new WeaponData[30];
+			WeaponData[] table = new WeaponData[31];
 			for (int i = 0; i < table.Length; i++)
 			{
 				WeaponData w = new WeaponData();
