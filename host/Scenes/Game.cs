@@ -148,7 +148,7 @@ namespace Host
 			gc.bloodMistPrefab = new[] { Prefab(() => Sprite("BloodMist", null, "Blood").gameObject) };
 			gc.smokePrefab = Prefab(() => Sprite("Smoke", null, "Smoke").gameObject);
 			gc.flagPrefab = Prefab(() => Sprite("Flag", null, "Flag").gameObject);
-			gc.rebelTrapPrefab = Prefab(() => Sprite("RebelTrap", null, "Trap").gameObject);
+			gc.rebelTrapPrefab = RebelTrap();
 			DecorationData[] decorations = { Decoration("仙人掌") };
 			gc.mostNearDecorationData = decorations;
 			gc.nearDecorationData = decorations;

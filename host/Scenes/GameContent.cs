@@ -31,7 +31,7 @@ namespace Host
 				w.worldMiddleDecorationYPosMax = 50;
 				w.endLoadingText = tips[i];
 				w.signRate = 0f;
-				w.rebelTrapRate = 0f;
+				w.rebelTrapRate = i == 1 ? 0.1f : 0f;
 				worlds[i] = w;
 			}
 			return worlds;
