@@ -148,7 +148,7 @@ namespace Host
 			gc.bloodMistPrefab = new[] { Prefab(() => Sprite("BloodMist", null, "Blood").gameObject) };
 			gc.smokePrefab = Prefab(() => Sprite("Smoke", null, "Smoke").gameObject);
 			gc.flagPrefab = Prefab(() => Sprite("Flag", null, "Flag").gameObject);
-			gc.rebelTrapPrefab = Prefab(() => Sprite("RebelTrap", null, "Trap").gameObject);
+			gc.rebelTrapPrefab = RebelTrap();
 			DecorationData[] decorations = { Decoration("仙人掌", 0), Decoration("废墟", 1), Decoration("雪松", 2), Decoration("椰子树", 3) };
 			gc.mostNearDecorationData = decorations;
 			gc.nearDecorationData = decorations;
