@@ -40,7 +40,8 @@ namespace Host
 		}
 
 		// The indoor scene: RoomController (inactive until a house is entered) with its AbovePanel, one house of two or
-		// three rooms: a hall with a cabinet, a bedroom with a safe and a bed, a store room with a table of items.
+		// three rooms: a hall with a cabinet, a bedroom with a safe, a bed and a wardrobe or a kitchen with a sink, a store
+		// room with a table of items.
 		static void HouseContent(GameController gc, GameObject world)
 		{
 			GameObject rooms = Obj("RoomController", world, false, "RoomController");
@@ -54,21 +55,25 @@ namespace Host
 			house.roomRandomBackName = new[] { "Room0", "Room1" };
 			house.roomNumRange = new[] { 2, 4 };
 			house.firstRandomRoomID = new List<int> { 0 };
-			house.middleRandomRoomID = new List<int> { 1 };
+			house.middleRandomRoomID = new List<int> { 3, 1 };
 			house.lastRandomRoomID = new List<int> { 2 };
 			rc.indoorSceneData = new[] { house };
 			rc.roomData = new[]
 			{
 				Room("门厅", new[] { 0 }, new[] { 2 }, 0, 0f),
-				Room("卧室", new[] { 1, 2 }, new[] { 2 }, 1, 0f),
-				Room("储藏室", new[] { 3 }, new[] { 0, 2 }, 2, 0.3f)
+				Room("卧室", new[] { 1, 2, 5 }, new[] { 2 }, 1, 0f),
+				Room("储藏室", new[] { 3 }, new[] { 0, 2 }, 2, 0.3f),
+				Room("厨房", new[] { 4 }, new[] { 0 }, 1, 0f)
 			};
 			rc.roomData[0].speDoorID = -1;
 			FurnitureData safe = Furniture("保险箱", "一个上了密码锁的保险箱", 2, Choice("开锁", "TryOpenSafe", Attributes.None, 100, 1));
 			FurnitureData table = Furniture("桌子", "一张堆着杂物的桌子", 0);
 			table.randomAboveItemRate = 1f;
 			table.randomPosBox = new[] { new Vector3(-60f, 40f, 0f), new Vector3(60f, 50f, 0f) };
-			rc.furnitureData = new[] { Furniture("柜子", "一个柜子", 1), safe, Furniture("床", "一张破旧的床", 3), table };
+			FurnitureData bed = Furniture("床", "一张破旧的床", 3, Choice("休息", "RestBedroom", Attributes.None, 100, 1));
+			FurnitureData sink = Furniture("水槽", "厨房的水槽，下面的橱柜关着", 1, Choice("搜索", "SearchSink", Attributes.inte, 50, 1));
+			FurnitureData wardrobe = Furniture("衣柜", "一个关着的衣柜", 1, Choice("搜索", "SearchFurniture", Attributes.inte, 50, 1));
+			rc.furnitureData = new[] { Furniture("柜子", "一个柜子", 1), safe, bed, table, sink, wardrobe };
 			rc.furnitureData[0].clickGetItem = new[] { -999 };
 			rc.furnitureData[0].clickEnd = true;
 			rc.aboveItemID = new int[0];

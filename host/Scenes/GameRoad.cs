@@ -131,7 +131,7 @@ namespace Host
 
 			RoadEvent("垃圾堆", () => EventPoint("垃圾堆", "一堆被人丢弃的垃圾", Choice("翻找", "SearchGarbage", Attributes.inte, 50, 1)));
 			RoadEvent("水井", () => EventPoint("水井", "一口还能用的水井", Choice("痛饮", "DrinkWell", Attributes.str, 60, 2), Choice("灌水", "LoadWaterWell", Attributes.None, 100, 1)));
-			RoadEvent("废弃的出租车", () => EventPoint("废弃的出租车", "一辆被遗弃的出租车", Choice("搜索", "SearchTaxi", Attributes.inte, 50, 1)));
+			RoadEvent("废弃的出租车", () => EventPoint("废弃的出租车", "一辆被遗弃的出租车", Choice("搜索", "SearchTaxi", Attributes.inte, 50, 1), Choice("拆取", "TearTaxi", Attributes.str, 50, 1)));
 			RoadEvent("尸体", () => EventPoint("尸体", "路边倒着一具尸体", Choice("搜索", "SearchDeadBody", Attributes.inte, 60, 1)));
 			RoadEvent("沙漠村庄", () =>
 			{
