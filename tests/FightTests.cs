@@ -126,7 +126,7 @@ namespace Tests
 			{
 				s.Run("wait 0.5");
 				GameObject now = Gc.nowEventObject;
-				if (now != null && now.GetComponent<Furniture>() != null)
+				if (now != null && now.GetComponent<EventPointData>().eventName == "保险箱")
 				{
 					safes++;
 					s.Run("click SpeMenu/Button0");
