@@ -150,8 +150,8 @@ namespace Host
 				radio.AddComponent<RadioController>();
 				return radio;
 			});
-			RoadEvent("路人", () => Person("路人", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
-			RoadEvent("难民", () => Person("难民", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0)));
+			RoadEvent("路人", () => Person("路人", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0), Choice("乞讨", "BegNPC", Attributes.inte, 50, 1), Choice("抢劫", "RobNPC", Attributes.None, 100, 1)));
+			RoadEvent("难民", () => Person("难民", false, Choice("交谈", "TalkNPC", Attributes.None, 100, 0), Choice("乞讨", "BegNPC", Attributes.inte, 50, 1), Choice("抢劫", "RobNPC", Attributes.None, 100, 1)));
 			RoadEvent("强盗", () => Person("强盗", true, Choice("战斗", "StartFightButtonClicked", Attributes.None, 100, 0)));
 			TalkEvents();
 			AirRaidEvent();
@@ -190,7 +190,7 @@ namespace Host
 			gc.storyEventPrefabData = new List<StoryEventPrefabData> { greenLand };
 
 			PickupContent(gc);
-			gc.spePolicePrefab = Prefab(() => Person("警察", true));
+			gc.spePolicePrefab = PolicePrefab();
 			gc.speISPrefab = Prefab(() => Person("武装分子", true));
 		}
 	}
