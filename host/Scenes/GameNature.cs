@@ -1,7 +1,6 @@
 // Nature on the road: the dirty pond, the spring, the riverside for fishing, the apple tree that can be cut down, an
 // animal's carcass, and the farmland with its barn.
 using UnityEngine;
-using static Host.Build;
 
 namespace Host
 {
@@ -9,15 +8,15 @@ namespace Host
 	{
 		static void NatureEvents(GameController gc)
 		{
-			NatureEvent(gc, "脏水塘", "一滩浑浊的脏水", Choice("痛饮", "DrinkDirtyWater", Attributes.None, 100, 2),
+			RoadPoint(gc, "脏水塘", "一滩浑浊的脏水", Choice("痛饮", "DrinkDirtyWater", Attributes.None, 100, 2),
 				Choice("灌水", "LoadDirtyWater", Attributes.None, 100, 1), Choice("打捞", "SearchDirtyWater", Attributes.inte, 50, 1));
-			NatureEvent(gc, "清泉", "一眼清澈的泉水", Choice("灌水", "LoadWater", Attributes.None, 100, 2));
-			NatureEvent(gc, "河边", "河里有鱼在游", Choice("捕鱼", "CatchFish", Attributes.agl, 50, 2));
-			NatureEvent(gc, "动物尸体", "一头死去不久的动物", Choice("饱餐", "EatAnimalMeat", Attributes.None, 100, 1),
+			RoadPoint(gc, "清泉", "一眼清澈的泉水", Choice("灌水", "LoadWater", Attributes.None, 100, 2));
+			RoadPoint(gc, "河边", "河里有鱼在游", Choice("捕鱼", "CatchFish", Attributes.agl, 50, 2));
+			RoadPoint(gc, "动物尸体", "一头死去不久的动物", Choice("饱餐", "EatAnimalMeat", Attributes.None, 100, 1),
 				Choice("取肉", "GetAnimalMeat", Attributes.str, 60, 1));
-			NatureEvent(gc, "农田", "一片无人看管的农田，田里立着稻草人", Choice("收割", "HarvestFarmland", Attributes.str, 60, 2),
+			RoadPoint(gc, "农田", "一片无人看管的农田，田里立着稻草人", Choice("收割", "HarvestFarmland", Attributes.str, 60, 2),
 				Choice("和稻草人说话", "TalkStraw", Attributes.None, 100, 3));
-			NatureEvent(gc, "谷仓", "农田边的谷仓，堆着米和柴", Choice("偷米", "StealRice", Attributes.agl, 50, 1),
+			RoadPoint(gc, "谷仓", "农田边的谷仓，堆着米和柴", Choice("偷米", "StealRice", Attributes.agl, 50, 1),
 				Choice("偷柴", "StealWood", Attributes.agl, 50, 1), Choice("休息", "RestBarn", Attributes.None, 100, 1));
 			// The tree's sprite shows how far it is cut; the changer draws the cut choice's uses when placed.
 			RoadEvent("苹果树", () =>
@@ -30,13 +29,7 @@ namespace Host
 				changer.spriteNamePre = "苹果树";
 				return tree;
 			});
-			gc.eventPrefabData.Add(Placed("苹果树", -130));
-		}
-
-		static void NatureEvent(GameController gc, string name, string describe, params EventChoice[] choices)
-		{
-			RoadEvent(name, () => EventPoint(name, describe, choices));
-			gc.eventPrefabData.Add(Placed(name, -150));
+			gc.eventPrefabData.Add(Placed("苹果树", -150));
 		}
 	}
 }

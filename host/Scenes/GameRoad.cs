@@ -49,6 +49,13 @@ namespace Host
 			Resource("WorldEventPrefab/" + name, () => { GameObject go = build(); BlankArt(go); return go; });
 		}
 
+		// An event point that the road places in every world.
+		static void RoadPoint(GameController gc, string name, string describe, params EventChoice[] choices)
+		{
+			RoadEvent(name, () => EventPoint(name, describe, choices));
+			gc.eventPrefabData.Add(Placed(name, -150));
+		}
+
 		// A person on the road: a Spine figure with the animations the scripts play, its stats and lines.
 		static GameObject Person(string name, bool enemy, params EventChoice[] choices)
 		{
@@ -193,7 +200,7 @@ namespace Host
 
 			PickupContent(gc);
 			gc.spePolicePrefab = PolicePrefab();
-			gc.speISPrefab = Prefab(() => Person("武装分子", true));
+			gc.speISPrefab = Prefab(() => BlankPerson(Person("武装分子", true)));
 		}
 
 		// The skull a new run shows on the road ahead of the hero: the first event, whose search gives the first weapon
