@@ -287,11 +287,13 @@ namespace Host
 		{
 			UIPopupList popup = go.GetComponent<UIPopupList>();
 			UIProgressBar bar = go.GetComponent<UIProgressBar>();
-			// A tap can choose only an item the popup offers.
-			if (popup != null && !popup.items.Contains(value))
-				throw new HostException(go.name + " offers no " + value);
 			if (popup != null)
+			{
+				// A tap can choose only an item the popup offers.
+				if (!popup.items.Contains(value))
+					throw new HostException(go.name + " offers no " + value);
 				popup.value = value;
+			}
 			else if (bar != null)
 				bar.value = float.Parse(value, CultureInfo.InvariantCulture);
 			else

@@ -45,13 +45,8 @@ namespace Host
 		// The police that the coast places as the hero's infamy grows (CreateSpePolice).
 		static GameObject PolicePrefab()
 		{
-			return Prefab(() =>
-			{
-				GameObject police = Blocker("警察", "例行检查，所有难民都必须接受搜查！", Choice("接受搜查", "PoliceSearch", Attributes.None, 100, 1),
-					Choice("说服", "PoliceConvince", Attributes.inte, 50, 1), Choice("袭警", "FightPolice", Attributes.None, 100, 1));
-				BlankArt(police);
-				return police;
-			});
+			return Prefab(() => BlankPerson(Blocker("警察", "例行检查，所有难民都必须接受搜查！", Choice("接受搜查", "PoliceSearch", Attributes.None, 100, 1),
+				Choice("说服", "PoliceConvince", Attributes.inte, 50, 1), Choice("袭警", "FightPolice", Attributes.None, 100, 1))));
 		}
 	}
 }
