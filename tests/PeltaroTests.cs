@@ -305,8 +305,10 @@ namespace Tests
 				Assert.Contains("{\"TransactionID\":\"T-1\",\"PayItem\":\"com.peltaro.frameworks.shop1*1\"}", s.Run("send IAPTest GetUnProcessed"));
 				IAPManager.instance.MakePurchaseProcessed(new List<string> { "T-1" }, null);
 				s.Run("wait 0.1");
-				Assert.Equal(new[] { 0, 3, 4 }, portal.Logs("com.peltaro.frameworks.shop1").Select(l => (int)l["state"]));
-				Assert.Equal("T-1", (string)portal.Logs("com.peltaro.frameworks.shop1").Last()["transactionid"]);
+				// Each state goes in its own request, so the server may take them in either order.
+				List<JsonObject> logs = portal.Logs("com.peltaro.frameworks.shop1").OrderBy(l => (int)l["state"]).ToList();
+				Assert.Equal(new[] { 0, 3, 4 }, logs.Select(l => (int)l["state"]));
+				Assert.Equal("T-1", (string)logs.Last()["transactionid"]);
 				Assert.Contains("\"TransactionID\":\"T-1\"", s.Run("send IAPTest GetAllPurchase"));
 			}
 			s.Run("send IAPTest BuyAnotherButtonClicked", "wait 0.1");
