@@ -29,10 +29,8 @@ namespace Tests
 		// A road event placed where the player stands, met as on the road.
 		static GameObject Meet(Session s, string name)
 		{
-			GameController gc = Gc;
-			GameObject go = NGUITools.AddChild(gc.backGroundNow[0], Resources.Load("WorldEventPrefab/" + name) as GameObject);
-			go.transform.position = Hero.transform.position;
-			Assert.True(s.WaitFor(() => gc.nowEventObject == go, 2f));
+			GameObject go = Session.Meet(name);
+			Assert.True(s.WaitFor(() => Gc.nowEventObject == go, 2f));
 			return go;
 		}
 

@@ -97,9 +97,9 @@ namespace Host
 					Sprite("DownNet", above, "Net0Down");
 					return above;
 				});
-				one.brokenDoorChoice = DoorChoices("GoThroughRoomWindow");
-				one.brokenIronDoorChoice = DoorChoices("BreakRoomDoor");
-				one.ironDoorChoice = DoorChoices("LockPickRoomDoor");
+				one.brokenDoorChoice = DoorChoices("翻窗", "GoThroughRoomWindow", Attributes.agl);
+				one.brokenIronDoorChoice = DoorChoices("撞门", "BreakRoomDoor", Attributes.str);
+				one.ironDoorChoice = DoorChoices("撬锁", "LockPickRoomDoor", Attributes.inte);
 				return room.gameObject;
 			});
 			rc.furniturePrefab = Prefab(() =>
@@ -158,7 +158,7 @@ namespace Host
 				door.GetComponent<UISprite>().spriteName = "木门";
 				door.GetComponent<UISprite>().width = 60;
 				door.GetComponent<BoxCollider>().size = new Vector3(60f, 300f, 1f);
-				door.GetComponent<EventPointData>().eventChoices = DoorChoices("LockPickRoomDoor");
+				door.GetComponent<EventPointData>().eventChoices = DoorChoices("撬锁", "LockPickRoomDoor", Attributes.inte);
 				Door d = door.AddComponent<Door>();
 				d.doorDestribe = new[] { "一扇锁着的木门", "一扇破木门", "一扇锁着的铁门", "一扇破铁门" };
 				Tweens(door, typeof(TweenScale), typeof(TweenAlpha));
@@ -166,13 +166,13 @@ namespace Host
 			});
 		}
 
-		static EventChoice[] DoorChoices(string third)
+		static EventChoice[] DoorChoices(string text, string call, Attributes attribute)
 		{
 			return new[]
 			{
 				Choice("窥探", "LookRoomDoor", Attributes.inte, 50, 1),
 				Choice("撞门", "BreakRoomDoor", Attributes.str, 40, 1),
-				Choice(third == "GoThroughRoomWindow" ? "翻窗" : third == "BreakRoomDoor" ? "撞门" : "撬锁", third, third == "GoThroughRoomWindow" ? Attributes.agl : third == "BreakRoomDoor" ? Attributes.str : Attributes.inte, 40, 1)
+				Choice(text, call, attribute, 40, 1)
 			};
 		}
 

@@ -1,6 +1,6 @@
 // The "Game" scene's item menus: the bag (ItemMenu with its grid, cells, sort button, equipment slots and the craft
 // menu), the item introduction with its two hold buttons, the status menu (HudMenu), the buff sheet and grid, the
-// trade and gamble panels, the paper and postcard panels and the icon that flies to the bag; and their content:
+// trade and gamble panels, the paper and postcard panels and the bag button's tween; and their content:
 // craft recipes, skills, buffs, postcards, the pick-ups the road places and a trader.
 using System.Collections.Generic;
 using UnityEngine;
@@ -262,13 +262,7 @@ namespace Host
 				player.buffInfos[id].goodBuff = good;
 			}
 
-			// The icon that flies from where an item was got to the bag button, which then plays its tween.
-			player.getitemUIPrefab = Prefab(() =>
-			{
-				GameObject icon = Sprite("GetItemUI", null).gameObject;
-				icon.AddComponent<GetItemUI>();
-				return icon;
-			});
+			// The bag button plays its tween when the icon of a got item (the player's getitemUIPrefab) reaches it.
 			Tweens(gc.itemButton, typeof(TweenScale));
 			gc.itemButton.AddComponent<UIPlayTween>();
 		}
@@ -390,7 +384,6 @@ namespace Host
 				offers.isTraveller = true;
 				offers.tradeRecipes = new List<TradeRecipe>();
 				offers.leftGambleTime = 3;
-				BlankArt(trader);
 				return trader;
 			});
 			gc.NPCPrefabData.Add(Placed("商人", -160));
