@@ -22,7 +22,14 @@ namespace Tests
 			Assert.True(Gc.going);
 			Assert.Null(Session.Find("NewStart"));
 			Assert.Contains("name = newGame", s.output.ToString());
+			// The skull lies past the intro's road: the hero walks on to it and stops there.
+			Assert.Null(Gc.nowEventObject);
+			Assert.True(s.WaitFor(() => Gc.nowEventObject != null, 20f));
 			Assert.Equal("FirstSkull", Gc.nowEventObject.name);
+			float skullX = Gc.nowEventObject.transform.position.x;
+			s.Run("wait 1");
+			Assert.False(Gc.going);
+			Assert.Equal(skullX, Gc.nowEventObject.transform.position.x);
 			s.Run("click SpeMenu/Button0", "wait 3");
 			Assert.Contains(Hero.inventoryItem, item => item.itemID == 0);
 			Assert.Contains(Hero.inventoryItem, item => item.itemID == 400);

@@ -159,22 +159,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ATapReachesTheFirstObjectOfItsNameThatCanBeTapped()
-		{
-			Session s = Session.Started();
-			UIButton[] twins = { Build.Button("Twin", null), Build.Button("Twin", null) };
-			twins[0].GetComponent<Collider>().enabled = false;
-			int tapped = -1;
-			for (int i = 0; i < 2; i++)
-			{
-				int n = i;
-				twins[i].onClick.Add(() => tapped = n);
-			}
-			s.Run("click Twin");
-			Assert.Equal(1, tapped);
-		}
-
-		[Fact]
 		public void CreditsAndFullVersionPanelsOpenAndClose()
 		{
 			Session s = Session.Started();

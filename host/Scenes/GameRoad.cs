@@ -203,15 +203,15 @@ namespace Host
 			gc.speISPrefab = Prefab(() => BlankPerson(Person("武装分子", true)));
 		}
 
-		// The skull a new run shows on the road ahead of the hero: the first event, whose search gives the first weapon
-		// and the empty bottle.
+		// The skull a new run shows on the road ahead of the hero, far enough that the hero reaches it after the intro's
+		// walk: the first event, whose search gives the first weapon and the empty bottle.
 		static GameObject FirstSkull(GameObject nearLayer)
 		{
 			GameObject skull = EventPoint("骷髅", "路边躺着一具骷髅", Choice("翻找", "SearchFirstSkull", Attributes.None, 100, 1),
 				Choice("观察", "LookSkull", Attributes.inte, 50, 1), Choice("掩埋", "BuryFirstSkull", Attributes.None, 100, 1));
 			skull.name = "FirstSkull";
 			skull.transform.SetParent(nearLayer.transform, false);
-			skull.transform.localPosition = new Vector3(-100f, -150f, 0f);
+			skull.transform.localPosition = new Vector3(900f, -150f, 0f);
 			skull.SetActive(false);
 			return skull;
 		}
