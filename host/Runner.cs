@@ -128,7 +128,7 @@ namespace Host
 						Show(w.Count > 1 ? Find(w[1]) : null);
 						break;
 					case "where":
-						Vector3 at = Find(w[1]).transform.position;
+						Vector3 at = FindNumbered(w[1]).transform.position;
 						output.WriteLine(w[1] + " at " + at.x.ToString("f3", CultureInfo.InvariantCulture) + " " + at.y.ToString("f3", CultureInfo.InvariantCulture));
 						break;
 					case "press":
@@ -168,13 +168,44 @@ namespace Host
 			return go;
 		}
 
-		// What a tap at PATH reaches: the first object of that path that can be tapped, as several may share a name.
+		// What a tap at PATH reaches: the first object of that path that can be tapped, as several may share a name;
+		// PATH#N names one of them.
 		static GameObject FindTappable(string path)
 		{
+			if (path.Contains("#"))
+				return FindNumbered(path);
 			foreach (GameObject go in GameObject.FindAll(path))
 				if (Clickable(go))
 					return go;
 			return Find(path);
+		}
+
+		// PATH#N: the Nth (from 1) of the active objects at PATH, in the order show lists them; a PATH without # is
+		// found as by Find.
+		static GameObject FindNumbered(string path)
+		{
+			int hash = path.LastIndexOf('#');
+			if (hash < 0)
+				return Find(path);
+			HashSet<GameObject> named = new HashSet<GameObject>(GameObject.FindAll(path.Substring(0, hash)));
+			int n = int.Parse(path.Substring(hash + 1), CultureInfo.InvariantCulture);
+			foreach (GameObject root in Engine.ActiveObjects())
+				if (root.transform.parent == null)
+					foreach (GameObject go in Listed(root))
+						if (named.Contains(go) && --n == 0)
+							return go;
+			throw new HostException("no active object at " + path);
+		}
+
+		// An active object and the active objects under it, in the order show lists them.
+		static IEnumerable<GameObject> Listed(GameObject go)
+		{
+			if (!go.activeInHierarchy)
+				yield break;
+			yield return go;
+			foreach (Transform child in go.transform)
+				foreach (GameObject under in Listed(child.gameObject))
+					yield return under;
 		}
 
 		// A click on a button wired to the handler: the argument is read as the handler's parameter asks.

@@ -69,6 +69,8 @@ namespace Host
 
 			UIButton go = GameButton("GoButton", hud, gc.GoButtonClicked);
 			go.GetComponent<UISprite>().spriteName = "rest";
+			// Where the right-hand setting, the default, puts it.
+			go.transform.localPosition = new Vector3(500f, -300f, 0f);
 			Sprite("NoGo", go.gameObject, "NoGo", false);
 			gc.goButton = go.gameObject;
 			UIButton run = GameButton("RunButton", hud, null);
@@ -234,7 +236,7 @@ namespace Host
 			gc.settingMenu = settings;
 			LeftRightSetting hand = new LeftRightSetting();
 			hand.targetObj = gc.goButton;
-			hand.leftRightLocalPos = new[] { new Vector3(500f, -300f, 0f), new Vector3(-500f, -300f, 0f) };
+			hand.leftRightLocalPos = new[] { gc.goButton.transform.localPosition, new Vector3(-500f, -300f, 0f) };
 			gc.leftRightSettings.Add(hand);
 
 			// Distance bar and the world map.
