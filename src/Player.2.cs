@@ -331,19 +331,19 @@ public class Player : MonoBehaviour {
 						if(playerBuffs[i].buffID==22 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
 							ChangeState(2,-1);
 						}
-						if(playerBuffs[i].buffID==23 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
+						else if(playerBuffs[i].buffID==23 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
 							ChangeState(1,-1);
 						}
-						if(playerBuffs[i].buffID==28 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
+						else if(playerBuffs[i].buffID==28 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
 							ChangeState(1,-1);
 						}
-						if(playerBuffs[i].buffID==25 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
+						else if(playerBuffs[i].buffID==25 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
 							ChangeState(0,-1);
 						}
-						if(playerBuffs[i].buffID==26 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
+						else if(playerBuffs[i].buffID==26 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
 							ChangeState(0,-2);
 						}
-						if(playerBuffs[i].buffID==27 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
+						else if(playerBuffs[i].buffID==27 && (int)(playerBuffs[i].leftTime)<(int)(playerBuffs[i].leftTime+Time.deltaTime)){
 							ChangeState(0,-4);
 						}
 					}

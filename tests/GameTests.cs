@@ -106,6 +106,14 @@ namespace Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("ach_TotalGameDay"));
 			s.Run("wait 20");
 			Assert.True(Hero.food < food);
+			// A meal's drain buff, listed after the full-stomach buff, takes food below 90: that buff goes, the drain goes on.
+			Hero.food = 89.5f;
+			Hero.ChangeState(2, 1);
+			Hero.AddBuff(22, 10);
+			s.Run("wait 3");
+			Assert.DoesNotContain("Exception", s.output.ToString());
+			Assert.DoesNotContain(Hero.playerBuffs, buff => buff.buffID == 1);
+			Assert.Contains(Hero.playerBuffs, buff => buff.buffID == 22 && buff.leftTime < 8f);
 		}
 
 		[Fact]
