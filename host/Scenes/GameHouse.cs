@@ -98,7 +98,7 @@ namespace Host
 					return above;
 				});
 				one.brokenDoorChoice = DoorChoices("翻窗", "GoThroughRoomWindow", Attributes.agl);
-				one.brokenIronDoorChoice = DoorChoices("撞门", "BreakRoomDoor", Attributes.str);
+				one.brokenIronDoorChoice = DoorChoices();
 				one.ironDoorChoice = DoorChoices("撬锁", "LockPickRoomDoor", Attributes.inte);
 				return room.gameObject;
 			});
@@ -166,14 +166,17 @@ namespace Host
 			});
 		}
 
-		static EventChoice[] DoorChoices(string text, string call, Attributes attribute)
+		// A door's choices: peek and break it, then its own way through, if it has one.
+		static EventChoice[] DoorChoices(string text = null, string call = null, Attributes attribute = Attributes.None)
 		{
-			return new[]
+			List<EventChoice> choices = new List<EventChoice>
 			{
 				Choice("窥探", "LookRoomDoor", Attributes.inte, 50, 1),
-				Choice("撞门", "BreakRoomDoor", Attributes.str, 40, 1),
-				Choice(text, call, attribute, 40, 1)
+				Choice("撞门", "BreakRoomDoor", Attributes.str, 40, 1)
 			};
+			if (text != null)
+				choices.Add(Choice(text, call, attribute, 40, 1));
+			return choices.ToArray();
 		}
 
 		// The mini-game panels under GameUI: the crate's three boards under a sweeping marker, the safe's sum, the

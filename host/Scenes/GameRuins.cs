@@ -1,5 +1,6 @@
 // Ruins on the road in the "Game" scene: places to search, tear down, dig or rest in (a clothing factory, a diner, a
-// graveyard, a relic, an oil depot, a factory, an abandoned house, an iron door, a bus stop), one event each.
+// graveyard, a relic, an oil depot, a factory, an abandoned house, an iron door, a bus stop), one event each; and a
+// map board that shows how far the road has come and how far it goes.
 namespace Host
 {
 	internal static partial class Scenes
@@ -15,6 +16,7 @@ namespace Host
 			RoadPoint(gc, "废弃的房屋", "一栋没了屋顶的房子", Choice("探索", "SearchAbandonHouse", Attributes.inte, 50, 1), Choice("拆取", "TearAbandonHouse", Attributes.str, 40, 1));
 			RoadPoint(gc, "废墟里的铁门", "废墟里孤零零立着一扇铁门", Choice("拆取", "TearDoor", Attributes.str, 40, 1));
 			RoadPoint(gc, "公交车站", "一个还有顶棚的公交车站", Choice("休息", "RestBusstation", Attributes.None, 100, 1));
+			RoadPoint(gc, "地图牌", "路边立着一块旧地图牌", Choice("查看", "ShowTotalDistance", Attributes.None, 100, 1));
 		}
 	}
 }
