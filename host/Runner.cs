@@ -189,22 +189,29 @@ namespace Host
 				return Find(path);
 			HashSet<GameObject> named = new HashSet<GameObject>(GameObject.FindAll(path.Substring(0, hash)));
 			int n = int.Parse(path.Substring(hash + 1), CultureInfo.InvariantCulture);
-			foreach (GameObject root in Engine.ActiveObjects())
-				if (root.transform.parent == null)
-					foreach (GameObject go in Listed(root))
-						if (named.Contains(go) && --n == 0)
-							return go;
+			foreach ((GameObject go, _) in Listed())
+				if (named.Contains(go) && --n == 0)
+					return go;
 			throw new HostException("no active object at " + path);
 		}
 
-		// An active object and the active objects under it, in the order show lists them.
-		static IEnumerable<GameObject> Listed(GameObject go)
+		// The active objects of every tree, as show lists them, each with its depth.
+		static IEnumerable<(GameObject go, int depth)> Listed()
+		{
+			foreach (GameObject root in Engine.ActiveObjects())
+				if (root.transform.parent == null)
+					foreach ((GameObject go, int depth) listed in Listed(root, 0))
+						yield return listed;
+		}
+
+		// An active object and the active objects under it, as show lists them, each with its depth.
+		static IEnumerable<(GameObject go, int depth)> Listed(GameObject go, int depth)
 		{
 			if (!go.activeInHierarchy)
 				yield break;
-			yield return go;
+			yield return (go, depth);
 			foreach (Transform child in go.transform)
-				foreach (GameObject under in Listed(child.gameObject))
+				foreach ((GameObject go, int depth) under in Listed(child.gameObject, depth + 1))
 					yield return under;
 		}
 
@@ -333,12 +340,8 @@ namespace Host
 
 		internal void Show(GameObject root)
 		{
-			if (root != null)
-				ShowTree(root, 0);
-			else
-				foreach (GameObject go in Engine.ActiveObjects())
-					if (go.transform.parent == null)
-						ShowTree(go, 0);
+			foreach ((GameObject go, int depth) in root != null ? Listed(root, 0) : Listed())
+				ShowLine(go, depth);
 			if (root == null)
 				foreach (string item in GUILayout.shown)
 					output.WriteLine("OnGUI " + (item.StartsWith("[") ? item : "\"" + item + "\""));
@@ -354,10 +357,8 @@ namespace Host
 			GUILayout.pressed = null;
 		}
 
-		void ShowTree(GameObject go, int depth)
+		void ShowLine(GameObject go, int depth)
 		{
-			if (!go.activeInHierarchy)
-				return;
 			StringBuilder sb = new StringBuilder();
 			sb.Append(' ', depth * 2).Append(go.name);
 			UILabel label = go.GetComponent<UILabel>();
@@ -370,8 +371,6 @@ namespace Host
 			if (button != null)
 				sb.Append(button.isEnabled ? " [on]" : " [off]");
 			output.WriteLine(sb.ToString());
-			foreach (Transform child in go.transform)
-				ShowTree(child.gameObject, depth + 1);
 		}
 	}
 }
