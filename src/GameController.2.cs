@@ -378,9 +378,9 @@ public partial class GameController : MonoBehaviour {
                             }
 							if (canUnlockJobsID.Count > 0)
 							{
-                                // The achievement is set when the pick takes the last remaining
-                                // candidate in the current list.
-                                if(canUnlockJobsID.Count==1)
+                                // The achievement is set when the pick takes the last job still
+                                // locked, which is one of 10 to 14.
+                                if(canUnlockJobsID.Count==1 && canUnlockJobsID[0]>=10)
                                     PlayerPrefs.SetInt("ach_UnlockAllJobs", 1);
 								string jobID = canUnlockJobsID[UnityEngine.Random.Range(0, canUnlockJobsID.Count)].ToString();
 								PlayerPrefs.SetInt(jobID, 1);

@@ -207,9 +207,9 @@ public partial class GameController : MonoBehaviour {
 										speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 										NPCZorder -= 0.01f;
 										// NPCZorder steps down by 0.01 for each placed character
-										// so that each one sits at its own z. The wrap back to
-										// -0.01 needs the float to land exactly on -1.
-										if(NPCZorder == -1f)
+										// so that each one sits at its own z, and wraps back to
+										// -0.01 once it reaches -1.
+										if(NPCZorder <= -1f)
 											NPCZorder = -0.01f;
 									}
 								}
@@ -222,7 +222,7 @@ public partial class GameController : MonoBehaviour {
 										speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-0.4f * eventThing.GetComponent<UISprite>().width, 0.4f * eventThing.GetComponent<UISprite>().width),NPCPrefabData[0].yPos,0f);
 										speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 										NPCZorder -= 0.01f;
-										if(NPCZorder == -1f)
+										if(NPCZorder <= -1f)
 											NPCZorder = -0.01f;
 									}
 
@@ -241,7 +241,7 @@ public partial class GameController : MonoBehaviour {
 											speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-0.4f * eventThing.GetComponent<UISprite>().width, 0.4f * eventThing.GetComponent<UISprite>().width),NPCPrefabData[2].yPos,0f);
 											speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 											NPCZorder -= 0.01f;
-											if(NPCZorder == -1f)
+											if(NPCZorder <= -1f)
 												NPCZorder = -0.01f;
 										}
 									}else{
@@ -252,7 +252,7 @@ public partial class GameController : MonoBehaviour {
 											speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-0.4f * eventThing.GetComponent<UISprite>().width, 0.4f * eventThing.GetComponent<UISprite>().width),enemyPrefabData[2].yPos,0f);
 											speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 											NPCZorder -= 0.01f;
-											if(NPCZorder == -1f)
+											if(NPCZorder <= -1f)
 												NPCZorder = -0.01f;
 										}
 
@@ -395,12 +395,11 @@ public partial class GameController : MonoBehaviour {
 		ISObj.transform.localPosition = new Vector3(Random.Range(-0.4f * backGroundNext[0].GetComponent<UISprite>().width,0.4f * backGroundNext[0].GetComponent<UISprite>().width),-160f,0f);
 		ISObj.transform.localPosition = new Vector3(ISObj.transform.localPosition.x,ISObj.transform.localPosition.y,NPCZorder);
 		NPCZorder -= 0.01f;
-		if(NPCZorder == -1f)
+		if(NPCZorder <= -1f)
 			NPCZorder = -0.01f;
-		// This adds 0 to 4 extra units. Each one is offset 50 from the first unit's position, so
-		// all of them share the same x.
+		// This adds 0 to 4 extra units, each 50 further along from the first unit's position.
 		for(int i=Random.Range(0,5);i>0;--i){
-			CreateISArmy(ISObj.transform.localPosition);
+			CreateISArmy(ISObj.transform.localPosition + new Vector3(50*(i-1),0,0));
 		}
 
 	}
@@ -410,7 +409,7 @@ public partial class GameController : MonoBehaviour {
 		ISObj.transform.localPosition = preISPos + new Vector3(50,0,0);
 		ISObj.transform.localPosition = new Vector3(ISObj.transform.localPosition.x,ISObj.transform.localPosition.y,NPCZorder);
 		NPCZorder -= 0.01f;
-		if(NPCZorder == -1f)
+		if(NPCZorder <= -1f)
 			NPCZorder = -0.01f;
 	}
 
@@ -419,7 +418,7 @@ public partial class GameController : MonoBehaviour {
 		policeObj.transform.localPosition = new Vector3(Random.Range(-0.4f * backGroundNext[0].GetComponent<UISprite>().width,0.4f * backGroundNext[0].GetComponent<UISprite>().width),-160f,0f);
 		policeObj.transform.localPosition = new Vector3(policeObj.transform.localPosition.x,policeObj.transform.localPosition.y,NPCZorder);
 		NPCZorder -= 0.01f;
-		if(NPCZorder == -1f)
+		if(NPCZorder <= -1f)
 			NPCZorder = -0.01f;
 		if(Random.Range(0,3) != 0 && Random.Range(0,2000) <= infamy){
 			CreateSpePolice(policeObj.transform.localPosition);
@@ -430,7 +429,7 @@ public partial class GameController : MonoBehaviour {
 		policeObj.transform.localPosition = prePolicePos + new Vector3(50,0,0);
 		policeObj.transform.localPosition = new Vector3(policeObj.transform.localPosition.x,policeObj.transform.localPosition.y,NPCZorder);
 		NPCZorder -= 0.01f;
-		if(NPCZorder == -1f)
+		if(NPCZorder <= -1f)
 			NPCZorder = -0.01f;
 		if(Random.Range(0,3) != 0 && Random.Range(0,2000) <= infamy){
 			CreateSpePolice(policeObj.transform.localPosition);
@@ -464,7 +463,7 @@ public partial class GameController : MonoBehaviour {
 			}
 			enemyObj.transform.localPosition = new Vector3(enemyObj.transform.localPosition.x,enemyObj.transform.localPosition.y,NPCZorder);
 			NPCZorder -= 0.01f;
-			if(NPCZorder == -1f)
+			if(NPCZorder <= -1f)
 				NPCZorder = -0.01f;
 		}
 		
@@ -486,7 +485,7 @@ public partial class GameController : MonoBehaviour {
 			}
 			npcObj.transform.localPosition = new Vector3(npcObj.transform.localPosition.x,npcObj.transform.localPosition.y,NPCZorder);
 			NPCZorder -= 0.01f;
-			if(NPCZorder == -1f)
+			if(NPCZorder <= -1f)
 				NPCZorder = -0.01f;
 		}
 	}

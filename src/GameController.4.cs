@@ -348,7 +348,7 @@ public partial class GameController : MonoBehaviour {
 						// none and falls back to the default sounds.
 						if(obj.GetComponent<NPC>().NPCMeet.Length > 0 && obj.GetComponent<NPC>().NPCMeet[0] != null){
 							AudioSource.PlayClipAtPoint(obj.GetComponent<NPC>().NPCMeet[UnityEngine.Random.Range(0, obj.GetComponent<NPC>().NPCMeet.Length)], transform.position);
-						}else if(obj.GetComponent<NPC>().NPCName != "难民儿童"){
+						}else if(obj.GetComponent<NPC>().NPCName != "难民儿童" && obj.GetComponent<NPC>().NPCName != "叛军儿童兵"){
 							if(obj.GetComponent<NPC>().isFemale){
 								AudioSource.PlayClipAtPoint(defaultFemaleMeetSound[UnityEngine.Random.Range(0, defaultFemaleMeetSound.Length)], transform.position);
 							}else{

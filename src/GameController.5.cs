@@ -390,9 +390,8 @@ public partial class GameController : MonoBehaviour {
       // share a depth.
       go.transform.localPosition+= new Vector3(0f,0f,NPCZorder);
       NPCZorder-=0.01f;
-      // Exact float comparison: after repeated subtraction of 0.01 the value may never equal -1
-      // exactly, so this wrap may not fire.
-      if (NPCZorder==-1f){
+      // Wraps back once it reaches -1; repeated subtraction of 0.01 need not land on -1 exactly.
+      if (NPCZorder<=-1f){
         NPCZorder=-0.01f;
       }
     }

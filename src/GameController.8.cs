@@ -487,13 +487,14 @@ public partial class GameController : MonoBehaviour
 		else
 		{
 			// Stops early if the inventory runs out, so fewer than num items may actually be
-			// removed.
-			for (int i = 0; player.GetComponent<Player>().inventoryItem.Count > 0 && i < num; i++)
+			// removed; the officer names the count removed.
+			int i;
+			for (i = 0; player.GetComponent<Player>().inventoryItem.Count > 0 && i < num; i++)
 			{
 				int itemID = player.GetComponent<Player>().inventoryItem[UnityEngine.Random.Range(0, player.GetComponent<Player>().inventoryItem.Count)].itemID;
 				player.GetComponent<Player>().LostItem(itemID, 1);
 			}
-			nowEventObject.GetComponent<NPC>().NPCTalkText[0] = LTLocalization.GetText("发现并收缴了") + num + LTLocalization.GetText("件疑似违禁品。好的你可以走了");
+			nowEventObject.GetComponent<NPC>().NPCTalkText[0] = LTLocalization.GetText("发现并收缴了") + i + LTLocalization.GetText("件疑似违禁品。好的你可以走了");
 			NPCSpeak(nowEventObject.GetComponent<NPC>().NPCTalkText[0], false);
 		}
 		noGoIcon.SetActive(false);

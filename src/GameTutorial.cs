@@ -55,8 +55,9 @@ public class GameTutorial : MonoBehaviour
     public void MainTutorialStart(int tutorialID)
     {
         // Starts only when no tutorial is running (-1) and the finish flag is 0, which is also its
-        // value when the key is absent.
-        if (tutorialStarted == -1 && PlayerPrefs.GetInt(mainTutorial[tutorialID].finishName) == 0)
+        // value when the key is absent, and steps are left: a tutorial finished this session has
+        // none, even if its flag was reset.
+        if (tutorialStarted == -1 && PlayerPrefs.GetInt(mainTutorial[tutorialID].finishName) == 0 && mainTutorial[tutorialID].tutorial.Count > 0)
         {
             if (gameController.stuffUI.activeInHierarchy == false || gameController.stuffUI.GetComponent<UIPanel>().alpha == 0)
             {

@@ -33,8 +33,9 @@ public class GroundController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// The travel step in GameController counts nextGroundDistance down; below zero a new
-		// ground is picked.
-		if(nextGroundDistance < 0){
+		// ground is picked. Indoors the outdoor ground's effects are off, so the pick waits for
+		// the way out.
+		if(nextGroundDistance < 0 && !indoorSetted){
 			//生成新的地面
 			List<int>	canUseGround = new List<int>();
 			for(int i=0; i<allGroundDatas.Length; i++){
@@ -74,8 +75,7 @@ public class GroundController : MonoBehaviour {
 			SetGroundDescribeIndoor();
 						
 						// Indoors, the outdoor ground's effects are taken off; they are added back
-						// on leaving. A ground switch while indoors adds the new effects, and
-						// leaving adds them a second time.
+						// on leaving.
 						player.speed -= this.nowGround.speedEff;
 						player.moodAddRate -= this.nowGround.moodEff;
 		}

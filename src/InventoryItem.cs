@@ -12,9 +12,9 @@ public class InventoryItem : IComparable
         try
         {
             InventoryItem tItem = obj as InventoryItem;
-            // This never returns a negative value, so sort order is not a true ordering. A null
+            // Orders by item id, highest first: a lower id sorts after a higher one. A null
             // argument or a different type throws, and the rethrow keeps only the message.
-            return (this.itemID > tItem.itemID) ? 0 : 1;
+            return tItem.itemID.CompareTo(this.itemID);
         }
         catch (Exception exc)
         {

@@ -228,6 +228,8 @@ public class ItemIntroductionUI : MonoBehaviour
 			else
 			{
 				DisableDescribe();
+				// The selection is kept, so the next frame does not take it for a new one.
+				nowShowObject = GameController.selectedObject;
 			}
 		}
 	}

@@ -172,13 +172,16 @@ public class PickUp : MonoBehaviour
     {
         if (!gameController.fighting)
         {
-            // Press state is only tracked outside combat, so release events during a fight leave
-            // m_bpress unchanged.
+            // A press is only taken outside combat; a release during a fight still ends one.
             m_bpress = bpress;
             if (transform.FindChild("SpeHand") != null)
             {
                 transform.FindChild("SpeHand").gameObject.SetActive(false);
             }
+        }
+        else if (!bpress)
+        {
+            m_bpress = false;
         }
     }
 }

@@ -1843,9 +1843,10 @@ public class Player : MonoBehaviour {
 						// 5/6, and 6 or more days always rots. A rotted unit becomes item 263,
 						// which has its own getDayTime entry.
 						if(gameController.day-inventoryItem[i].getDayTime[j]>=4 && Random.Range(1,7)<=(gameController.day-inventoryItem[i].getDayTime[j])){
-							// DiscardItem always drops getDayTime[0], the oldest unit, not unit j.
-							// Because days are appended in order, the count that rots is still
-							// right, but which stamp goes is the oldest one.
+							// DiscardItem always drops getDayTime[0], so unit j is moved there
+							// first; the units before j keep their places for the next rolls.
+							inventoryItem[i].getDayTime.Insert(0,inventoryItem[i].getDayTime[j]);
+							inventoryItem[i].getDayTime.RemoveAt(j+1);
 							DiscardItem(inventoryItem[i].itemID,false);
 							GetItem(263,false);
 							foodRotted++;

@@ -14,7 +14,7 @@ public class RandomAnimTime : MonoBehaviour {
         }
         // Start frame is a random index in duration*30, desynchronising copies of the same
         // animation.
-        GetComponent<SkeletonAnimation>().state.SetAnimation(Random.Range(0,(int) (GetComponent<SkeletonAnimation>().skeleton.data.FindAnimation("animation").duration*30)), "animation", true);
+        GetComponent<SkeletonAnimation>().state.SetAnimation(0, "animation", true).Time = Random.Range(0,(int) (GetComponent<SkeletonAnimation>().skeleton.data.FindAnimation("animation").duration*30)) / 30f;
         GetComponent<SkeletonAnimation>().timeScale = Random.Range(minTimeScale,maxTimeScale);
 	}	
 }

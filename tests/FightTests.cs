@@ -110,6 +110,15 @@ namespace Tests
 			Assert.Equal(3, Gc.roomController.rooms.Length);
 			Assert.False(Gc.backGroundNow[0].activeSelf);
 
+			// A ground that comes due indoors, where the other ground would be picked, waits for the way out: the hero's
+			// speed and the indoor ground's label stay.
+			GroundController ground = Gc.GetComponent<GroundController>();
+			float speed = Hero.speed;
+			ground.nextGroundDistance = -1f;
+			Rolls(ground.nowGround == ground.allGroundDatas[0] ? 0.6 : 0.1, () => s.Run("wait 0.1"));
+			Assert.Equal(speed, Hero.speed);
+			Assert.Equal(LTLocalization.GetText("室内"), ground.groundUIText.text);
+
 			// The hall's cabinet gives its loot once the hero stands near it.
 			GameObject cabinet = Gc.roomController.gameObject.GetComponentsInChildren<Furniture>().First(f => f.GetComponent<UISprite>().spriteName == "柜子").gameObject;
 			int items = Items;
@@ -157,6 +166,8 @@ namespace Tests
 			Assert.Equal(2, doors);
 			Assert.Equal(1, safes);
 			Assert.False(Gc.isIndoor);
+			s.Run("wait 0.1");
+			Assert.True(ground.nextGroundDistance > 0f);
 			Assert.Equal(1, Gc.roomController.transform.childCount);
 			Assert.True(Gc.backGroundNow[0].activeSelf);
 		}

@@ -265,6 +265,10 @@ namespace Tests
 			Assert.Equal(1f, Time.timeScale);
 			Gc.gameTutorial.MainTutorialStart(10);
 			Assert.Null(Session.Find("TutorialUI"));
+			// Its steps are spent for this session, even when the debug reset clears its flag.
+			Gc.gameTutorial.ResetAllTutorial();
+			Gc.gameTutorial.MainTutorialStart(10);
+			Assert.Null(Session.Find("TutorialUI"));
 
 			// Eating from the bag under 50 hp: the hp tutorial lifts the stat bars out of the HUD that the bag holds.
 			Hero.hp = 40f;

@@ -225,7 +225,8 @@ namespace Tests
 			Hashtable table = new Hashtable();
 			PELTAROCommandorCS.Parse("var channel = GameChannelManager.currentChannel;", ref table);
 			PELTAROCommandorCS.Parse("var other = Nowhere.field;", ref table);
-			Assert.Equal(new List<string> { "channel  " + GameChannelManager.currentChannel + ":PELTARO.GameChannel", "can't find: Nowhere" }, table["log"]);
+			PELTAROCommandorCS.Parse("var going = GameController.going;", ref table);
+			Assert.Equal(new List<string> { "channel  " + GameChannelManager.currentChannel + ":PELTARO.GameChannel", "can't find: Nowhere", "can't find: going" }, table["log"]);
 		}
 
 		[Fact]

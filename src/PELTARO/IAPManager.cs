@@ -382,9 +382,9 @@ namespace PELTARO
             List<IAPSDKInfo> currentSDKInfo = GetCurrentSDKInfos();
             for (int i = 0; i < currentSDKInfo.Count; i++)
             {
-                string s = currentSDKInfo[i].Name;
                 if (currentSDKInfo[i] != null && currentSDKInfo[i].IsActive == true)
                 {
+                    string s = currentSDKInfo[i].Name;
                     if (s.Equals(IAPSDKEnum.OppoIAPSDKInfo.ToString()) || s.Equals(IAPSDKEnum.JinLiIAPSDKInfo.ToString())
                         || s.Equals(IAPSDKEnum.WDJIAPSDKInfo.ToString()) || s.Equals(IAPSDKEnum.UCIAPSDKInfo.ToString()))
                     {

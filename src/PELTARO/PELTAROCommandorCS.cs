@@ -266,8 +266,8 @@ namespace PELTARO
 
         public static object GetSub(Type t, object o, string identifier, out Type st)
         {
-            // Parts with "(" and property members resolve to nothing, so a path through them
-            // reports "can't find".
+            // Parts with "(", property members and instance fields reached without an instance
+            // resolve to nothing, so a path through them reports "can't find".
             if(identifier.Contains("("))
             {
             }
@@ -285,6 +285,8 @@ namespace PELTARO
                 {
                     case MemberTypes.Field:
                         FieldInfo fi = mi as FieldInfo;
+                        if (!fi.IsStatic && o == null)
+                            break;
                         st = fi.FieldType;
                         return fi.GetValue(o);
                     case MemberTypes.Property:

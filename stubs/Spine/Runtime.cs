@@ -457,6 +457,13 @@ namespace Spine
 			this.animation = animation;
 			this.loop = loop;
 		}
+
+		// Where the animation is, in seconds from its start.
+		public float Time
+		{
+			get { return time; }
+			set { time = value; }
+		}
 	}
 
 	// Plays animations on tracks and raises their events.
