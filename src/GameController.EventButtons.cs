@@ -13,20 +13,20 @@ public partial class GameController : MonoBehaviour {
 	/// <param name="spiritName">元素名字</param>
 	/// <param name="yPos">Y</param>
 	private void CreateOneDecorationBeforePlayer(GameObject parent, string spiritName, int yPos, float baseScale, bool useScale){
-		UIAtlas ti = (UIAtlas)Resources.Load("IndoorScene", typeof(UIAtlas));
+		UIAtlas atlas = (UIAtlas)Resources.Load("IndoorScene", typeof(UIAtlas));
 
 		//创建对象
-		UISprite obj = NGUITools.AddSprite(pickUps, ti, spiritName);
-		obj.pivot = UIWidget.Pivot.Bottom;
+		UISprite decoration = NGUITools.AddSprite(pickUps, atlas, spiritName);
+		decoration.pivot = UIWidget.Pivot.Bottom;
 		//将其填补，决定深度
-		obj.depth = (int)(-0.5f*backGroundNext[0].GetComponent<UISprite>().height - yPos);
-		obj.MakePixelPerfect();
-		obj.transform.localPosition = new Vector3 (
+		decoration.depth = (int)(-0.5f*backGroundNext[0].GetComponent<UISprite>().height - yPos);
+		decoration.MakePixelPerfect();
+		decoration.transform.localPosition = new Vector3 (
 			parent.transform.localPosition.x + UnityEngine.Random.Range (-0.5f*parent.GetComponent<UISprite>().width, 0.5f*parent.GetComponent<UISprite>().width),
 			yPos,
 			0
 		);
-		obj.pivot = UIWidget.Pivot.Bottom;
+		decoration.pivot = UIWidget.Pivot.Bottom;
 		float scale;
 		if (useScale) {
 			// Size shrinks as the sprite is placed higher. For example, yPos -140 gives 1 ×
@@ -37,14 +37,14 @@ public partial class GameController : MonoBehaviour {
 			// With useScale off, baseScale is ignored and the size is random between 0.75 and 1.1.
 			scale = UnityEngine.Random.Range (0.75f, 1.1f);
 		}
-		obj.transform.localScale = new Vector3 (
+		decoration.transform.localScale = new Vector3 (
 			scale,
 			scale,
 			scale
 		);
 		// The int Range has an exclusive upper bound, so this picks 0 or 1 with even odds and
 		// mirrors about half of the decorations.
-		obj.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range (0, 2) == 1? 0: 1);
+		decoration.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range (0, 2) == 1? 0: 1);
 	}
 
 	/// <summary>
@@ -55,34 +55,34 @@ public partial class GameController : MonoBehaviour {
 	/// <param name="yMin">最小Y</param>
 	/// <param name="yMax">最大Y</param>
 	private void CreateOneDecoration(GameObject parent, string spiritName, int yMin, int yMax, float baseScale, bool useScale){
-		UIAtlas ti = (UIAtlas)Resources.Load ("IndoorScene", typeof(UIAtlas));
+		UIAtlas atlas = (UIAtlas)Resources.Load ("IndoorScene", typeof(UIAtlas));
 
 		// The int Range excludes its upper bound, so the +1 makes yMax itself a possible value.
 		int yPos = UnityEngine.Random.Range (yMin, yMax + 1);
 		//创建对象
-		UISprite obj = NGUITools.AddSprite(parent, ti, spiritName);
-		obj.pivot = UIWidget.Pivot.Bottom;
+		UISprite decoration = NGUITools.AddSprite(parent, atlas, spiritName);
+		decoration.pivot = UIWidget.Pivot.Bottom;
 		//将其填补，决定深度
-		obj.depth = (yMax - yPos + 1 + parent.GetComponent<UISprite>().depth);
-		obj.MakePixelPerfect();
-		obj.transform.localPosition = new Vector3 (
+		decoration.depth = (yMax - yPos + 1 + parent.GetComponent<UISprite>().depth);
+		decoration.MakePixelPerfect();
+		decoration.transform.localPosition = new Vector3 (
 			UnityEngine.Random.Range (-0.5f*parent.GetComponent<UISprite>().width, 0.5f*parent.GetComponent<UISprite>().width),
 			yPos,
 			0
 		);
-		obj.pivot = UIWidget.Pivot.Bottom;
+		decoration.pivot = UIWidget.Pivot.Bottom;
 		float scale;
 		if (useScale) {
 			scale = (1f - (yPos + 140) / 250f) * baseScale;
 		} else {
 			scale = UnityEngine.Random.Range (0.75f, 1.1f);
 		}
-		obj.transform.localScale = new Vector3 (
+		decoration.transform.localScale = new Vector3 (
 			scale,
 			scale,
 			scale
 		);
-		obj.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range (0, 2) == 1? 0: 1);
+		decoration.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range (0, 2) == 1? 0: 1);
 	}
 
 	/// <summary>
@@ -93,33 +93,33 @@ public partial class GameController : MonoBehaviour {
 	/// <param name="yMin">最小Y</param>
 	/// <param name="yMax">最大Y</param>
 	private void CreateOneDecoration(GameObject parent, string spiritName, int yMin, int yMax, float baseScale, bool useScale, int depth){
-		UIAtlas ti = (UIAtlas)Resources.Load ("IndoorScene", typeof(UIAtlas));
+		UIAtlas atlas = (UIAtlas)Resources.Load ("IndoorScene", typeof(UIAtlas));
 
 		int yPos = UnityEngine.Random.Range (yMin, yMax + 1);
 		//创建对象
-		UISprite obj = NGUITools.AddSprite (parent, ti, spiritName);
-		obj.pivot = UIWidget.Pivot.Bottom;
+		UISprite decoration = NGUITools.AddSprite (parent, atlas, spiritName);
+		decoration.pivot = UIWidget.Pivot.Bottom;
 		//将其填补，决定深度
-		obj.depth = depth;
-		obj.MakePixelPerfect ();
-		obj.transform.localPosition = new Vector3 (
+		decoration.depth = depth;
+		decoration.MakePixelPerfect ();
+		decoration.transform.localPosition = new Vector3 (
 			UnityEngine.Random.Range(-0.5f*parent.GetComponent<UISprite>().width, 0.5f*parent.GetComponent<UISprite>().width),
 			yPos,
 			0
 		);
-		obj.pivot = UIWidget.Pivot.Bottom;
+		decoration.pivot = UIWidget.Pivot.Bottom;
 		float scale;
 		if (useScale) {
 			scale = (1f - (yPos + 140) / 250f) * baseScale;
 		} else {
 			scale = UnityEngine.Random.Range (0.75f, 1.1f);
 		}
-		obj.transform.localScale = new Vector3 (
+		decoration.transform.localScale = new Vector3 (
 			scale,
 			scale,
 			scale
 		);
-		obj.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range(0, 2) == 1? 0 : 1);
+		decoration.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range(0, 2) == 1? 0 : 1);
 	}
 
 	//触碰到事件点后激活特殊事件选项按钮
@@ -329,51 +329,51 @@ public partial class GameController : MonoBehaviour {
 			//如果需要创建NPC
 			if(littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].createNPC != null &&
 			   (float)littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].creatChance > UnityEngine.Random.Range(0, 100)){
-				GameObject obj = NGUITools.AddChild(nowEventObject.transform.parent.gameObject, littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].createNPC);
-				obj.transform.localPosition = new Vector3(0, nearNPCyPos, 0);
+				GameObject npcObj = NGUITools.AddChild(nowEventObject.transform.parent.gameObject, littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].createNPC);
+				npcObj.transform.localPosition = new Vector3(0, nearNPCyPos, 0);
 				// The NPC goes just ahead of the player in world x. Its local y comes from
 				// nearNPCyPos.
-				obj.transform.position = new Vector3(player.transform.position.x + .4f, obj.transform.position.y, 0);
-				obj.GetComponent<NPC>().skeletonAnimation.gameObject.transform.localRotation = Quaternion.Euler (0f, 180f, 0f);
+				npcObj.transform.position = new Vector3(player.transform.position.x + .4f, npcObj.transform.position.y, 0);
+				npcObj.GetComponent<NPC>().skeletonAnimation.gameObject.transform.localRotation = Quaternion.Euler (0f, 180f, 0f);
 				if(littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].isEnemy){
 					// A state of -2 stops a spawned enemy from starting a fight.
-					if(obj.GetComponent<NPC>() != null && obj.GetComponent<NPC>().state != -2){
-						obj.GetComponent<NPC>().state = -1;
+					if(npcObj.GetComponent<NPC>() != null && npcObj.GetComponent<NPC>().state != -2){
+						npcObj.GetComponent<NPC>().state = -1;
 						// Moving the NPC back one unit in z and adding 100 to its depth puts it in
 						// front of the scenery.
-						obj.transform.localPosition -= new Vector3(0, 0, 1);
-                        obj.GetComponent<UISprite>().depth += 100;
+						npcObj.transform.localPosition -= new Vector3(0, 0, 1);
+                        npcObj.GetComponent<UISprite>().depth += 100;
 
 						// The NPC's own meet clips win out. A first entry of null counts as having
 						// none and falls back to the default sounds.
-						if(obj.GetComponent<NPC>().NPCMeet.Length > 0 && obj.GetComponent<NPC>().NPCMeet[0] != null){
-							AudioSource.PlayClipAtPoint(obj.GetComponent<NPC>().NPCMeet[UnityEngine.Random.Range(0, obj.GetComponent<NPC>().NPCMeet.Length)], transform.position);
-						}else if(obj.GetComponent<NPC>().NPCName != "难民儿童" && obj.GetComponent<NPC>().NPCName != "叛军儿童兵"){
-							if(obj.GetComponent<NPC>().isFemale){
+						if(npcObj.GetComponent<NPC>().NPCMeet.Length > 0 && npcObj.GetComponent<NPC>().NPCMeet[0] != null){
+							AudioSource.PlayClipAtPoint(npcObj.GetComponent<NPC>().NPCMeet[UnityEngine.Random.Range(0, npcObj.GetComponent<NPC>().NPCMeet.Length)], transform.position);
+						}else if(npcObj.GetComponent<NPC>().NPCName != "难民儿童" && npcObj.GetComponent<NPC>().NPCName != "叛军儿童兵"){
+							if(npcObj.GetComponent<NPC>().isFemale){
 								AudioSource.PlayClipAtPoint(defaultFemaleMeetSound[UnityEngine.Random.Range(0, defaultFemaleMeetSound.Length)], transform.position);
 							}else{
 								AudioSource.PlayClipAtPoint(defaultMaleMeetSound[UnityEngine.Random.Range(0, defaultMaleMeetSound.Length)], transform.position);
 							}
 						}else{
-							if(obj.GetComponent<NPC>().isFemale){
+							if(npcObj.GetComponent<NPC>().isFemale){
 								AudioSource.PlayClipAtPoint(defaultGirlMeetSound[UnityEngine.Random.Range(0, defaultGirlMeetSound.Length)], transform.position);
 							}else{
 								AudioSource.PlayClipAtPoint(defaultBoyMeetSound[UnityEngine.Random.Range(0, defaultBoyMeetSound.Length)], transform.position);
 							}
 						}
 
-						obj.GetComponent<BoxCollider>().enabled = true;
+						npcObj.GetComponent<BoxCollider>().enabled = true;
 
 						// Removing the rigidbody keeps physics from moving the NPC during the
 						// fight.
-						Destroy(obj.GetComponent<Rigidbody>());
+						Destroy(npcObj.GetComponent<Rigidbody>());
 
-						StartFighting(obj);
+						StartFighting(npcObj);
 
 						DeactiveEventButton();
 					}
 				}else{
-					NPCSpeak(obj);
+					NPCSpeak(npcObj);
 				}
 			}
 		} else {

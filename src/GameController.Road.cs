@@ -9,58 +9,58 @@ public partial class GameController : MonoBehaviour {
 
 		// While the world is changing no layer is rebuilt, and only the asset unload below runs.
 		if(!worldIsChanging){
-			int num = 0;
+			int layer = 0;
 			// The tag maps to a layer index: near is 0, middle is 1, and anything else counts as
 			// far.
 			if(backgroundTag == "BackGroundNear"){
-				num = 0;
+				layer = 0;
 			}else if(backgroundTag == "BackGroundMiddle"){
-				num = 1;
+				layer = 1;
 			}else{
-				num = 2;
+				layer = 2;
 			}
 			// Change
-			GameObject oldObj = backGroundNow[num];
+			GameObject oldObj = backGroundNow[layer];
 			// The now and next sprites swap roles, so two objects per layer leapfrog each other.
 			// The new next sprite is placed one width minus 4 to the right, so the two overlap by
 			// 4 pixels at the seam.
-			backGroundNow[num] = backGroundNext[num];
-			backGroundNext[num] = oldObj;
+			backGroundNow[layer] = backGroundNext[layer];
+			backGroundNext[layer] = oldObj;
 
 			// Clear
-			ClearAllChild(backGroundNext[num]);
+			ClearAllChild(backGroundNext[layer]);
 
 			// Move
-			backGroundNext[num].transform.localPosition = backGroundNow[num].transform.localPosition + new Vector3(backGroundNext[num].GetComponent<UISprite>().width-4,0,0);
+			backGroundNext[layer].transform.localPosition = backGroundNow[layer].transform.localPosition + new Vector3(backGroundNext[layer].GetComponent<UISprite>().width-4,0,0);
 
 			// Active Collider
-			backGroundNext[num].GetComponent<BoxCollider>().enabled = true;
+			backGroundNext[layer].GetComponent<BoxCollider>().enabled = true;
 
 			// Tag
-			backGroundNext[num].tag = backgroundTag;
+			backGroundNext[layer].tag = backgroundTag;
 
 			// Set Sprite
-			switch(num){
+			switch(layer){
 			case 0:
 				// Depths 110, 2 and 0 keep the near layer over the middle layer, and the middle
 				// layer over the far layer.
-				backGroundNext[num].GetComponent<UISprite>().spriteName = backGroundNearRandomNameList[nowWorld];
-				backGroundNext[num].GetComponent<UISprite>().depth = 110;
+				backGroundNext[layer].GetComponent<UISprite>().spriteName = backGroundNearRandomNameList[nowWorld];
+				backGroundNext[layer].GetComponent<UISprite>().depth = 110;
 				break;
 			case 1:
-				backGroundNext[num].GetComponent<UISprite>().spriteName = backGroundMiddleRandomNameList[nowWorld];
-				backGroundNext[num].GetComponent<UISprite>().depth = 2;
+				backGroundNext[layer].GetComponent<UISprite>().spriteName = backGroundMiddleRandomNameList[nowWorld];
+				backGroundNext[layer].GetComponent<UISprite>().depth = 2;
 				break;
 			case 2:
-				backGroundNext[num].GetComponent<UISprite>().spriteName = backGroundFarRandomNameList[nowWorld];
-				backGroundNext[num].GetComponent<UISprite>().depth = 0;
+				backGroundNext[layer].GetComponent<UISprite>().spriteName = backGroundFarRandomNameList[nowWorld];
+				backGroundNext[layer].GetComponent<UISprite>().depth = 0;
 				break;
 			}
 
 			// Create Decorations
-			CreateDecoration(num,backGroundNext[num]);
+			CreateDecoration(layer,backGroundNext[layer]);
 
-			if(num == 0){
+			if(layer == 0){
 				// Event Things Start Here
 				bool storyEventNow = false;
 				List<int> storyEventCanRandomTemp = new List<int>();
@@ -85,10 +85,10 @@ public partial class GameController : MonoBehaviour {
 
 
 				if(worldToChange){
-					GameObject worldChange = NGUITools.AddChild(backGroundNext[num], worldChangePrefab);
+					GameObject worldChange = NGUITools.AddChild(backGroundNext[layer], worldChangePrefab);
 					worldChange.transform.localPosition = new Vector3(50,0,0);
 				}else if(((int)(coveredDistance / (totalDistance/16))) > bigEventHappened && !nowSpeEventCreated){
-					GameObject bigEvent = NGUITools.AddChild(backGroundNext[num], GetEventPrefab(bigEventPrefabs[bigEventHappened].bigEventName,true));
+					GameObject bigEvent = NGUITools.AddChild(backGroundNext[layer], GetEventPrefab(bigEventPrefabs[bigEventHappened].bigEventName,true));
 					bigEvent.transform.localPosition = new Vector3(0,bigEventPrefabs[bigEventHappened].yPos,0);
 					SendMessage("BigEventCreated" + bigEventHappened.ToString(), SendMessageOptions.DontRequireReceiver);
 					nowSpeEventCreated = true;
@@ -99,7 +99,7 @@ public partial class GameController : MonoBehaviour {
 						bigEvent.GetComponent<UISprite>().depth = 115;
 				}else if( ( Random.Range(0,12) == 0 || storyEventNow) && storyEventPrefabData.Count > 0 && storyEventCanRandomTemp.Count > 0){
 					int storyRandomSelect = storyEventCanRandomTemp[Random.Range(0,storyEventCanRandomTemp.Count)];
-					GameObject storyEvent = NGUITools.AddChild(backGroundNext[num],storyEventPrefabs[storyEventPrefabData[storyRandomSelect].storyEventPrefabID]);
+					GameObject storyEvent = NGUITools.AddChild(backGroundNext[layer],storyEventPrefabs[storyEventPrefabData[storyRandomSelect].storyEventPrefabID]);
 					storyEvent.transform.localPosition = new Vector3(0,storyEventPrefabData[storyRandomSelect].yPos,0);
 					// The chosen story entry is removed so it can never be picked again. The
 					// indices in storyEventCanRandomTemp go stale after this, which is why the
@@ -142,23 +142,23 @@ public partial class GameController : MonoBehaviour {
 							lastEventEnemy = false;
 							GameObject eventThing;
 							if(!eventPrefabData[eventRandomSelect].beforePlayer){
-								eventThing = NGUITools.AddChild(backGroundNext[num],GetEventPrefab(eventPrefabData[eventRandomSelect].eventName,false));
+								eventThing = NGUITools.AddChild(backGroundNext[layer],GetEventPrefab(eventPrefabData[eventRandomSelect].eventName,false));
 								if(eventThing.GetComponent<UISprite>() != null)
 									eventThing.GetComponent<UISprite>().depth = 115;
 								// Without a fixed x, the event is kept inside the middle 80% of
 								// the layer, minus half its own width.
 								if(!eventPrefabData[eventRandomSelect].useXPos)
-									eventThing.transform.localPosition = new Vector3(Random.Range(-0.4f * backGroundNext[num].GetComponent<UISprite>().width + 0.5f * eventThing.GetComponent<UISprite>().width, 0.4f * backGroundNext[num].GetComponent<UISprite>().width - 0.5f * eventThing.GetComponent<UISprite>().width ),eventPrefabData[eventRandomSelect].yPos,0);
+									eventThing.transform.localPosition = new Vector3(Random.Range(-0.4f * backGroundNext[layer].GetComponent<UISprite>().width + 0.5f * eventThing.GetComponent<UISprite>().width, 0.4f * backGroundNext[layer].GetComponent<UISprite>().width - 0.5f * eventThing.GetComponent<UISprite>().width ),eventPrefabData[eventRandomSelect].yPos,0);
 								else
 									eventThing.transform.localPosition = new Vector3(eventPrefabData[eventRandomSelect].xPos,eventPrefabData[eventRandomSelect].yPos,0);
 							}else{
 								eventThing = NGUITools.AddChild(pickUps,GetEventPrefab(eventPrefabData[eventRandomSelect].eventName,false));
 								if(eventThing.GetComponent<UISprite>() != null)
-									eventThing.GetComponent<UISprite>().depth = (int)(-0.5f * backGroundNext[num].GetComponent<UISprite>().height - eventPrefabData[eventRandomSelect].yPos);
+									eventThing.GetComponent<UISprite>().depth = (int)(-0.5f * backGroundNext[layer].GetComponent<UISprite>().height - eventPrefabData[eventRandomSelect].yPos);
 								if(!eventPrefabData[eventRandomSelect].useXPos)
-									eventThing.transform.localPosition = new Vector3(backGroundNext[num].transform.localPosition.x + Random.Range(-0.4f * backGroundNext[num].GetComponent<UISprite>().width + 0.5f * eventThing.GetComponent<UISprite>().width, 0.4f * backGroundNext[num].GetComponent<UISprite>().width - 0.5f * eventThing.GetComponent<UISprite>().width ),eventPrefabData[eventRandomSelect].yPos,0);
+									eventThing.transform.localPosition = new Vector3(backGroundNext[layer].transform.localPosition.x + Random.Range(-0.4f * backGroundNext[layer].GetComponent<UISprite>().width + 0.5f * eventThing.GetComponent<UISprite>().width, 0.4f * backGroundNext[layer].GetComponent<UISprite>().width - 0.5f * eventThing.GetComponent<UISprite>().width ),eventPrefabData[eventRandomSelect].yPos,0);
 								else
-									eventThing.transform.localPosition = new Vector3(backGroundNext[num].transform.localPosition.x + eventPrefabData[eventRandomSelect].xPos,eventPrefabData[eventRandomSelect].yPos,0);
+									eventThing.transform.localPosition = new Vector3(backGroundNext[layer].transform.localPosition.x + eventPrefabData[eventRandomSelect].xPos,eventPrefabData[eventRandomSelect].yPos,0);
 							}
 
 							if(Random.value <= randomPaperRate && randomPaperText.Count > 0){
@@ -172,13 +172,13 @@ public partial class GameController : MonoBehaviour {
 							}
 
 							if(Random.value <= randomCakeBookRate){
-								GameObject mailObj = NGUITools.AddChild(eventThing.transform.parent.gameObject,mooncakePrefab);
-								mailObj.GetComponent<UISprite>().depth = eventThing.GetComponent<UISprite>().depth + 1;
-								mailObj.GetComponent<UISprite>().transform.localPosition = eventThing.transform.localPosition + new Vector3(0,20,0);
+								GameObject mooncakeObj = NGUITools.AddChild(eventThing.transform.parent.gameObject,mooncakePrefab);
+								mooncakeObj.GetComponent<UISprite>().depth = eventThing.GetComponent<UISprite>().depth + 1;
+								mooncakeObj.GetComponent<UISprite>().transform.localPosition = eventThing.transform.localPosition + new Vector3(0,20,0);
 								int select = Random.Range(1,7);
 								// Random.Range(1,7) gives 1 to 6, so itemID falls between -41 and
 								// -46.
-								mailObj.GetComponent<PickUp>().itemID = -40 - select;
+								mooncakeObj.GetComponent<PickUp>().itemID = -40 - select;
 							}
 
 							// lastEventEnemy is set again here after being cleared above, so an
@@ -199,10 +199,10 @@ public partial class GameController : MonoBehaviour {
 								{
 									// Integer Random.Range excludes its upper bound, so this gives
 									// 2 or 3 NPCs.
-									int num2 = Random.Range(2,4);
-									for(int j=0;j<num2;++j)
+									int npcNum = Random.Range(2,4);
+									for(int j=0;j<npcNum;++j)
 									{
-										GameObject speNPC = NGUITools.AddChild(backGroundNext[num],GetEventPrefab(NPCPrefabData[6].eventName,false));
+										GameObject speNPC = NGUITools.AddChild(backGroundNext[layer],GetEventPrefab(NPCPrefabData[6].eventName,false));
 										speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-1f * eventThing.GetComponent<UISprite>().width, 1f * eventThing.GetComponent<UISprite>().width),NPCPrefabData[6].yPos,0f);
 										speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 										NPCZorder -= 0.01f;
@@ -215,10 +215,10 @@ public partial class GameController : MonoBehaviour {
 								}
 								if(eventThing.GetComponent<EventPointData>().eventName == "难民营地")
 								{
-									int num2 = Random.Range(2,4);
-									for(int j=0;j<num2;++j)
+									int npcNum = Random.Range(2,4);
+									for(int j=0;j<npcNum;++j)
 									{
-										GameObject speNPC = NGUITools.AddChild(backGroundNext[num],GetEventPrefab(NPCPrefabData[0].eventName,false));
+										GameObject speNPC = NGUITools.AddChild(backGroundNext[layer],GetEventPrefab(NPCPrefabData[0].eventName,false));
 										speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-0.4f * eventThing.GetComponent<UISprite>().width, 0.4f * eventThing.GetComponent<UISprite>().width),NPCPrefabData[0].yPos,0f);
 										speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 										NPCZorder -= 0.01f;
@@ -234,10 +234,10 @@ public partial class GameController : MonoBehaviour {
 									// chance, and 1 to 3 of them.
 									if(Random.Range(0,2) == 0)
 									{
-										int num2 = Random.Range(1,4);
-										for(int j=0;j<num2;++j)
+										int npcNum = Random.Range(1,4);
+										for(int j=0;j<npcNum;++j)
 										{
-											GameObject speNPC = NGUITools.AddChild(backGroundNext[num],GetEventPrefab(NPCPrefabData[2].eventName,false));
+											GameObject speNPC = NGUITools.AddChild(backGroundNext[layer],GetEventPrefab(NPCPrefabData[2].eventName,false));
 											speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-0.4f * eventThing.GetComponent<UISprite>().width, 0.4f * eventThing.GetComponent<UISprite>().width),NPCPrefabData[2].yPos,0f);
 											speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 											NPCZorder -= 0.01f;
@@ -245,10 +245,10 @@ public partial class GameController : MonoBehaviour {
 												NPCZorder = -0.01f;
 										}
 									}else{
-										int num2 = Random.Range(1,4);
-										for(int j=0;j<num2;++j)
+										int enemyNum = Random.Range(1,4);
+										for(int j=0;j<enemyNum;++j)
 										{
-											GameObject speNPC = NGUITools.AddChild(backGroundNext[num],GetEventPrefab(enemyPrefabData[2].eventName,false));
+											GameObject speNPC = NGUITools.AddChild(backGroundNext[layer],GetEventPrefab(enemyPrefabData[2].eventName,false));
 											speNPC.transform.localPosition = new Vector3(eventThing.transform.localPosition.x,0f,0f) +  new Vector3(Random.Range(-0.4f * eventThing.GetComponent<UISprite>().width, 0.4f * eventThing.GetComponent<UISprite>().width),enemyPrefabData[2].yPos,0f);
 											speNPC.transform.localPosition = new Vector3(speNPC.transform.localPosition.x,speNPC.transform.localPosition.y,NPCZorder);
 											NPCZorder -= 0.01f;
@@ -294,9 +294,9 @@ public partial class GameController : MonoBehaviour {
 
 					// Enemy Flag
 					if(Random.value < (enemyDistance < coveredDistance ? enemyFlagRate[nowWorld] : 0.15f)){
-						GameObject flag = NGUITools.AddChild(backGroundNext[num],flagPrefab);
+						GameObject flag = NGUITools.AddChild(backGroundNext[layer],flagPrefab);
 						flag.GetComponent<UISprite>().depth = 199;
-						flag.transform.localPosition = new Vector3(Random.Range(-0.4f * backGroundNext[num].GetComponent<UISprite>().width + 0.5f * flag.GetComponent<UISprite>().width, 0.4f * backGroundNext[num].GetComponent<UISprite>().width - 0.5f * flag.GetComponent<UISprite>().width ),-155,0);
+						flag.transform.localPosition = new Vector3(Random.Range(-0.4f * backGroundNext[layer].GetComponent<UISprite>().width + 0.5f * flag.GetComponent<UISprite>().width, 0.4f * backGroundNext[layer].GetComponent<UISprite>().width - 0.5f * flag.GetComponent<UISprite>().width ),-155,0);
 					}
 
 					// Spe Create Set
@@ -330,19 +330,19 @@ public partial class GameController : MonoBehaviour {
 					// -180.
 					float yPos = Random.Range(-0.5f * GameObject.Find("UI Root").GetComponent<UIRoot>().activeHeight+40,-180);
 					float scaleNum = Random.Range(0.85f*(1.0f),1.15f*(1.0f));
-					pickupObject.transform.localPosition = new Vector3(backGroundNext[num].transform.localPosition.x + Random.Range(-0.5f*backGroundNext[num].GetComponent<UISprite>().width,0.5f*backGroundNext[num].GetComponent<UISprite>().width),yPos,pickupObject.transform.localPosition.z);
+					pickupObject.transform.localPosition = new Vector3(backGroundNext[layer].transform.localPosition.x + Random.Range(-0.5f*backGroundNext[layer].GetComponent<UISprite>().width,0.5f*backGroundNext[layer].GetComponent<UISprite>().width),yPos,pickupObject.transform.localPosition.z);
 					pickupObject.transform.localScale *= scaleNum;
 					if(pickupObject.GetComponent<UISprite>() != null)
-						pickupObject.GetComponent<UISprite>().depth = (int)(-0.5f * backGroundNext[num].GetComponent<UISprite>().height - yPos);
+						pickupObject.GetComponent<UISprite>().depth = (int)(-0.5f * backGroundNext[layer].GetComponent<UISprite>().height - yPos);
 				}
 				if(Random.value < worldInfo[nowWorld].signRate){
-					CreateSign(new Vector3(Random.Range(-0.5f * backGroundNext[num].GetComponent<UISprite>().width,0.5f * backGroundNext[num].GetComponent<UISprite>().width),worldInfo[nowWorld].worldNearDecorationYPos,0));
+					CreateSign(new Vector3(Random.Range(-0.5f * backGroundNext[layer].GetComponent<UISprite>().width,0.5f * backGroundNext[layer].GetComponent<UISprite>().width),worldInfo[nowWorld].worldNearDecorationYPos,0));
 				}
 				// The trap is placed only when the same setting is exactly "false".
 				if(Random.value < worldInfo[nowWorld].rebelTrapRate && PlayerPrefs.GetString("NotElevenVersion") == "false"){
 					GameObject trap = NGUITools.AddChild(pickUps,rebelTrapPrefab);
-					trap.transform.localPosition = new Vector3(backGroundNext[num].transform.localPosition.x + Random.Range(-0.4f * backGroundNext[num].GetComponent<UISprite>().width + 0.5f * trap.GetComponent<UISprite>().width, 0.4f * backGroundNext[num].GetComponent<UISprite>().width - 0.5f * trap.GetComponent<UISprite>().width ),-180f,0);
-					trap.GetComponent<UISprite>().depth = (int)(-0.5f * backGroundNext[num].GetComponent<UISprite>().height - trap.transform.localPosition.y);
+					trap.transform.localPosition = new Vector3(backGroundNext[layer].transform.localPosition.x + Random.Range(-0.4f * backGroundNext[layer].GetComponent<UISprite>().width + 0.5f * trap.GetComponent<UISprite>().width, 0.4f * backGroundNext[layer].GetComponent<UISprite>().width - 0.5f * trap.GetComponent<UISprite>().width ),-180f,0);
+					trap.GetComponent<UISprite>().depth = (int)(-0.5f * backGroundNext[layer].GetComponent<UISprite>().height - trap.transform.localPosition.y);
 				}
 			}
 		}
@@ -490,10 +490,10 @@ public partial class GameController : MonoBehaviour {
 		}
 	}
 
-	private void CreateDecoration(int i,GameObject parent){
+	private void CreateDecoration(int layer,GameObject parent){
 		int num;
 		int randomLimRandom;
-		if(i == 0){
+		if(layer == 0){
 			// Near 
 			string prefabSuffix;
 			List<int> decorationRandomLimColl = new List<int>();
@@ -565,7 +565,7 @@ public partial class GameController : MonoBehaviour {
 			}
 
 
-		}else if(i == 1){
+		}else if(layer == 1){
 			List<int> meDecorationRandomLimColl = new List<int>();
 			for(int j=0;j<middleDecorationData.Length;++j){
 				if(middleDecorationData[j].worldLimit == nowWorld){

@@ -241,13 +241,13 @@ public partial class GameController : MonoBehaviour {
 					
 					// Counts the consecutive animations Attack1, Attack2 and so on in the enemy's
 					// skeleton and stops at the first gap. atkNum stays 1 even if none exist.
-					int atkNum=1,num=1;
+					int atkNum=1,attackIndex=1;
 					while(true){
-						if(enemy.GetComponent<NPC>().skeletonAnimation.skeleton.data.FindAnimation("Attack"+num.ToString())!=null)
-							atkNum=num;
+						if(enemy.GetComponent<NPC>().skeletonAnimation.skeleton.data.FindAnimation("Attack"+attackIndex.ToString())!=null)
+							atkNum=attackIndex;
 						else
 							break;
-						num++;
+						attackIndex++;
 					}
 
 					if(NPCAttackSuccess()){
@@ -342,8 +342,8 @@ public partial class GameController : MonoBehaviour {
 					// as used but spawn nothing.
 					if(tombPos!=null && tombPos.Length>0 && tombCreated < tombPos.Length && coveredDistance > tombPos[tombCreated]-7f){
                         if(tombPos[tombCreated]>0){
-						    GameObject tempObj =NGUITools.AddChild(pickUps,tombPrefab);
-						    tempObj.transform.localPosition = new Vector3(player.transform.localPosition.x+2048, -175, 0);
+						    GameObject tomb =NGUITools.AddChild(pickUps,tombPrefab);
+						    tomb.transform.localPosition = new Vector3(player.transform.localPosition.x+2048, -175, 0);
                         }
 						tombCreated++;
 					}
@@ -670,8 +670,8 @@ public partial class GameController : MonoBehaviour {
 			// Health regen rate: 3 when idle, 1 when walking, 0 when running, scaled by (0.5 +
 			// mood/100) and by (1 + hpAddRate). Example: idle, state 1 at 50 and no bonus gives 3
 			// per second, so the 20 threshold is reached about every 6.7 s.
-			float temp22=(going?(running?0:1):3) * (0.5f + player.GetComponent<Player>().GetState(1) / 100f) * (1 + player.GetComponent<Player>().hpAddRate);
-			lastGainHp += UnityEngine.Time.deltaTime *temp22;
+			float addHp=(going?(running?0:1):3) * (0.5f + player.GetComponent<Player>().GetState(1) / 100f) * (1 + player.GetComponent<Player>().hpAddRate);
+			lastGainHp += UnityEngine.Time.deltaTime *addHp;
             if(lastGainHp>=20f){
                 lastGainHp=0;
                 // Heals 1 to 4 − difficulty, since the int Range excludes its upper bound. At
@@ -749,7 +749,7 @@ public partial class GameController : MonoBehaviour {
             }
 		
 		//Text indicate
-		float texthp=temp22;
+		float texthp=addHp;
 		if(texthp!=0){
 			hpArrow.enabled=true;
 			if(texthp>0)

@@ -390,13 +390,13 @@ public partial class GameController : MonoBehaviour {
 		littleEventData = this.GetComponent<EventData>().littleEventData;
 
 		//背景
-		UIAtlas tempAtlas = (UIAtlas)Resources.Load("BackGround/World"+nowWorld,typeof(UIAtlas)); 
+		UIAtlas worldAtlas = (UIAtlas)Resources.Load("BackGround/World"+nowWorld,typeof(UIAtlas)); 
 		// The near, middle and far layers (indices 0, 1, 2) of both the current and the next
 		// background share the region atlas. The sky uses it too.
 		for(int i = 0; i < 3;i ++){
-			backGroundNow[i].GetComponent<UISprite>().atlas = tempAtlas;
-			backGroundNext[i].GetComponent<UISprite>().atlas = tempAtlas;
-			sky.GetComponent<UISprite>().atlas = tempAtlas;
+			backGroundNow[i].GetComponent<UISprite>().atlas = worldAtlas;
+			backGroundNext[i].GetComponent<UISprite>().atlas = worldAtlas;
+			sky.GetComponent<UISprite>().atlas = worldAtlas;
 		}
 		// Every name list is indexed by nowWorld, so each one needs an entry for every world.
 		sky.GetComponent<UISprite>().spriteName = skyNameList[nowWorld];
