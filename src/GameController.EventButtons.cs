@@ -328,7 +328,7 @@ public partial class GameController : MonoBehaviour {
 
 			//如果需要创建NPC
 			if(littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].createNPC != null &&
-			   (float)littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].creatChance > UnityEngine.Random.Range(0, 100)){
+			   littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].creatChance > UnityEngine.Random.Range(0, 100)){
 				GameObject npcObj = NGUITools.AddChild(nowEventObject.transform.parent.gameObject, littleEventData[nowEventObject.GetComponent<EventPointData>().littleEventList[nowLittleEvent]].createNPC);
 				npcObj.transform.localPosition = new Vector3(0, nearNPCyPos, 0);
 				// The NPC goes just ahead of the player in world x. Its local y comes from

@@ -167,18 +167,16 @@ public partial class GameController : MonoBehaviour {
 								GameObject mailObj = NGUITools.AddChild(eventThing.transform.parent.gameObject,paperPrefab);
 								mailObj.GetComponent<UISprite>().depth = eventThing.GetComponent<UISprite>().depth + 1;
 								mailObj.GetComponent<UISprite>().transform.localPosition = eventThing.transform.localPosition + new Vector3(0,20,0);
-								int select = Random.Range(0,randomPaperText.Count);
-								mailObj.GetComponent<PickUp>().textInfoID = select;
+								mailObj.GetComponent<PickUp>().textInfoID = Random.Range(0,randomPaperText.Count);
 							}
 
 							if(Random.value <= randomCakeBookRate){
 								GameObject mooncakeObj = NGUITools.AddChild(eventThing.transform.parent.gameObject,mooncakePrefab);
 								mooncakeObj.GetComponent<UISprite>().depth = eventThing.GetComponent<UISprite>().depth + 1;
 								mooncakeObj.GetComponent<UISprite>().transform.localPosition = eventThing.transform.localPosition + new Vector3(0,20,0);
-								int select = Random.Range(1,7);
 								// Random.Range(1,7) gives 1 to 6, so itemID falls between -41 and
 								// -46.
-								mooncakeObj.GetComponent<PickUp>().itemID = -40 - select;
+								mooncakeObj.GetComponent<PickUp>().itemID = -40 - Random.Range(1,7);
 							}
 
 							// lastEventEnemy is set again here after being cleared above, so an
