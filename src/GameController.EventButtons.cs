@@ -44,7 +44,7 @@ public partial class GameController : MonoBehaviour {
 		);
 		// The int Range has an exclusive upper bound, so this picks 0 or 1 with even odds and
 		// mirrors about half of the decorations.
-		decoration.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range (0, 2) == 1? 0: 1);
+		decoration.flip = (UnityEngine.Random.Range (0, 2) == 1? UIBasicSprite.Flip.Nothing: UIBasicSprite.Flip.Horizontally);
 	}
 
 	/// <summary>
@@ -82,7 +82,7 @@ public partial class GameController : MonoBehaviour {
 			scale,
 			scale
 		);
-		decoration.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range (0, 2) == 1? 0: 1);
+		decoration.flip = (UnityEngine.Random.Range (0, 2) == 1? UIBasicSprite.Flip.Nothing: UIBasicSprite.Flip.Horizontally);
 	}
 
 	/// <summary>
@@ -119,7 +119,7 @@ public partial class GameController : MonoBehaviour {
 			scale,
 			scale
 		);
-		decoration.flip = (UIBasicSprite.Flip)(UnityEngine.Random.Range(0, 2) == 1? 0 : 1);
+		decoration.flip = (UnityEngine.Random.Range(0, 2) == 1? UIBasicSprite.Flip.Nothing : UIBasicSprite.Flip.Horizontally);
 	}
 
 	//触碰到事件点后激活特殊事件选项按钮
@@ -587,7 +587,7 @@ public partial class GameController : MonoBehaviour {
 					buttonClicked.GetComponent<UIButton>().isEnabled = false;
 					// A chance ad is requested only once the cooldown has run out, a random roll
 					// passes, the choice used an attribute, and one has not yet been shown.
-					if (adData.chanceADTime <= 0 && UnityEngine.Random.value < morechanceADRate && eventChoices [eventNum].effectAttri != 0 && !morechanceADShowed) {
+					if (adData.chanceADTime <= 0 && UnityEngine.Random.value < morechanceADRate && eventChoices [eventNum].effectAttri != Attributes.None && !morechanceADShowed) {
 						callingChanceAD = true;
 					}
 				}

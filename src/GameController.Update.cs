@@ -809,7 +809,7 @@ public partial class GameController : MonoBehaviour {
 			// drops a trailing .0, so 50 shows as "50%".
 			for(int i=0; i<choices.Length; i++){
 				speButton[i].transform.FindChild("Angel").GetComponent<UISprite>().color=speButton[i].GetComponent<UISprite>().color;
-				if(choices[i].effectAttri!=0){
+				if(choices[i].effectAttri!=Attributes.None){
 					speButton[i].transform.FindChild("AttriEff").gameObject.SetActive(true);
 					speButton[i].transform.FindChild("AttriEff").GetComponent<UILabel>().text=CountSuccessRate(i).ToString("#0.#")+"%";
 				}
