@@ -202,13 +202,13 @@ public partial class GameController : MonoBehaviour
         successText.GetComponent<TweenScale>().PlayForward();
     }
 
-    bool CanSuccess(float baseChance)
+    bool CanSuccess(float rateFactor)
     {
         // Bonus roll used for extra loot. The stat-based rate is multiplied by the given factor
         // and no failure bonus is added. For example, rate 60 with factor 0.4 succeeds on rolls
         // below 24. A success here also grants experience, but there is no sound, text or change
         // to failTimeCount.
-        if (UnityEngine.Random.Range(0, 100) < CountSuccessRate(eventNum) * baseChance)
+        if (UnityEngine.Random.Range(0, 100) < CountSuccessRate(eventNum) * rateFactor)
         {
             player.GetComponent<Player>().GetExp(StuffExp());
             return true;

@@ -12,14 +12,14 @@ public partial class GameController : MonoBehaviour {
 
 			player.GetComponent<Player>().PlayerTalk("遇到好心人了啊");
 			//获得材料
-			int[] partsID = new int[]{201,203,204,205,209,211,214,216,218,219,220,228,229};
-			// Random.Range(0, Length) never returns Length, so every entry of partsID can be
+			int[] foodsID = new int[]{201,203,204,205,209,211,214,216,218,219,220,228,229};
+			// Random.Range(0, Length) never returns Length, so every entry of foodsID can be
 			// picked and the index stays in bounds.
-			player.GetComponent<Player>().GetItem(partsID[Random.Range(0,partsID.Length)],this.nowEventObject.transform.position);
+			player.GetComponent<Player>().GetItem(foodsID[Random.Range(0,foodsID.Length)],this.nowEventObject.transform.position);
 			// A second item comes from a 0.5 success roll, or, for the beggar job only, from an
 			// extra independent 25% chance.
 			if(CanSuccess(0.5f) || (startJob == "乞丐" && Random.value < 0.25f)){
-				player.GetComponent<Player>().GetItem(partsID[Random.Range(0,partsID.Length)],this.nowEventObject.transform.position);
+				player.GetComponent<Player>().GetItem(foodsID[Random.Range(0,foodsID.Length)],this.nowEventObject.transform.position);
 			}
 			// The beggar job pays nothing in stat 1 on success and only -5 on failure, against -15
 			// and -20 for other jobs.
