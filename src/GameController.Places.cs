@@ -315,7 +315,7 @@ public partial class GameController : MonoBehaviour {
 	void LoseTryOpenSafe(){
 		NGUITools.PlaySound(Resources.Load("Sound/Fail") as AudioClip);
 
-		(this.speButton[0] as GameObject).GetComponent<UIButton>().isEnabled = true;
+		this.speButton[0].GetComponent<UIButton>().isEnabled = true;
 		// The label on the next line reads this counter, so this increment must come first.
 		this.nowEventObject.GetComponent<EventPointData>().eventChoices[0].nowLeftTimes++;
 
