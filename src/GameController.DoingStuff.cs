@@ -262,7 +262,7 @@ public partial class GameController : MonoBehaviour
         {
             newChoices = nowEventObject.GetComponent<EventPointData>().eventChoices;
         }
-        if (newChoices[countEventNum].effectAttri != 0)
+        if (newChoices[countEventNum].effectAttri != Attributes.None)
         {
             // The rate is (baseChance + stat * effectRate) scaled by workSuccessAddRate, then
             // clamped to 0..100. For example, base 30, stat 5, rate 4 and an add rate of 0.1 give

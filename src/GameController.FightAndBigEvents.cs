@@ -525,7 +525,7 @@ public partial class GameController : MonoBehaviour {
     nowEventObject.GetComponent<EventPointData>().eventChoices[3].leftTimes=3;
     nowEventObject.GetComponent<EventPointData>().eventChoices[3].nowLeftTimes=3;
     nowEventObject.GetComponent<EventPointData>().eventChoices[3].baseChance=30;
-    nowEventObject.GetComponent<EventPointData>().eventChoices[3].effectAttri=(Attributes)3;
+    nowEventObject.GetComponent<EventPointData>().eventChoices[3].effectAttri=Attributes.inte;
     nowEventObject.GetComponent<EventPointData>().eventChoices[3].effectRate=4;
     RefreshSpeMenu();
     speName.transform.FindChild("EventDescribe").GetComponent<UILabel>().text=LTLocalization.GetText("他一边流泪，一边拼命磕头求饶，似乎已经真的幡然悔悟了");
