@@ -386,13 +386,13 @@ public partial class GameController : MonoBehaviour
 		nowEventObject.GetComponent<NPC>().isEnemy = true;
 		StartFighting(nowEventObject);
 		player.GetComponent<Player>().PlayerTalk("别挡路！");
-		string[] array = new string[2]
+		string[] outcries = new string[2]
 		{
 			"你这是袭警！",
 			"混蛋，我早该知道。。"
 		};
 		// Picks one of the two lines at random. The exclusive upper bound covers the whole array.
-		NPCSpeak(array[UnityEngine.Random.Range(0, array.Length)]);
+		NPCSpeak(outcries[UnityEngine.Random.Range(0, outcries.Length)]);
 		// Attacking police adds far more infamy than theft does.
 		infamy += 30f;
 	}
@@ -419,11 +419,11 @@ public partial class GameController : MonoBehaviour
 			// The NPC's item array is grown by one. The old contents are copied to the front and
 			// the given item goes in the new last slot, so an empty array ends up holding just
 			// that item.
-			int[] array = (int[])nowEventObject.GetComponent<NPC>().inventoryItemID.Clone();
+			int[] oldItemIDs = (int[])nowEventObject.GetComponent<NPC>().inventoryItemID.Clone();
 			nowEventObject.GetComponent<NPC>().inventoryItemID = new int[nowEventObject.GetComponent<NPC>().inventoryItemID.Length + 1];
 			for (int i = 0; i < nowEventObject.GetComponent<NPC>().inventoryItemID.Length - 1; i++)
 			{
-				nowEventObject.GetComponent<NPC>().inventoryItemID[i] = array[i];
+				nowEventObject.GetComponent<NPC>().inventoryItemID[i] = oldItemIDs[i];
 			}
 			nowEventObject.GetComponent<NPC>().inventoryItemID[nowEventObject.GetComponent<NPC>().inventoryItemID.Length - 1] = itemID;
 			nowEventObject.GetComponent<NPC>().NPCTalkText[0] = "就这么点？拿出同情心来啊！";
@@ -473,23 +473,23 @@ public partial class GameController : MonoBehaviour
 
 	private void FinishPoliceSearch()
 	{
-		// Random.Range with int bounds excludes the upper bound, so num is 0 to 3. A roll of 0, or
+		// Random.Range with int bounds excludes the upper bound, so seizeCount is 0 to 3. A roll of 0, or
 		// an empty inventory, means nothing is taken.
-		int num = UnityEngine.Random.Range(0, 4);
+		int seizeCount = UnityEngine.Random.Range(0, 4);
 		// The officer is set non-hostile before either outcome, and the road is reopened whatever
 		// the search finds.
 		nowEventObject.GetComponent<NPC>().isEnemy = false;
-		if (num == 0 || player.GetComponent<Player>().inventoryItem.Count == 0)
+		if (seizeCount == 0 || player.GetComponent<Player>().inventoryItem.Count == 0)
 		{
 			nowEventObject.GetComponent<NPC>().NPCTalkText[0] = "没有发现违禁品。好的你可以走了";
 			NPCSpeak(nowEventObject.GetComponent<NPC>().NPCTalkText[0]);
 		}
 		else
 		{
-			// Stops early if the inventory runs out, so fewer than num items may actually be
+			// Stops early if the inventory runs out, so fewer than seizeCount items may actually be
 			// removed; the officer names the count removed.
 			int i;
-			for (i = 0; player.GetComponent<Player>().inventoryItem.Count > 0 && i < num; i++)
+			for (i = 0; player.GetComponent<Player>().inventoryItem.Count > 0 && i < seizeCount; i++)
 			{
 				int itemID = player.GetComponent<Player>().inventoryItem[UnityEngine.Random.Range(0, player.GetComponent<Player>().inventoryItem.Count)].itemID;
 				player.GetComponent<Player>().LostItem(itemID, 1);
@@ -537,16 +537,16 @@ public partial class GameController : MonoBehaviour
 	private void GiveRobber()
 	{
 		player.GetComponent<Player>().PlayerTalk("这些东西请您笑纳");
-		int num = 0;
-		// Asks for 2 to 4 items, since the upper bound is exclusive. num counts only what was
-		// actually taken, so an empty inventory leaves num at 0 and selects the mercy line below.
-		for (int num2 = UnityEngine.Random.Range(2, 5); player.GetComponent<Player>().inventoryItem.Count > 0 && num < num2; num++)
+		int givenCount = 0;
+		// Asks for 2 to 4 items, since the upper bound is exclusive. givenCount counts only what was
+		// actually taken, so an empty inventory leaves givenCount at 0 and selects the mercy line below.
+		for (int demandCount = UnityEngine.Random.Range(2, 5); player.GetComponent<Player>().inventoryItem.Count > 0 && givenCount < demandCount; givenCount++)
 		{
 			int itemID = player.GetComponent<Player>().inventoryItem[UnityEngine.Random.Range(0, player.GetComponent<Player>().inventoryItem.Count)].itemID;
 			player.GetComponent<Player>().LostItem(itemID, 1);
 		}
 		// The line depends on whether anything was handed over, not on how many items were.
-		if (num != 0)
+		if (givenCount != 0)
 		{
 			nowEventObject.GetComponent<NPC>().NPCTalkText[0] = "不错不错，本大爷很满意，快滚吧！";
 		}
