@@ -367,8 +367,8 @@ public partial class GameController : MonoBehaviour
             //伤害下限是0.1
             npcExpectDamage = Mathf.Max(0.1f, npcExpectDamage);
 
-            GameObject tmpPlayer = NGUITools.AddChild(forGroundPanel, damageTextPrefab);
-            tmpPlayer.transform.position = player.transform.position + new Vector3(Random.Range(-0.02f, 0.02f), damageUIOffset, 0);
+            GameObject damageText = NGUITools.AddChild(forGroundPanel, damageTextPrefab);
+            damageText.transform.position = player.transform.position + new Vector3(Random.Range(-0.02f, 0.02f), damageUIOffset, 0);
             int bloodNum = 1;
             //是否闪避
             if (player.GetComponent<Player>().evdRate <= Random.Range(0f, 100f))
@@ -377,8 +377,8 @@ public partial class GameController : MonoBehaviour
                 if (npcIsCrit)
                 {
                     npcExpectDamage *= 1.5f + 0.03f*enemy.GetComponent<NPC>().str;
-                    tmpPlayer.GetComponent<UILabel>().color = Color.red;
-                    tmpPlayer.GetComponent<TweenScale>().to = new Vector3(1.5f, 1.5f, 1.5f);
+                    damageText.GetComponent<UILabel>().color = Color.red;
+                    damageText.GetComponent<TweenScale>().to = new Vector3(1.5f, 1.5f, 1.5f);
                     bloodNum = 2;
                     gameObject.SendMessage("StartShake");
                     // A critical enemy hit staggers unless the roll is under 3 × con, so con 34 or
@@ -392,7 +392,7 @@ public partial class GameController : MonoBehaviour
                 {
                     gameObject.SendMessage("StartSmallShake");
                 }
-                float playerRealArmor,tmpFloat;
+                float playerRealArmor,armorFactor;
                 // A double-defence roll uses twice the max armour in place of the random min–max
                 // armour.
                 if (player.GetComponent<Player>().doubleDefRate > Random.Range(0f, 100f))
@@ -408,9 +408,9 @@ public partial class GameController : MonoBehaviour
                 // Armour mitigation factor 1 - 0.06a/(1+0.06a): armour 10 gives 1 - 0.6/1.6 =
                 // 0.625, so damage keeps 62.5%; it only approaches zero and never goes negative
                 // for non-negative armour.
-                tmpFloat = 1 - 0.06f * playerRealArmor / (1 + 0.06f * playerRealArmor);
+                armorFactor = 1 - 0.06f * playerRealArmor / (1 + 0.06f * playerRealArmor);
                 //npc damage lose
-                npcExpectDamage *= tmpFloat;
+                npcExpectDamage *= armorFactor;
 
                 //如果使用大剑，降低所受伤害
                 if (attackStyle == 3)
@@ -443,8 +443,8 @@ public partial class GameController : MonoBehaviour
                 // damage's share of current hp, reduced 2% per con point; e.g. 10 damage at 40 hp,
                 // con 5: max(0.1, 0.125) * 0.9 = 0.1125. It runs before hp is reduced, so it uses
                 // pre-hit hp.
-                float tmpFloat2 = Mathf.Max(0.01f*npcExpectDamage,0.5f*npcExpectDamage/player.GetComponent<Player>().hp)*(1-0.02f*player.GetComponent<Player>().con);
-                if(Random.Range(0f,1f)<tmpFloat2)takeSnare = true;
+                float snareChance = Mathf.Max(0.01f*npcExpectDamage,0.5f*npcExpectDamage/player.GetComponent<Player>().hp)*(1-0.02f*player.GetComponent<Player>().con);
+                if(Random.Range(0f,1f)<snareChance)takeSnare = true;
                 //如果玩家被制止
                 if (takeSnare)
                 {
@@ -485,7 +485,7 @@ public partial class GameController : MonoBehaviour
                 {
                     player.GetComponent<Player>().AddBuff(25, 5);
                 }
-                tmpPlayer.GetComponent<UILabel>().text = "-" + npcExpectDamage.ToString("f1");
+                damageText.GetComponent<UILabel>().text = "-" + npcExpectDamage.ToString("f1");
                 CreateBlood(bloodNum,player, player.GetComponent<Player>().skeletonAnimation.GetComponent<SkeletonUtility>().boneRoot);
                 //玩家受击音效
                 AudioSource.PlayClipAtPoint(defaultMaleHitSound[Random.Range(0,defaultMaleHitSound.Length)],transform.position);
@@ -494,7 +494,7 @@ public partial class GameController : MonoBehaviour
             //玩家闪避
             else
             {
-                tmpPlayer.GetComponent<UILabel>().text = LTLocalization.GetText("闪避");
+                damageText.GetComponent<UILabel>().text = LTLocalization.GetText("闪避");
             }
             //玩家生命值清零
             if(player.GetComponent<Player>().GetState(0)<= 0)
@@ -547,8 +547,8 @@ public partial class GameController : MonoBehaviour
                 }
                 //加个万一机制，以保证伤害不为零
                 playerExpectDamage = Mathf.Max(0.1f, playerExpectDamage);
-                GameObject tmpPlayer = NGUITools.AddChild(forGroundPanel, damageTextPrefab);
-                tmpPlayer.transform.position = enemy.transform.position + new Vector3(Random.Range(-0.02f, 0.02f), damageUIOffset,0);
+                GameObject damageText = NGUITools.AddChild(forGroundPanel, damageTextPrefab);
+                damageText.transform.position = enemy.transform.position + new Vector3(Random.Range(-0.02f, 0.02f), damageUIOffset,0);
                 int bloodNum = 1;
                 //是否是暴击，或者闪避失败
                 if (playerIsCrit || enemy.GetComponent<NPC>().agl <= Random.Range(0f, 100f))
@@ -574,8 +574,8 @@ public partial class GameController : MonoBehaviour
                             Time.timeScale = nowTimeScale;
                             gameObject.SendMessage("StartBigShake");
                         }
-                        tmpPlayer.GetComponent<UILabel>().color = Color.red;
-                        tmpPlayer.GetComponent<TweenScale>().to = new Vector3(1.5f, 1.5f, 1.5f);
+                        damageText.GetComponent<UILabel>().color = Color.red;
+                        damageText.GetComponent<TweenScale>().to = new Vector3(1.5f, 1.5f, 1.5f);
                         bloodNum = 2;
                         if (Random.Range(0, 100) >= enemy.GetComponent<NPC>().con)
                         {
@@ -598,8 +598,8 @@ public partial class GameController : MonoBehaviour
                     {
                         gameObject.SendMessage("StartSmallShake");
                         //普通攻击也有小几率成功
-                        float tmpFloat = 0.3f * playerExpectDamage / enemy.GetComponent<NPC>().con;
-                        if (Random.Range(0f, 1f) < tmpFloat)
+                        float snareChance = 0.3f * playerExpectDamage / enemy.GetComponent<NPC>().con;
+                        if (Random.Range(0f, 1f) < snareChance)
                         {
                             takeSnare = true;
                         }
@@ -643,13 +643,13 @@ public partial class GameController : MonoBehaviour
                     }
 
                     PlayerPrefs.SetFloat("ach_GiveDamage",(PlayerPrefs.HasKey("ach_GiveDamage") ? PlayerPrefs.GetFloat("ach_GiveDamage") : 0)+playerExpectDamage);
-                    tmpPlayer.GetComponent<UILabel>().text = "-" + playerExpectDamage.ToString("f1");
+                    damageText.GetComponent<UILabel>().text = "-" + playerExpectDamage.ToString("f1");
                     CreateBlood(bloodNum,enemy, enemy.GetComponent<NPC>().skeletonAnimation.GetComponent<SkeletonUtility>().boneRoot);
                 }
                 //敌人闪避
                 else
                 {
-                    tmpPlayer.GetComponent<UILabel>().text = LTLocalization.GetText("闪避");
+                    damageText.GetComponent<UILabel>().text = LTLocalization.GetText("闪避");
                 }
                 //敌人生命值清零
                 if (enemy.GetComponent<NPC>().hp <= 0)
