@@ -437,10 +437,10 @@ public class Player : MonoBehaviour {
 			}
 		}
 		if(!haveSame){//no same buff
-			Buff skill=new Buff();
-			skill.buffID=buffID;
-			skill.leftTime=leftTime;
-			playerBuffs.Add(skill);
+			Buff newBuff=new Buff();
+			newBuff.buffID=buffID;
+			newBuff.leftTime=leftTime;
+			playerBuffs.Add(newBuff);
 			// Each case here must be undone exactly by the matching case in RemoveBuff, or the
 			// stats drift every time the buff toggles. Ids with no case, such as 25 to 27 and 30
 			// to 33, are tracked for time or display only.
@@ -1117,11 +1117,11 @@ public class Player : MonoBehaviour {
 		}
 	}
 	
-	public void GetExp(int num){
+	public void GetExp(int expGain){
 		// Incoming exp is doubled before expAddRate applies. For example, 5 with a rate of 0.25
 		// gives 10×1.25 = 12.5.
-		num*=2;
-		exp+=num*(1+expAddRate);
+		expGain*=2;
+		exp+=expGain*(1+expAddRate);
 		// A large gain can level up several times. maxExp is only recomputed in Update, so every
 		// level in this loop uses the same threshold.
 		while(exp>=maxExp){
@@ -1210,12 +1210,12 @@ public class Player : MonoBehaviour {
 				// change. Any drop past zero, and any gain while the stat is negative, go through
 				// the penalty branch below.
 				if(food>=0&&changeNum>-food){
-					float temp=food;
+					float oldFood=food;
 					food=Mathf.Min(food+changeNum,maxFood);
 					changeText=NGUITools.AddChild(hudUI,damageTextPrefab);
 					changeText.transform.localPosition=foodUIPos.localPosition;
-					if(food-temp>0){
-						PlayerPrefs.SetFloat("ach_TotalEaten",(PlayerPrefs.HasKey("ach_TotalEaten")?PlayerPrefs.GetFloat("ach_TotalEaten"):0)+food-temp);
+					if(food-oldFood>0){
+						PlayerPrefs.SetFloat("ach_TotalEaten",(PlayerPrefs.HasKey("ach_TotalEaten")?PlayerPrefs.GetFloat("ach_TotalEaten"):0)+food-oldFood);
 					}
 				}else{
 					if(changeNum<0){
@@ -1263,13 +1263,13 @@ public class Player : MonoBehaviour {
 
 
 				if(water>=0&&changeNum>-water){
-					float temp=water;
+					float oldWater=water;
 					water=Mathf.Min(water+changeNum,maxWater);
 					changeText=NGUITools.AddChild(hudUI,damageTextPrefab);
 					changeText.transform.localPosition=waterUIPos.localPosition;
-					if(water-temp>0){
+					if(water-oldWater>0){
 					// Drinking adds to the same ach_TotalEaten counter as eating.
-					PlayerPrefs.SetFloat("ach_TotalEaten",(PlayerPrefs.HasKey("ach_TotalEaten")?PlayerPrefs.GetFloat("ach_TotalEaten"):0)+water-temp);
+					PlayerPrefs.SetFloat("ach_TotalEaten",(PlayerPrefs.HasKey("ach_TotalEaten")?PlayerPrefs.GetFloat("ach_TotalEaten"):0)+water-oldWater);
 					}
 				}else{
 					if(changeNum<0){
