@@ -848,8 +848,7 @@ public class Player : MonoBehaviour {
 	}
 	
 	float CounthandCritAtkPercent(){
-		float returnNum=(1+0.02f*inte)*(1+handCritAtkSpePercent);
-		return returnNum;
+		return (1+0.02f*inte)*(1+handCritAtkSpePercent);
 	}
 	
 	float CountPlayerAttackSpeed(){
