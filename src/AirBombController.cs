@@ -31,14 +31,14 @@ public class AirBombController : MonoBehaviour
             }
             for (int i = 0; i < bombPosLine.Length; i++)
             {
-                var position = Random.Range(0, bombPosLine.Length);
+                var slot = Random.Range(0, bombPosLine.Length);
                 // Retries until it hits a free slot, so the number of retries grows as the array
                 // fills; this is fine only for small bombPos arrays.
-                while (bombPosLine[position] != -1)
+                while (bombPosLine[slot] != -1)
                 {
-                    position = Random.Range(0, bombPosLine.Length);
+                    slot = Random.Range(0, bombPosLine.Length);
                 }
-                bombPosLine[position] = i;
+                bombPosLine[slot] = i;
             }
     }
     void Update()

@@ -27,11 +27,11 @@ public class BigMapController :MonoBehaviour
                 worldIcons[i].GetComponent<UISprite>().color = Color.white;
                 // Each world covers a quarter of totalDistance; for example, with a total of 1000,
                 // world 1 and 400 covered gives (400-250)/250, which shows 60%.
-                var del = gameController.coveredDistance - gameController.nowWorld * gameController.totalDistance * 0.25f;
-                var all = gameController.totalDistance * 0.25f;
+                var walked = gameController.coveredDistance - gameController.nowWorld * gameController.totalDistance * 0.25f;
+                var totalDis = gameController.totalDistance * 0.25f;
                 // The clamp keeps the label within 0 to 100% even when distance overshoots or
                 // falls short of the world's range.
-                var persent = Mathf.Clamp(del/all,0,1);
+                var persent = Mathf.Clamp(walked/totalDis,0,1);
                 worldIcons[i].transform.FindChild("Num").GetComponent<UILabel>().text = ((int)(persent * 100)).ToString() + "%";
             }
             else

@@ -58,20 +58,20 @@ public class CollectionManager : MonoBehaviour {
 
         for (int i = 0; i < postcardText.Length; i++)
         {
-            GameObject tempPaper = NGUITools.AddChild(postcardList.gameObject, postcardPrefab);
-            tempPaper.GetComponent<UIKeyNavigation>().onRight = slider;
-            tempPaper.name = i.ToString();
+            GameObject tempPostcard = NGUITools.AddChild(postcardList.gameObject, postcardPrefab);
+            tempPostcard.GetComponent<UIKeyNavigation>().onRight = slider;
+            tempPostcard.name = i.ToString();
             // An unlocked postcard uses a sprite named by its index, e.g. card 3 shows sprite "3".
             if (PlayerPrefs.GetInt("Postcard" + i.ToString()) > 0)
             {
-                tempPaper.GetComponent<BoxCollider>().enabled = true;
-                tempPaper.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = i.ToString();
+                tempPostcard.GetComponent<BoxCollider>().enabled = true;
+                tempPostcard.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = i.ToString();
                 
             }
             else
             {
-                tempPaper.GetComponent<BoxCollider>().enabled = false;
-                tempPaper.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "无";
+                tempPostcard.GetComponent<BoxCollider>().enabled = false;
+                tempPostcard.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = "无";
             }
         }
         postcardList.Reposition();

@@ -287,32 +287,32 @@ public class CraftItemMenu : MonoBehaviour
 	
 	/// <summary>
 	/// Sorts recipes into four lists by crafted ID range: below 200, 200-399, 400-599, and 600 up.
-	/// A negative ID leaves tempObj null.
+	/// A negative ID leaves recipeItem null.
 	/// </summary>
 	void Start()
 	{
 		for(int i = 0;i < craftRecipes.Length;i++)
 		{
-			GameObject tempObj = null;
+			GameObject recipeItem = null;
 			if(craftRecipes[i].itemCraftedID >= 0 && craftRecipes[i].itemCraftedID < 200)
 			{
-				tempObj = NGUITools.AddChild(recipeLists[0],recipeItemPrefab);
+				recipeItem = NGUITools.AddChild(recipeLists[0],recipeItemPrefab);
 			}
 			else if(craftRecipes[i].itemCraftedID >= 200 && craftRecipes[i].itemCraftedID < 400)
 			{
-				tempObj = NGUITools.AddChild(recipeLists[1],recipeItemPrefab);
+				recipeItem = NGUITools.AddChild(recipeLists[1],recipeItemPrefab);
 			}
 			else if(craftRecipes[i].itemCraftedID >= 400 && craftRecipes[i].itemCraftedID < 600)
 			{
-				tempObj = NGUITools.AddChild(recipeLists[2],recipeItemPrefab);
+				recipeItem = NGUITools.AddChild(recipeLists[2],recipeItemPrefab);
 			}
 			else if(craftRecipes[i].itemCraftedID >= 600)
 			{
-				tempObj = NGUITools.AddChild(recipeLists[3],recipeItemPrefab);
+				recipeItem = NGUITools.AddChild(recipeLists[3],recipeItemPrefab);
 				
 			}
-			tempObj.name = craftRecipes[i].itemCraftedID.ToString();
-			tempObj.GetComponent<CraftItemUI>().craftReceiptID = i;
+			recipeItem.name = craftRecipes[i].itemCraftedID.ToString();
+			recipeItem.GetComponent<CraftItemUI>().craftReceiptID = i;
 		}
 	}
 	
