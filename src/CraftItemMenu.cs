@@ -137,13 +137,13 @@ public class CraftItemMenu : MonoBehaviour
 	{
 		if(itemID < 200)
 		{
-			return (float)gameController.weaponDate[itemID].value;
+			return gameController.weaponDate[itemID].value;
 		}
 		else if(itemID < 400)
 		{
-			return (float)gameController.foodDate[itemID - 200].value;
+			return gameController.foodDate[itemID - 200].value;
 		}
-		return (float)gameController.partDate[itemID - 400].value;
+		return gameController.partDate[itemID - 400].value;
 	}
 	
 	public void FinishCraft()
