@@ -242,8 +242,8 @@ public class GameDataManager : MonoBehaviour {
 		nextSaveTime=saveTime;
 		GameIntoGameData();
 		string filePath=GetDataPath() + "/" + dataFileName;
-		string x=xs.SerializeObject(gameData,typeof(GameData));
-		xs.CreateXML(filePath,x);
+		string xml=xs.SerializeObject(gameData,typeof(GameData));
+		xs.CreateXML(filePath,xml);
 		
 		saveIcon.SetActive(true);
 		saveIcon.GetComponent<TweenScale>().ResetToBeginning();
@@ -263,11 +263,11 @@ public class GameDataManager : MonoBehaviour {
 		string filePath=GetDataPath() + "/" + dataFileName;
 		if(xs.hasFile(filePath))
 		{
-		string x=xs.LoadXML(filePath);
+		string xml=xs.LoadXML(filePath);
 
 		// The "as" cast gives null on a type mismatch, and every later copy then dereferences
 		// gameData.
-		GameData  ls=xs.DeserializeObject(x,typeof(GameData)) as GameData;
+		GameData  ls=xs.DeserializeObject(xml,typeof(GameData)) as GameData;
 		gameData=ls;
 
 		GameDataIntoGame();

@@ -73,8 +73,8 @@ public class ItemIntroductionUI : MonoBehaviour
 					// SimpleItem objects are named by their numeric item id; a non-numeric name
 					// throws here. Ids 0-199 index weaponDate, 200-399 foodDate at id-200, 400-599
 					// partDate at id-400.
-					int itemKind = int.Parse(nowShowObject.name);
-					if (itemKind>=0 && itemKind<=199)
+					int itemID = int.Parse(nowShowObject.name);
+					if (itemID>=0 && itemID<=199)
 					{
 						LButton.SetActive(true);
 						LButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("装备动词");
@@ -90,19 +90,19 @@ public class ItemIntroductionUI : MonoBehaviour
 							RButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("丢弃");
 						}
 						
-						if (gameController.weaponDate[itemKind].clickSound != null)
+						if (gameController.weaponDate[itemID].clickSound != null)
 						{
-							NGUITools.PlaySound(gameController.weaponDate[itemKind].clickSound);
+							NGUITools.PlaySound(gameController.weaponDate[itemID].clickSound);
 						}
 					}
-					else if (itemKind>=200 && itemKind<=399)
+					else if (itemID>=200 && itemID<=399)
 					{
 						NGUITools.PlaySound(Resources.Load("Sound/Bag") as AudioClip);
 						LButton.SetActive(true);
 						LButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("使用");
 						RButton.SetActive(true);
 						// Ids 200 and 202 get the "empty out" label instead of the "drop" label.
-						if (itemKind != 200 && itemKind != 202)
+						if (itemID != 200 && itemID != 202)
 						{
 							RButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("丢弃");
 						}
@@ -111,18 +111,18 @@ public class ItemIntroductionUI : MonoBehaviour
 							RButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("倒空");
 						}
 					}
-					else if (itemKind>=400 && itemKind<=599)
+					else if (itemID>=400 && itemID<=599)
 					{
 						// Id 427 is the only part with a "place" action; its description below
 						// says it slows rebels once placed.
-						if (itemKind == 427)
+						if (itemID == 427)
 						{
 							LButton.SetActive(true);
 							RButton.SetActive(true);
 							LButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("放置");
 							RButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("丢弃");
 						}
-						else if (gameController.partDate[itemKind - 400].isToy)
+						else if (gameController.partDate[itemID - 400].isToy)
 						{
 							LButton.SetActive(false);
 							RButton.SetActive(true);
@@ -135,9 +135,9 @@ public class ItemIntroductionUI : MonoBehaviour
 							RButton.transform.FindChild("Label").GetComponent<UILabel>().text = LTLocalization.GetText("丢弃");
 						}
 
-						if (gameController.partDate[itemKind-400].clickSound != null)
+						if (gameController.partDate[itemID-400].clickSound != null)
 						{
-							NGUITools.PlaySound(gameController.partDate[itemKind-400].clickSound);
+							NGUITools.PlaySound(gameController.partDate[itemID-400].clickSound);
 						}
 					}
 				}
@@ -336,127 +336,127 @@ public class ItemIntroductionUI : MonoBehaviour
 	void SetItemDescribe()
 	{
 		// Fields are cleared first because each id range fills only some of them.
-		int itemKind = int.Parse(nowShowObject.name);
+		int itemID = int.Parse(nowShowObject.name);
 		nameText.text = string.Empty;
 		typeText.text = string.Empty;
 		weightText.text = string.Empty;
 		describeText.text = string.Empty;
 		detailText.text = string.Empty;
 		rotText.text = string.Empty;
-		if (itemKind >= 0 && itemKind <= 199)
+		if (itemID >= 0 && itemID <= 199)
 		{
-			nameText.text = LTLocalization.GetText(gameController.weaponDate[itemKind].name);
+			nameText.text = LTLocalization.GetText(gameController.weaponDate[itemID].name);
 			typeText.text = LTLocalization.GetText("装备");
-			weightText.text = LTLocalization.GetText("重量")+gameController.weaponDate[itemKind].weight.ToString();
+			weightText.text = LTLocalization.GetText("重量")+gameController.weaponDate[itemID].weight.ToString();
 			// equipType 0 shows weapon stats; any other type shows armor, and type 3 also shows
 			// move speed.
-			if (gameController.weaponDate[itemKind].equipType==0)
+			if (gameController.weaponDate[itemID].equipType==0)
 			{
-				describeText.text = LTLocalization.GetText("伤害")+": "+gameController.weaponDate[itemKind].mainMinNum.ToString()+"-"+gameController.weaponDate[itemKind].mainMaxNum.ToString()
-					+"    "+LTLocalization.GetText("命中")+": "+gameController.weaponDate[itemKind].sideNum.ToString()
+				describeText.text = LTLocalization.GetText("伤害")+": "+gameController.weaponDate[itemID].mainMinNum.ToString()+"-"+gameController.weaponDate[itemID].mainMaxNum.ToString()
+					+"    "+LTLocalization.GetText("命中")+": "+gameController.weaponDate[itemID].sideNum.ToString()
 						+"\n"+LTLocalization.GetText("主属性")+": ";
-				if (gameController.weaponDate[itemKind].mainAttriEff==0)
+				if (gameController.weaponDate[itemID].mainAttriEff==0)
 				{
 					describeText.text+="[FF0000]"+LTLocalization.GetText("力量")+"[-]";
 				}
-				else if (gameController.weaponDate[itemKind].mainAttriEff==1)
+				else if (gameController.weaponDate[itemID].mainAttriEff==1)
 				{
 					describeText.text+="[00FF00]"+LTLocalization.GetText("敏捷")+"[-]";
 				}
-				else if (gameController.weaponDate[itemKind].mainAttriEff==2)
+				else if (gameController.weaponDate[itemID].mainAttriEff==2)
 				{
 					describeText.text+="[FF0000]"+LTLocalization.GetText("力量")+"[-]&[00FF00]"+LTLocalization.GetText("敏捷")+"[-]";
 				}
-				describeText.text += "   "+LTLocalization.GetText("速度")+": "+gameController.weaponDate[itemKind].weaponSpeed.ToString();
+				describeText.text += "   "+LTLocalization.GetText("速度")+": "+gameController.weaponDate[itemID].weaponSpeed.ToString();
 			}
 			else
 			{
-				describeText.text = LTLocalization.GetText("护甲")+": "+gameController.weaponDate[itemKind].mainMinNum.ToString()
-					+" - "+gameController.weaponDate[itemKind].mainMaxNum.ToString();
+				describeText.text = LTLocalization.GetText("护甲")+": "+gameController.weaponDate[itemID].mainMinNum.ToString()
+					+" - "+gameController.weaponDate[itemID].mainMaxNum.ToString();
 
-				if (gameController.weaponDate[itemKind].equipType==3)
+				if (gameController.weaponDate[itemID].equipType==3)
 				{
 					// sideNum is shown as 5 percent per point: sideNum 3 shows +15%.
-					describeText.text += "\n"+LTLocalization.GetText("移速")+"+"+(5*gameController.weaponDate[itemKind].sideNum).ToString()+"%";
+					describeText.text += "\n"+LTLocalization.GetText("移速")+"+"+(5*gameController.weaponDate[itemID].sideNum).ToString()+"%";
 				}
 			}
-			detailText.text =  LTLocalization.GetText(gameController.weaponDate[itemKind].detail);
+			detailText.text =  LTLocalization.GetText(gameController.weaponDate[itemID].detail);
 		}
-		else if (itemKind>=200 && itemKind<=399)
+		else if (itemID>=200 && itemID<=399)
 		{
-			nameText.text =  LTLocalization.GetText(gameController.foodDate[itemKind-200].name);
+			nameText.text =  LTLocalization.GetText(gameController.foodDate[itemID-200].name);
 			typeText.text =  LTLocalization.GetText("食品");
-			weightText.text = LTLocalization.GetText("重量")+gameController.foodDate[itemKind-200].weight.ToString();
-			detailText.text =  LTLocalization.GetText(gameController.foodDate[itemKind-200].detail);
+			weightText.text = LTLocalization.GetText("重量")+gameController.foodDate[itemID-200].weight.ToString();
+			detailText.text =  LTLocalization.GetText(gameController.foodDate[itemID-200].detail);
 			describeText.text=string.Empty;
 
-			if (gameController.foodDate[itemKind-200].gainFood!=0)
+			if (gameController.foodDate[itemID-200].gainFood!=0)
 			{
-				if (gameController.foodDate[itemKind-200].gainFood<0)
+				if (gameController.foodDate[itemID-200].gainFood<0)
 				{
 					// Negative values already carry their minus sign, so "+" is only added for
 					// positive ones.
-					describeText.text+= LTLocalization.GetText("食物")+gameController.foodDate[itemKind-200].gainFood;
+					describeText.text+= LTLocalization.GetText("食物")+gameController.foodDate[itemID-200].gainFood;
 				}
 				else
 				{
-					describeText.text+= LTLocalization.GetText("食物")+"+"+gameController.foodDate[itemKind-200].gainFood;
+					describeText.text+= LTLocalization.GetText("食物")+"+"+gameController.foodDate[itemID-200].gainFood;
 				}
 			}
-			if (gameController.foodDate[itemKind-200].gainWater!=0)
+			if (gameController.foodDate[itemID-200].gainWater!=0)
 			{
 				// Separators are added only when an earlier stat was written, so the text never
 				// starts with a blank gap or newline.
-				if (gameController.foodDate[itemKind-200].gainFood!=0)
+				if (gameController.foodDate[itemID-200].gainFood!=0)
 				{
 					describeText.text+="   ";
 				}
-				if (gameController.foodDate[itemKind-200].gainWater<0)
+				if (gameController.foodDate[itemID-200].gainWater<0)
 				{
-					describeText.text+= LTLocalization.GetText("水分")+gameController.foodDate[itemKind-200].gainWater;
+					describeText.text+= LTLocalization.GetText("水分")+gameController.foodDate[itemID-200].gainWater;
 				}
 				else
 				{
-					describeText.text+= LTLocalization.GetText("水分")+"+"+gameController.foodDate[itemKind-200].gainWater;
+					describeText.text+= LTLocalization.GetText("水分")+"+"+gameController.foodDate[itemID-200].gainWater;
 				}
 			}
-			if (gameController.foodDate[itemKind-200].gainHp!=0)
+			if (gameController.foodDate[itemID-200].gainHp!=0)
 			{
-				if (gameController.foodDate[itemKind-200].gainFood!=0 || gameController.foodDate[itemKind-200].gainWater!=0)
+				if (gameController.foodDate[itemID-200].gainFood!=0 || gameController.foodDate[itemID-200].gainWater!=0)
 				{
 					describeText.text+="\n";
 				}
-				if (gameController.foodDate[itemKind-200].gainHp<0)
+				if (gameController.foodDate[itemID-200].gainHp<0)
 				{
-					describeText.text+= LTLocalization.GetText("生命")+gameController.foodDate[itemKind-200].gainHp;
+					describeText.text+= LTLocalization.GetText("生命")+gameController.foodDate[itemID-200].gainHp;
 				}
 				else
 				{
-					describeText.text+= LTLocalization.GetText("生命")+"+"+gameController.foodDate[itemKind-200].gainHp;
+					describeText.text+= LTLocalization.GetText("生命")+"+"+gameController.foodDate[itemID-200].gainHp;
 				}
 			}
-			if (gameController.foodDate[itemKind-200].gainMood!=0)
+			if (gameController.foodDate[itemID-200].gainMood!=0)
 			{
-				if (gameController.foodDate[itemKind-200].gainFood!=0 || gameController.foodDate[itemKind-200].gainWater!=0 || gameController.foodDate[itemKind-200].gainHp!=0)
+				if (gameController.foodDate[itemID-200].gainFood!=0 || gameController.foodDate[itemID-200].gainWater!=0 || gameController.foodDate[itemID-200].gainHp!=0)
 				{
 					describeText.text+="   ";
 				}
-				if (gameController.foodDate[itemKind-200].gainMood<0)
+				if (gameController.foodDate[itemID-200].gainMood<0)
 				{
-					describeText.text+= LTLocalization.GetText("心情")+gameController.foodDate[itemKind-200].gainMood;
+					describeText.text+= LTLocalization.GetText("心情")+gameController.foodDate[itemID-200].gainMood;
 				}
 				else
 				{
-					describeText.text+= LTLocalization.GetText("心情")+"+"+gameController.foodDate[itemKind-200].gainMood;
+					describeText.text+= LTLocalization.GetText("心情")+"+"+gameController.foodDate[itemID-200].gainMood;
 				}
 			}
-			if (gameController.foodDate[itemKind-200].cureBadBuff)
+			if (gameController.foodDate[itemID-200].cureBadBuff)
 			{
 				describeText.text+= "\n"+LTLocalization.GetText("治愈伤口");
 			}
-			if (gameController.foodDate[itemKind - 200].cureBleedBuff)
+			if (gameController.foodDate[itemID - 200].cureBleedBuff)
 			{
-				if (gameController.foodDate[itemKind - 200].cureBadBuff)
+				if (gameController.foodDate[itemID - 200].cureBadBuff)
 				{
 					describeText.text+= "  ";
 				}
@@ -466,12 +466,12 @@ public class ItemIntroductionUI : MonoBehaviour
 				}
 				describeText.text+= LTLocalization.GetText("治愈流血");
 			}
-			if (gameController.foodDate[itemKind-200].addBuffID!=0)
+			if (gameController.foodDate[itemID-200].addBuffID!=0)
 			{
 				// addBuffID 0 means no buff; other values index the player's buffInfos.
-				describeText.text+= "\n"+LTLocalization.GetText(gameController.player.GetComponent<Player>().buffInfos[gameController.foodDate[itemKind-200].addBuffID].name)+gameController.foodDate[itemKind-200].buffTime.ToString()+"s";
+				describeText.text+= "\n"+LTLocalization.GetText(gameController.player.GetComponent<Player>().buffInfos[gameController.foodDate[itemID-200].addBuffID].name)+gameController.foodDate[itemID-200].buffTime.ToString()+"s";
 			}
-			if (gameController.foodDate[itemKind-200].unRotten)
+			if (gameController.foodDate[itemID-200].unRotten)
 			{
 				describeText.text+= "\n"+LTLocalization.GetText("永不腐烂");
 				rotText.text = string.Empty;
@@ -482,7 +482,7 @@ public class ItemIntroductionUI : MonoBehaviour
 			}
 			else if (nowShowObject.CompareTag("SimpleItem"))
 			{
-				int rotNum = gameController.player.GetComponent<Player>().GetFoodAlmostRotNum(itemKind);
+				int rotNum = gameController.player.GetComponent<Player>().GetFoodAlmostRotNum(itemID);
 				if (rotNum > 0)
 				{
 					rotText.text = rotNum.ToString()+" "+LTLocalization.GetText("个接近腐烂");
@@ -497,10 +497,10 @@ public class ItemIntroductionUI : MonoBehaviour
 				rotText.text = string.Empty;
 			}
 		}
-		else if (itemKind>=400 && itemKind<=599)
+		else if (itemID>=400 && itemID<=599)
 		{
-			nameText.text =  LTLocalization.GetText(gameController.partDate[itemKind-400].name);
-			if (gameController.partDate[itemKind-400].isToy)
+			nameText.text =  LTLocalization.GetText(gameController.partDate[itemID-400].name);
+			if (gameController.partDate[itemID-400].isToy)
 			{
 				typeText.text =  LTLocalization.GetText("玩具");
 			}
@@ -508,49 +508,49 @@ public class ItemIntroductionUI : MonoBehaviour
 			{
 				typeText.text =  LTLocalization.GetText("材料");
 			}
-			weightText.text = LTLocalization.GetText("重量")+gameController.partDate[itemKind-400].weight.ToString();
-			detailText.text =  LTLocalization.GetText(gameController.partDate[itemKind-400].detail);
+			weightText.text = LTLocalization.GetText("重量")+gameController.partDate[itemID-400].weight.ToString();
+			detailText.text =  LTLocalization.GetText(gameController.partDate[itemID-400].detail);
 
-			if (itemKind == 426)
+			if (itemID == 426)
 			{
 				describeText.text=LTLocalization.GetText("撬锁时自动使用，增加成功概率");
 			}
-			else if (itemKind==427)
+			else if (itemID==427)
 			{
 				describeText.text=LTLocalization.GetText("放置后可以减缓叛军前进速度");
 			}
-			else if (gameController.partDate[itemKind-400].isToy)
+			else if (gameController.partDate[itemID-400].isToy)
 			{
 				describeText.text=LTLocalization.GetText("心情上限+1\\n可以拆解为随机零件").Replace("\\n","\n");
 			}
 		}
-		else if (itemKind>=600)
+		else if (itemID>=600)
 		{
 			typeText.text =  LTLocalization.GetText("升级");
-			switch ((itemKind-600)%4)
+			switch ((itemID-600)%4)
 			{
 				case 0:
 				{
 					describeText.text= LTLocalization.GetText("增加负重，提升移动速度");
-					nameText.text= LTLocalization.GetText("等级")+(1+(itemKind-600)/4).ToString()+" "+LTLocalization.GetText("板车");
+					nameText.text= LTLocalization.GetText("等级")+(1+(itemID-600)/4).ToString()+" "+LTLocalization.GetText("板车");
 				}
 					break;
 				case 1:
 				{
 					describeText.text= LTLocalization.GetText("增加食物配方，提升下雨时收集水分的速率");
-					nameText.text= LTLocalization.GetText("等级")+(1+(itemKind-600)/4).ToString()+" "+LTLocalization.GetText("厨具");
+					nameText.text= LTLocalization.GetText("等级")+(1+(itemID-600)/4).ToString()+" "+LTLocalization.GetText("厨具");
 				}
 					break;
 				case 2:
 				{
 					describeText.text= LTLocalization.GetText("增加装备和零件配方，以及拆解效率");
-					nameText.text= LTLocalization.GetText("等级")+(1+(itemKind-600)/4).ToString()+" "+LTLocalization.GetText("车间");
+					nameText.text= LTLocalization.GetText("等级")+(1+(itemID-600)/4).ToString()+" "+LTLocalization.GetText("车间");
 				}
 					break;
 				case 3:
 				{
 					describeText.text= LTLocalization.GetText("增加夜间舒适以及命中率");
-					nameText.text= LTLocalization.GetText("等级")+(1+(itemKind-600)/4).ToString()+" "+LTLocalization.GetText("火把");
+					nameText.text= LTLocalization.GetText("等级")+(1+(itemID-600)/4).ToString()+" "+LTLocalization.GetText("火把");
 				}
 					break;
 			}
