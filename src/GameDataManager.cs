@@ -267,8 +267,7 @@ public class GameDataManager : MonoBehaviour {
 
 		// The "as" cast gives null on a type mismatch, and every later copy then dereferences
 		// gameData.
-		GameData  ls=xs.DeserializeObject(xml,typeof(GameData)) as GameData;
-		gameData=ls;
+		gameData=xs.DeserializeObject(xml,typeof(GameData)) as GameData;
 
 		GameDataIntoGame();
 		}
