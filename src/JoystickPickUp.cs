@@ -69,24 +69,24 @@ public class JoystickPickUp : MonoBehaviour
 	/// </summary>
 	int SortPickUpsUnit (List<Transform> pickUps,int low,int high)
 	{
-		Transform hint = pickUps[low];
+		Transform pivot = pickUps[low];
 		
 		while (low < high) 
 		{
-			while(DistanceFromPlayer(pickUps[high])>=DistanceFromPlayer(hint)&&high>low)
+			while(DistanceFromPlayer(pickUps[high])>=DistanceFromPlayer(pivot)&&high>low)
 			{
 				high--;
 			}
 			pickUps[low] = pickUps[high];
 			
-			while(DistanceFromPlayer(pickUps[low])<=DistanceFromPlayer(hint)&&high>low)
+			while(DistanceFromPlayer(pickUps[low])<=DistanceFromPlayer(pivot)&&high>low)
 			{
 				low++;
 			}
 			pickUps[high] = pickUps[low];
 		}
 		
-		pickUps[low] = hint;
+		pickUps[low] = pivot;
 		
 		return high;
 	}

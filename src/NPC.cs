@@ -135,12 +135,12 @@ public class NPC : MonoBehaviour {
 		// NPCTalkText must be non-empty here.
 		if (NPCTalkTextRandomNum > 0)
 		{
-			string[] tempStr = new string[NPCTalkTextRandomNum];
+			string[] pickedTalkText = new string[NPCTalkTextRandomNum];
 			for (int i = 0; i < NPCTalkTextRandomNum; i ++)
 			{
-				tempStr[i] = NPCTalkText[Random.Range(0, NPCTalkText.Length)];
+				pickedTalkText[i] = NPCTalkText[Random.Range(0, NPCTalkText.Length)];
 			}
-			NPCTalkText = tempStr;
+			NPCTalkText = pickedTalkText;
 		}
 
 		if (!noItem) {
@@ -196,20 +196,20 @@ public class NPC : MonoBehaviour {
 				weaponEquipID = Random.Range(weaponIdRandomRange[0], weaponIdRandomRange[1]);
 			}
 			else if (weaponEquipID == -1 && !useDamageRange) {
-				int fromWorld = (int)(gameController.GetComponent<GameController> ().coveredDistance / 10f);
+				int minValue = (int)(gameController.GetComponent<GameController> ().coveredDistance / 10f);
 				// Example: distance 100 gives weapon window 10..70; past a computed 520 the top
 				// opens to 1500.
-				int toWorld = 50 + (int)(gameController.GetComponent<GameController> ().coveredDistance / 5f);
-				if (toWorld > 520)
+				int maxValue = 50 + (int)(gameController.GetComponent<GameController> ().coveredDistance / 5f);
+				if (maxValue > 520)
 				{
-					toWorld = 1500;
+					maxValue = 1500;
 				}
 
-				weaponEquipID = gameController.GetComponent<GameController> ().GetRandomItemID (TypeLimit.weaponType, fromWorld, toWorld);
+				weaponEquipID = gameController.GetComponent<GameController> ().GetRandomItemID (TypeLimit.weaponType, minValue, maxValue);
 				// Rerolls until a weapon with equipType 0 is drawn; this loops forever if the
 				// window holds none.
 				while (gameController.GetComponent<GameController> ().weaponDate [weaponEquipID].equipType != 0) {
-					weaponEquipID = gameController.GetComponent<GameController> ().GetRandomItemID (TypeLimit.weaponType, fromWorld, toWorld);
+					weaponEquipID = gameController.GetComponent<GameController> ().GetRandomItemID (TypeLimit.weaponType, minValue, maxValue);
 				}
 			}
 			if (weaponEquipID > -1 && skeletonAnimation.skeleton.GetAttachment ("left hand item", weaponEquipID.ToString ()) != null) {
@@ -337,11 +337,11 @@ public class NPC : MonoBehaviour {
 			npcNameUI.text = LTLocalization.GetText(NPCName);
 			// Danger compares this NPC's str+agl to the player's; the divisor is at least 1.
 			// Example: 10 vs 10 gives 1.0, "普通".
-			float m = (float)(str + agl) / Mathf.Max (1, (float)(player.GetComponent<Player> ().str + player.GetComponent<Player> ().agl));
-			if (m < 0.8f) {
+			float dangerRatio = (float)(str + agl) / Mathf.Max (1, (float)(player.GetComponent<Player> ().str + player.GetComponent<Player> ().agl));
+			if (dangerRatio < 0.8f) {
 				dangerText.text = LTLocalization.GetText("弱小");
 				dangerText.color = Color.white;
-			}else if (m < 1.2f) {
+			}else if (dangerRatio < 1.2f) {
 				dangerText.text = LTLocalization.GetText("普通");
 				dangerText.color = Color.yellow;
 			}else {
@@ -458,19 +458,19 @@ public class NPC : MonoBehaviour {
 	/// <summary>
 	/// hp may drop below zero; Update notices hp &lt;= 0 on the next frame and runs the death path.
 	/// </summary>
-	public void TakeDamege (int num) {
-		GameController aboveObject = gameController.GetComponent<GameController> ();
-		hp -= num;
-		aboveObject.CreateBlood (3, gameObject, skeletonAnimation.GetComponent<SkeletonUtility> ().boneRoot);
+	public void TakeDamege (int damage) {
+		GameController controller = gameController.GetComponent<GameController> ();
+		hp -= damage;
+		controller.CreateBlood (3, gameObject, skeletonAnimation.GetComponent<SkeletonUtility> ().boneRoot);
 
 		skeletonAnimation.state.SetAnimation (1, "Hit", false);
 		// Getting hit resets the game controller's NPC attack flag.
 		gameController.GetComponent<GameController> ().npcStartedAtk = false;
 
-		GameObject dmgText = NGUITools.AddChild(aboveObject.forGroundPanel, aboveObject.damageTextPrefab);
-		dmgText.transform.position = transform.position + new Vector3(Random.Range(-0.02f, 0.02f), aboveObject.damageUIOffset, 0);
+		GameObject dmgText = NGUITools.AddChild(controller.forGroundPanel, controller.damageTextPrefab);
+		dmgText.transform.position = transform.position + new Vector3(Random.Range(-0.02f, 0.02f), controller.damageUIOffset, 0);
 		dmgText.GetComponent<UILabel>().color = Color.red;
-		dmgText.GetComponent<UILabel>().text = "-" + num.ToString("f1");
+		dmgText.GetComponent<UILabel>().text = "-" + damage.ToString("f1");
 		
 		if(NPCHurt.Length > 0)
 		{

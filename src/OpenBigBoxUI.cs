@@ -15,12 +15,12 @@ public class OpenBigBoxUI : MonoBehaviour
 	public string loseCallFuc;
 	public UILabel buttonText;
 	public bool finished;
-	int totalTime;
+	int hitsLeft;
 
 	void OnEnable()
 	{
 		// One allowed hit per target; a press is ignored once all targets are hit.
-		totalTime=pos.Count;
+		hitsLeft=pos.Count;
 		for(int i=0;i<pos.Count;i++)
 		{
 			pos[i].SetActive(true);
@@ -64,9 +64,9 @@ public class OpenBigBoxUI : MonoBehaviour
 
 	public void PryButtonClicked()
 	{
-		if(totalTime>0)
+		if(hitsLeft>0)
 		{
-			bool missed = false;
+			bool hit = false;
 			for(int i=0;i<pos.Count;i++)
 			{
 				if(!posUnlocked[i])
@@ -80,15 +80,15 @@ public class OpenBigBoxUI : MonoBehaviour
 							pos[i].GetComponent<TweenAlpha>().PlayForward();
 							pos[i].GetComponent<TweenScale>().PlayForward();
 							posUnlocked[i]=true;
-							// Despite its name, this flag is true when something was hit; one
+							// This flag is true when something was hit; one
 							// press may unlock several overlapping targets.
-							missed=true;
-							totalTime--;
+							hit=true;
+							hitsLeft--;
 						}
 					}
 				}
 			}
-			if(!missed)
+			if(!hit)
 			{
 				GameObject.FindGameObjectWithTag("GameController").SendMessage(loseCallFuc);
 				gameObject.SetActive(false);

@@ -143,18 +143,18 @@ public class PickUp : MonoBehaviour
                         NGUITools.PlaySound(Resources.Load("Sound/paper") as AudioClip);
                         // Maps -40 to recipe 0 and -41 to recipe 1; food entries start at index
                         // 77.
-                        int mooncakeField = -itemID - 40;
+                        int recipeIndex = -itemID - 40;
                         string nSentence = string.Empty;
                         // A PlayerPrefs flag records learned recipes across sessions, so a book
                         // found again only reports a duplicate.
-                        if (PlayerPrefs.GetInt("mooncake" + mooncakeField.ToString()) == 0)
+                        if (PlayerPrefs.GetInt("mooncake" + recipeIndex.ToString()) == 0)
                         {
-                            PlayerPrefs.SetInt("mooncake" + mooncakeField.ToString(), 1);
-                            nSentence = LTLocalization.GetText("在捡到的烹饪书上，你学会了新配方：") + LTLocalization.GetText(gameController.foodDate[77 + mooncakeField].name);
+                            PlayerPrefs.SetInt("mooncake" + recipeIndex.ToString(), 1);
+                            nSentence = LTLocalization.GetText("在捡到的烹饪书上，你学会了新配方：") + LTLocalization.GetText(gameController.foodDate[77 + recipeIndex].name);
                         }
                         else
                         {
-                            nSentence = LTLocalization.GetText("你捡到了重复的烹饪书：") + LTLocalization.GetText(gameController.foodDate[77 + mooncakeField].name);
+                            nSentence = LTLocalization.GetText("你捡到了重复的烹饪书：") + LTLocalization.GetText(gameController.foodDate[77 + recipeIndex].name);
                         }
                         gameController.ShowUpInfo(nSentence);
                         Destroy(gameObject);
