@@ -116,35 +116,35 @@ public class RoomController : MonoBehaviour{
                = new GameObject[roomData[roomIDList[i]].furnitureMustHave.Length + Random.Range(roomData[roomIDList[i]].randomFurnitureNum[0], roomData[roomIDList[i]].randomFurnitureNum[1])];
            // Per-depth counters are reset for every room, so the depth caps apply per room, not
            // per area.
-           for (int temp2 = 0; temp2 < depthFurnitureNum.Length; temp2++){
-               depthFurnitureNum[temp2] = 0;
+           for (int depth = 0; depth < depthFurnitureNum.Length; depth++){
+               depthFurnitureNum[depth] = 0;
            }
            for (int j = 0; j < roomData[roomIDList[i]].furnitureMustHave.Length; j++){
-               int temp3 = roomData[roomIDList[i]].furnitureMustHave[j];
+               int furnitureID = roomData[roomIDList[i]].furnitureMustHave[j];
                // A depth of 666 or more is stored with an offset of 666; subtracting it gives the
                // real layer, so 668 means layer 2.
-               int depthValue = (furnitureData[temp3].depth >= 666 ? furnitureData[temp3].depth - 666 : furnitureData[temp3].depth);
+               int depthValue = (furnitureData[furnitureID].depth >= 666 ? furnitureData[furnitureID].depth - 666 : furnitureData[furnitureID].depth);
                // Mandatory pieces count toward the depth caps but are always placed even if a cap
                // is exceeded.
                depthFurnitureNum[depthValue]++;
                // Mandatory furniture fills the array from the end, leaving the front slots for the
                // random pieces filled below.
                rooms[i].GetComponent<OneRoomController>().furnitureInside[rooms[i].GetComponent<OneRoomController>().furnitureInside.Length - j - 1]
-                   = CreateNewFurniture(temp3, rooms[i]);
+                   = CreateNewFurniture(furnitureID, rooms[i]);
            }
            for (int j = 0; j < rooms[i].GetComponent<OneRoomController>().furnitureInside.Length - roomData[roomIDList[i]].furnitureMustHave.Length; j++){
-               int temp3 = roomData[roomIDList[i]].randomFurnitureID[Random.Range(0, roomData[roomIDList[i]].randomFurnitureID.Count)];
-               int depthValue = (furnitureData[temp3].depth >= 666 ? furnitureData[temp3].depth - 666 : furnitureData[temp3].depth);
-               int loopTime2 = 0;
+               int furnitureID = roomData[roomIDList[i]].randomFurnitureID[Random.Range(0, roomData[roomIDList[i]].randomFurnitureID.Count)];
+               int depthValue = (furnitureData[furnitureID].depth >= 666 ? furnitureData[furnitureID].depth - 666 : furnitureData[furnitureID].depth);
+               int rerollCount = 0;
                // Rerolls while the chosen layer is full, giving up after 99 tries so a room whose
                // pool only has full layers cannot hang; the last pick is then placed over the cap.
-               while (depthFurnitureNum[depthValue] >= maxDepthFurnitureNum[depthValue] && loopTime2 < 99){
-                   temp3 = roomData[roomIDList[i]].randomFurnitureID[Random.Range(0, roomData[roomIDList[i]].randomFurnitureID.Count)];
-                   depthValue = (furnitureData[temp3].depth >= 666 ? furnitureData[temp3].depth - 666 : furnitureData[temp3].depth);
-                   loopTime2++;
+               while (depthFurnitureNum[depthValue] >= maxDepthFurnitureNum[depthValue] && rerollCount < 99){
+                   furnitureID = roomData[roomIDList[i]].randomFurnitureID[Random.Range(0, roomData[roomIDList[i]].randomFurnitureID.Count)];
+                   depthValue = (furnitureData[furnitureID].depth >= 666 ? furnitureData[furnitureID].depth - 666 : furnitureData[furnitureID].depth);
+                   rerollCount++;
                }
                depthFurnitureNum[depthValue]++;
-               rooms[i].GetComponent<OneRoomController>().furnitureInside[j] = CreateNewFurniture(temp3, rooms[i]);
+               rooms[i].GetComponent<OneRoomController>().furnitureInside[j] = CreateNewFurniture(furnitureID, rooms[i]);
            }
 
            //家具摆放以及顺序调整
@@ -155,15 +155,15 @@ public class RoomController : MonoBehaviour{
                float scaleValue = rooms[i].GetComponent<OneRoomController>().furnitureInside[z].transform.localScale.x;
                if (furnitureData[furID].randomAboveFurnitureRate > 0 && Random.Range(0f, 1f) < furnitureData[furID].randomAboveFurnitureRate){
                    List<int> furnitureIDList = new List<int>(aboveFurnitureID.ToArray());
-                   int temp3 = furnitureIDList[Random.Range(0, furnitureIDList.Count)];
-                   GameObject tempFur = CreateNewFurniture(temp3, rooms[i]);
+                   int furnitureID = furnitureIDList[Random.Range(0, furnitureIDList.Count)];
+                   GameObject tempFur = CreateNewFurniture(furnitureID, rooms[i]);
                    // Drops candidates wider than the base furniture until one fits or one remains;
                    // the last one is kept even if it is still too wide.
                    while (furnitureIDList.Count > 1 && tempFur.GetComponent<UISprite>().width > rooms[i].GetComponent<OneRoomController>().furnitureInside[z].GetComponent<UISprite>().width){
                        Destroy(tempFur);
-                       furnitureIDList.Remove(temp3);
-                       temp3 = furnitureIDList[Random.Range(0, furnitureIDList.Count)];
-                       tempFur = CreateNewFurniture(temp3, rooms[i]);
+                       furnitureIDList.Remove(furnitureID);
+                       furnitureID = furnitureIDList[Random.Range(0, furnitureIDList.Count)];
+                       tempFur = CreateNewFurniture(furnitureID, rooms[i]);
                    }
                    // The x range is shrunk by half the piece width on each side of randomPosBox so
                    // the piece stays within the box, scaled like the base furniture.
@@ -186,7 +186,7 @@ public class RoomController : MonoBehaviour{
                    // back into the shared furnitureData entry.
                    furnitureData[furID].randomAboveItemNum = Mathf.Max(1, furnitureData[furID].randomAboveItemNum);
                }
-               for (int temp2 = 0; temp2 < furnitureData[furID].randomAboveItemNum; temp2++){
+               for (int roll = 0; roll < furnitureData[furID].randomAboveItemNum; roll++){
                    if (Random.Range(0f, 1f) < furnitureData[furID].randomAboveItemRate){
                        // About 1% of items use six times the value cap and about 5% of the rest
                        // three times, making rare finds better.
@@ -344,10 +344,10 @@ public class RoomController : MonoBehaviour{
 
     void CreateDeadRefugee(GameObject room) {
         
-        GameObject tempFur = (GameObject)NGUITools.AddChild(this.gameObject, gameController.GetEventPrefab(gameController.eventPrefabData[6].eventName, false));
+        GameObject deadRefugee = (GameObject)NGUITools.AddChild(this.gameObject, gameController.GetEventPrefab(gameController.eventPrefabData[6].eventName, false));
         // The dead refugee uses eventPrefabData entry 6 and spreads up to 250 either side of the
         // room centre.
-        tempFur.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-250, 250), gameController.eventPrefabData[6].yPos, 1f);
+        deadRefugee.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-250, 250), gameController.eventPrefabData[6].yPos, 1f);
     }
 
     /// <summary>
@@ -437,9 +437,9 @@ public class RoomController : MonoBehaviour{
                 }
             }
             if (IDGrp.Count > 0){
-                int temp = IDGrp[Random.Range(0, IDGrp.Count)];
-                tempEvent = gameController.GetEventPrefab(gameController.enemyPrefabData[temp].eventName, false);
-                yPos = gameController.enemyPrefabData[temp].yPos;
+                int enemyID = IDGrp[Random.Range(0, IDGrp.Count)];
+                tempEvent = gameController.GetEventPrefab(gameController.enemyPrefabData[enemyID].eventName, false);
+                yPos = gameController.enemyPrefabData[enemyID].yPos;
             }
             
             if (Random.Range(0, 9) == 0){
@@ -456,9 +456,9 @@ public class RoomController : MonoBehaviour{
                 }
             }
             if (IDGrp.Count > 0){
-                int temp = IDGrp[Random.Range(0, IDGrp.Count)];
-                tempEvent = gameController.GetEventPrefab(gameController.NPCPrefabData[temp].eventName, false);
-                yPos = gameController.NPCPrefabData[temp].yPos;
+                int NPCID = IDGrp[Random.Range(0, IDGrp.Count)];
+                tempEvent = gameController.GetEventPrefab(gameController.NPCPrefabData[NPCID].eventName, false);
+                yPos = gameController.NPCPrefabData[NPCID].yPos;
             }
         }
 

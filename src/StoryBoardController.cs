@@ -71,10 +71,10 @@ public class StoryBoardController : MonoBehaviour {
 			animationToPlay.Remove (animationToPlay [0]);
 			
 			if (animationToPlay.Count () == 0) {
-				GameObject waitJobScale = new GameObject ();
-				DontDestroyOnLoad (waitJobScale);
-				waitJobScale.tag = "EndLoadingText";
-				waitJobScale.name = "把犯人和战俘扔进沙漠是当地的风俗";
+				GameObject endLoadingText = new GameObject ();
+				DontDestroyOnLoad (endLoadingText);
+				endLoadingText.tag = "EndLoadingText";
+				endLoadingText.name = "把犯人和战俘扔进沙漠是当地的风俗";
 				Application.LoadLevel ("Load");
 			} else {
 				animationToPlay [0].SetActive (true);
@@ -103,10 +103,10 @@ public class StoryBoardController : MonoBehaviour {
 	/// </summary>
 	public void Skip()
 	{
-		GameObject waitJobScale=new GameObject();
-		DontDestroyOnLoad(waitJobScale);
-		waitJobScale.tag="EndLoadingText";
-		waitJobScale.name="把犯人和战俘扔进沙漠是当地的风俗";
+		GameObject endLoadingText=new GameObject();
+		DontDestroyOnLoad(endLoadingText);
+		endLoadingText.tag="EndLoadingText";
+		endLoadingText.name="把犯人和战俘扔进沙漠是当地的风俗";
 		Application.LoadLevel("Load");
 	}
 }

@@ -28,8 +28,8 @@ public class TradeRandom : MonoBehaviour {
 			} else {
 				// Integer Random.Range excludes the upper bound, so a traveller gets 3 to 5
 				// attempts. Attempts that fail add nothing.
-				int flag = Random.Range (3, 6);
-				for (int i = 0; i < flag; i++) {
+				int attempts = Random.Range (3, 6);
+				for (int i = 0; i < attempts; i++) {
 					SetRandomTrade ();		
 				}
 			}
@@ -83,10 +83,10 @@ public class TradeRandom : MonoBehaviour {
         {
 			tmpTradeRecipe.NPCItemNum = 0;
 		} else {
-			float tmpFlaot = (gameController.startJob != "销售员")? Random.Range (0.7f, 1.3f) : Random.Range (0.85f, 1.45f);
+			float valueFactor = (gameController.startJob != "销售员")? Random.Range (0.7f, 1.3f) : Random.Range (0.85f, 1.45f);
 			// Example: 20 × 3 × 1.0 / 15 = 4, then -1 to +1, clamped to 1..99. The startJob value
 			// tested above shifts the factor range upward.
-			tmpTradeRecipe.NPCItemNum = Mathf.Clamp((int)(getItemValue (tmpTradeRecipe.playerItemID)*tmpTradeRecipe.playerItemNum*tmpFlaot/getItemValue(tmpTradeRecipe.NPCItemID))+Random.Range(-1,2),1,99);
+			tmpTradeRecipe.NPCItemNum = Mathf.Clamp((int)(getItemValue (tmpTradeRecipe.playerItemID)*tmpTradeRecipe.playerItemNum*valueFactor/getItemValue(tmpTradeRecipe.NPCItemID))+Random.Range(-1,2),1,99);
 		}
 		if (tmpTradeRecipe.NPCItemNum != 0) {
 			tradeRecipes.Add (tmpTradeRecipe);
