@@ -56,7 +56,7 @@ public class RoomController : MonoBehaviour{
                rooms[i].GetComponent<OneRoomController>().seenThroughed = true;
                rooms[i].GetComponent<OneRoomController>().doorOpened = true;
                //添加离开事件
-               GameObject go = (GameObject)NGUITools.AddChild(abovePanel, leavePrefab);
+               GameObject go = NGUITools.AddChild(abovePanel, leavePrefab);
                // The left leave point is only a marker with its collider off and sign hidden, so
                // the player cannot leave back through the entrance side.
                go.GetComponent<Collider>().enabled = false;
@@ -67,7 +67,7 @@ public class RoomController : MonoBehaviour{
                
                
                //添加前往下个房间（其实啥都没有）的事件
-               exit = (GameObject)NGUITools.AddChild(abovePanel, leavePrefab);
+               exit = NGUITools.AddChild(abovePanel, leavePrefab);
                exit.transform.localPosition = rooms[i].transform.localPosition + new Vector3(0.5f*rooms[i].GetComponent<UISprite>().width, -163f, 0f);
                roomIDList[i] = indoorSceneData[indoorSceneID].lastRandomRoomID[Random.Range(0, indoorSceneData[indoorSceneID].lastRandomRoomID.Count)];
                
@@ -77,7 +77,7 @@ public class RoomController : MonoBehaviour{
                rooms[i].GetComponent<OneRoomController>().seenThroughed = true;
                rooms[i].GetComponent<OneRoomController>().doorOpened = true;
                //添加离开事件
-               GameObject go = (GameObject)NGUITools.AddChild(abovePanel, leavePrefab);
+               GameObject go = NGUITools.AddChild(abovePanel, leavePrefab);
                go.GetComponent<Collider>().enabled = false;
                go.transform.localPosition = rooms[i].transform.localPosition - new Vector3(0.5f * rooms[i].GetComponent<UISprite>().width, 163f, 0f);
                go.transform.FindChild("Sign").gameObject.SetActive(false);
@@ -91,7 +91,7 @@ public class RoomController : MonoBehaviour{
                // Only the last room of several creates the exit, so exactly one exit exists per
                // build.
                if (i == roomNum - 1){
-                   exit = (GameObject)NGUITools.AddChild(abovePanel, leavePrefab);
+                   exit = NGUITools.AddChild(abovePanel, leavePrefab);
                    exit.transform.localPosition = rooms[i].transform.localPosition + new Vector3(0.5f * rooms[i].GetComponent<UISprite>().width, -163f, 0f);
                    roomIDList[i] = indoorSceneData[indoorSceneID].lastRandomRoomID[Random.Range(0, indoorSceneData[indoorSceneID].lastRandomRoomID.Count)];
                }
@@ -204,7 +204,7 @@ public class RoomController : MonoBehaviour{
                                randomItemId = 263;
                            }
                        }
-                       GameObject tempItem = (GameObject)NGUITools.AddChild(this.gameObject, roomItemPrefab);
+                       GameObject tempItem = NGUITools.AddChild(this.gameObject, roomItemPrefab);
                        tempItem.transform.localPosition = rooms[i].GetComponent<OneRoomController>().furnitureInside[z].transform.localPosition
                            + new Vector3(Random.Range(furnitureData[furID].randomPosBox[0].x * scaleValue + 0.5f * tempItem.GetComponent<UISprite>().width, furnitureData[furID].randomPosBox[1].x * scaleValue - 0.5f * tempItem.GetComponent<UISprite>().width)
                                , Random.Range(furnitureData[furID].randomPosBox[0].y * scaleValue, furnitureData[furID].randomPosBox[1].y * scaleValue)
@@ -233,26 +233,24 @@ public class RoomController : MonoBehaviour{
                // Notes only appear on furniture that can hold items and only when note texts
                // exist, so textInfoID is always a valid index.
                if (furnitureData[furID].randomAboveItemRate > 0 && Random.value <= 0.01f && gameController.randomPaperText.Count > 0){
-                   GameObject tempItem = (GameObject)NGUITools.AddChild(this.gameObject, gameController.paperPrefab);
+                   GameObject tempItem = NGUITools.AddChild(this.gameObject, gameController.paperPrefab);
                    tempItem.GetComponent<UISprite>().depth = rooms[i].GetComponent<OneRoomController>().furnitureInside[z].GetComponent<UISprite>().depth + 2;
                    tempItem.transform.localPosition = rooms[i].GetComponent<OneRoomController>().furnitureInside[z].transform.localPosition
                        + new Vector3(Random.Range(furnitureData[furID].randomPosBox[0].x * scaleValue, furnitureData[furID].randomPosBox[1].x * scaleValue)
                            , Random.Range(furnitureData[furID].randomPosBox[0].y * scaleValue, furnitureData[furID].randomPosBox[1].y * scaleValue)
                            , 0f);
-                   int textInfoID = Random.Range(0, gameController.randomPaperText.Count);
-                   tempItem.GetComponent<PickUp>().textInfoID = textInfoID;
+                   tempItem.GetComponent<PickUp>().textInfoID = Random.Range(0, gameController.randomPaperText.Count);
                }//生成纸
                // The treat gets item ID -41 to -46, since Random.Range(1,7) gives 1 to 6; negative
                // IDs keep it apart from ordinary item IDs.
                if (furnitureData[furID].randomAboveItemRate > 0 && Random.value <= 0.006f){
-                   GameObject tempItem = (GameObject)NGUITools.AddChild(this.gameObject, gameController.mooncakePrefab);
+                   GameObject tempItem = NGUITools.AddChild(this.gameObject, gameController.mooncakePrefab);
                    tempItem.GetComponent<UISprite>().depth = rooms[i].GetComponent<OneRoomController>().furnitureInside[z].GetComponent<UISprite>().depth + 2;
                    tempItem.transform.localPosition = rooms[i].GetComponent<OneRoomController>().furnitureInside[z].transform.localPosition
                        + new Vector3(Random.Range(furnitureData[furID].randomPosBox[0].x * scaleValue, furnitureData[furID].randomPosBox[1].x * scaleValue)
                            , Random.Range(furnitureData[furID].randomPosBox[0].y * scaleValue, furnitureData[furID].randomPosBox[1].y * scaleValue)
                            , 0f);
-                   int textInfoID = Random.Range(1,7);
-                   tempItem.GetComponent<PickUp>().itemID = -40-textInfoID;
+                   tempItem.GetComponent<PickUp>().itemID = -40-Random.Range(1,7);
 
                }//生成月饼
            }//生成家具
@@ -282,22 +280,22 @@ public class RoomController : MonoBehaviour{
            //其他事件堆砌
            //先判断是否有特别的事件物
            if (roomData[roomIDList[i]].speEventPrefab != null){
-               GameObject tempRoomEvent = (GameObject)NGUITools.AddChild(this.gameObject, roomData[roomIDList[i]].speEventPrefab);
+               GameObject tempRoomEvent = NGUITools.AddChild(this.gameObject, roomData[roomIDList[i]].speEventPrefab);
                tempRoomEvent.transform.localPosition = rooms[i].transform.localPosition;
            }
       }
        //创建左右出口的黑暗背景
-       GameObject tempBlack = (GameObject)NGUITools.AddChild(abovePanel, blackPrefab);
+       GameObject tempBlack = NGUITools.AddChild(abovePanel, blackPrefab);
        // Black fill is placed one width left of the first room and right of the last, overlapping
        // by one pixel, to hide the area past both ends.
        tempBlack.transform.localPosition = rooms[0].transform.localPosition - new Vector3(tempBlack.GetComponent<UISprite>().width-1, 0f, 0f);
-       tempBlack = (GameObject)NGUITools.AddChild(abovePanel, blackPrefab);
+       tempBlack = NGUITools.AddChild(abovePanel, blackPrefab);
        tempBlack.transform.localPosition = rooms[rooms.Length - 1].transform.localPosition + new Vector3(tempBlack.GetComponent<UISprite>().width - 1, 0f, 0f);
         
     }//补给站创建
 
     GameObject CreateNewFurniture(int furnitureID , GameObject room){
-        GameObject tempFur = (GameObject)NGUITools.AddChild(this.gameObject, furniturePrefab);
+        GameObject tempFur = NGUITools.AddChild(this.gameObject, furniturePrefab);
         tempFur.GetComponent<UISprite>().spriteName = furnitureData[furnitureID].furnitureName + (furnitureData[furnitureID].randomSpriteNum > 0 ? Random.Range(0, furnitureData[furnitureID].randomSpriteNum).ToString() : string.Empty);
         tempFur.GetComponent<UISprite>().MakePixelPerfect();
         int tempFurDepth = furnitureData[furnitureID].depth >= 666 ? furnitureData[furnitureID].depth - 666 : furnitureData[furnitureID].depth;
@@ -344,7 +342,7 @@ public class RoomController : MonoBehaviour{
 
     void CreateDeadRefugee(GameObject room) {
         
-        GameObject deadRefugee = (GameObject)NGUITools.AddChild(this.gameObject, gameController.GetEventPrefab(gameController.eventPrefabData[6].eventName, false));
+        GameObject deadRefugee = NGUITools.AddChild(this.gameObject, gameController.GetEventPrefab(gameController.eventPrefabData[6].eventName, false));
         // The dead refugee uses eventPrefabData entry 6 and spreads up to 250 either side of the
         // room centre.
         deadRefugee.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-250, 250), gameController.eventPrefabData[6].yPos, 1f);
@@ -376,7 +374,7 @@ public class RoomController : MonoBehaviour{
         }
 
         if (tempEvent != null){
-            GameObject go = ((GameObject)NGUITools.AddChild(this.gameObject, tempEvent));
+            GameObject go = NGUITools.AddChild(this.gameObject, tempEvent);
             go.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-150, 150), yPos, 0f);
             if (go.GetComponent<NPC>() != null){
                 go.GetComponent<NPC>().moveRange = 150;
@@ -396,7 +394,7 @@ public class RoomController : MonoBehaviour{
             // third 25%, and so on; a rate of 1 or more could loop without end.
             while (rand < anotherChance){
 
-                go = ((GameObject)NGUITools.AddChild(this.gameObject, tempEvent));
+                go = NGUITools.AddChild(this.gameObject, tempEvent);
                 go.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-150, 150), yPos, 0f);
                 if (go.GetComponent<NPC>() != null){
                     go.GetComponent<NPC>().moveRange = 150;
@@ -464,7 +462,7 @@ public class RoomController : MonoBehaviour{
 
         if (tempEvent != null)
         {
-            GameObject go = ((GameObject)NGUITools.AddChild(this.gameObject, tempEvent));
+            GameObject go = NGUITools.AddChild(this.gameObject, tempEvent);
             go.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-150, 150), yPos, 0f);
             if (go.GetComponent<NPC>() != null){
                 go.GetComponent<NPC>().moveRange = 150;
@@ -480,7 +478,7 @@ public class RoomController : MonoBehaviour{
             float rand = Random.Range(0f, 1f);
             while (rand < anotherChance)
             {
-                go = ((GameObject)NGUITools.AddChild(this.gameObject, tempEvent));
+                go = NGUITools.AddChild(this.gameObject, tempEvent);
                 go.transform.localPosition = new Vector3(room.transform.localPosition.x + Random.Range(-150, 150), yPos, 0f);
                 if (go.GetComponent<NPC>() != null)
                 {
