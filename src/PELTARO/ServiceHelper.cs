@@ -83,10 +83,10 @@ namespace PELTARO
             // "default".
             if (string.IsNullOrEmpty(channelversion))
             {
-                Type types = Type.GetType("PELTARO.GameChannelManager,Assembly-CSharp");
-                if (types != null)
+                Type channelManagerType = Type.GetType("PELTARO.GameChannelManager,Assembly-CSharp");
+                if (channelManagerType != null)
                 {
-                    System.Reflection.MethodInfo methodInfo = types.GetMethod("GetChannel", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+                    System.Reflection.MethodInfo methodInfo = channelManagerType.GetMethod("GetChannel", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
                     if (methodInfo != null)
                     {
                         // A null return from GetChannel throws here on ToString.
