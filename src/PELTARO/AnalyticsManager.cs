@@ -105,10 +105,10 @@ namespace PELTARO
 	    /// </summary>
 	    public void SetActive(string sdkname,bool active)
 	    {
-            GASDKEnum sdkEnum1 = (GASDKEnum)Enum.Parse(typeof(GASDKEnum), sdkname);
-            GASDKInfo info1 = GetSDKInfo(sdkEnum1);
-            if (info1 != null)
-                info1.IsActive = active;
+            GASDKEnum sdkEnum = (GASDKEnum)Enum.Parse(typeof(GASDKEnum), sdkname);
+            GASDKInfo info = GetSDKInfo(sdkEnum);
+            if (info != null)
+                info.IsActive = active;
 	    }
 
         /// <summary>
@@ -225,9 +225,9 @@ namespace PELTARO
         /// </summary>
         private void Init_FirebaseGASDKInfo(Hashtable args, Action<GASDKInfo, ResultEnum, Hashtable> callback)
         {
-            var result = GetSDKInfo(GASDKEnum.FirebaseGASDKInfo);
+            var info = GetSDKInfo(GASDKEnum.FirebaseGASDKInfo);
             if(callback != null)
-                callback(result, ResultEnum.Failed, null);
+                callback(info, ResultEnum.Failed, null);
         }
 
         private void StartSession_FirebaseGASDKInfo()
@@ -318,9 +318,9 @@ namespace PELTARO
         /// </summary>
         private void Init_GoogleGASDKInfo(Hashtable args, Action<GASDKInfo, ResultEnum, Hashtable> callback)
         {
-            var result = GetSDKInfo(GASDKEnum.GoogleGASDKInfo);
+            var info = GetSDKInfo(GASDKEnum.GoogleGASDKInfo);
             if (callback != null)
-                callback(result, ResultEnum.Failed, null);
+                callback(info, ResultEnum.Failed, null);
         }
 
         private void StartSession_GoogleGASDKInfo()

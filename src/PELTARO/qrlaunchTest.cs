@@ -14,9 +14,9 @@ namespace PELTARO
             CISQRcodeHandler.instance.Init();
         }
 
-        private void Instance_onReceiveQRcodeString(string obj)
+        private void Instance_onReceiveQRcodeString(string qrcodeString)
         {
-            this.info = obj;
+            this.info = qrcodeString;
         }
 
         // Update is called once per frame
