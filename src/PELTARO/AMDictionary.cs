@@ -65,8 +65,7 @@ namespace PELTARO
 		
 		public Dictionary<string, object> GetDicCopy()
 		{
-			Dictionary<string, object> d = new Dictionary<string, object>(this._internal);
-			return d;
+			return new Dictionary<string, object>(this._internal);
 		}
 
 		/// <summary>
