@@ -111,14 +111,14 @@ namespace PELTARO
                 toIdentifier = toIdentifier.TrimEnd(';');
             }
             Debug.Log(">>>>>" +toIdentifier);
-            string[] tti = toIdentifier.Split('.');
-            for (int i = 0; i < tti.Length; i++)
-                tti[i] = tti[i].Trim();
+            string[] parts = toIdentifier.Split('.');
+            for (int i = 0; i < parts.Length; i++)
+                parts[i] = parts[i].Trim();
 
-            foreach (var tt in tti)
-                Debug.Log(tt);
+            foreach (var part in parts)
+                Debug.Log(part);
 
-            var s = CISCSreflector.GetSymbol(tti);
+            var s = CISCSreflector.GetSymbol(parts);
             if (s == null)
             {
                 AddLog("symbol not found");
